@@ -1,0 +1,14 @@
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    [DbContext(typeof(CompanyDbContext))]
+    [Migration("20240801151326_Add_Contracts_and_Hedges_Tables")]
+    public partial class Add_Contracts_and_Hedges_Tables : Migration
+    {
+    }
+}

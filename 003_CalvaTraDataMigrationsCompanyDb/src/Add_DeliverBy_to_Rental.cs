@@ -1,0 +1,12 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+using CalvaTra.Core.Configuration.Database;
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    public partial class Add_DeliverBy_to_Rental : Migration
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using NetTopologySuite.Geometries;
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+	[DbContext(typeof(CompanyDbContext))]
+	[Migration("20200404114652_Add_Price_Fields")]
+	public partial class Add_Price_Fields : Migration
+	{
+		public Add_Price_Fields()
+		{
+		}
+	}
+}

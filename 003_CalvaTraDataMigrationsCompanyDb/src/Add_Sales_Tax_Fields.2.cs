@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using CalvaTra.Core.Configuration.Database;
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    public partial class Add_Sales_Tax_Fields : Migration
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    public partial class Add_Tank_Table : Migration
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    [DbContext(typeof(CompanyDbContext))]
+    [Migration("20230203214529_Improve_GL_Details_and_Resolve_Names_Functions")]
+    public partial class Improve_GL_Details_and_Resolve_Names_Functions : Migration
+    {
+    }
+}

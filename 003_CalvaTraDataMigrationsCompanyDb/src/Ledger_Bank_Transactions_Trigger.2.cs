@@ -1,0 +1,15 @@
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using NetTopologySuite.Geometries;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    [DbContext(typeof(CompanyDbContext))]
+    [Migration("20221007205648_Ledger_Bank_Transactions_Trigger")]
+    public partial class Ledger_Bank_Transactions_Trigger : Migration
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using NetTopologySuite.Geometries;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    [DbContext(typeof(CompanyDbContext))]
+    [Migration("20200513155949_Shuffle_Employee_Fields")]
+    public partial class Shuffle_Employee_Fields : Migration
+    {
+    }
+}

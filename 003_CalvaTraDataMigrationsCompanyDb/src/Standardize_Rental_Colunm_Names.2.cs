@@ -1,0 +1,18 @@
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    [DbContext(typeof(CompanyDbContext))]
+    [Migration("20200331215328_Standardize_Rental_Colunm_Names")]
+    public partial class Standardize_Rental_Colunm_Names : Migration
+    {
+        /// <summary>
+        /// EF Core creates migrations through a public parameterless constructor, so keep this one.
+        /// </summary>
+        public Standardize_Rental_Colunm_Names()
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+#nullable disable
+
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using NetTopologySuite.Geometries;
+
+#nullable disable
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    [DbContext(typeof(CompanyDbContext))]
+    [Migration("20230901142528_Update_PrintChannels_Id_Sequence")]
+    public partial class Update_PrintChannels_Id_Sequence : Migration
+    {
+    }
+}

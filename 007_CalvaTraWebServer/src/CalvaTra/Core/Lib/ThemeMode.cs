@@ -1,0 +1,11 @@
+namespace CalvaTra.Core.Lib
+{
+    /// <summary>
+    /// Light is the default value.
+    /// </summary>
+    public enum ThemeMode
+    {
+        Light,
+        Dark
+    }
+}

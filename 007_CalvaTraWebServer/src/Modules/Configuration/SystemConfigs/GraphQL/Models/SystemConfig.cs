@@ -1,0 +1,6 @@
+namespace CalvaTra.WebServer.Modules.Configuration.SystemConfigs.GraphQL.Models
+{
+    public class SystemConfig
+    {
+    }
+}
