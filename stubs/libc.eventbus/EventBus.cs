@@ -2,7 +2,7 @@
 // every handler of its type that the service provider holds.
 using Microsoft.Extensions.DependencyInjection;
 
-namespace libc.eventbus
+namespace libc.eventbus.Types
 {
     public interface IEvent
     {
@@ -12,6 +12,11 @@ namespace libc.eventbus
     {
         Task Handle(TEvent ev);
     }
+}
+
+namespace libc.eventbus
+{
+    using libc.eventbus.Types;
 
     public class EventBus
     {
