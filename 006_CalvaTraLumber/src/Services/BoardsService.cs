@@ -5,7 +5,7 @@ using CalvaTra.Lumber.Models;
 using CalvaTra.Lumber.Repositories;
 using CalvaTra.Lumber.Validation;
 using CalvaTra.Lumber.Validation.Mappers;
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Validation;
 
 namespace CalvaTra.Lumber.Services

@@ -1,4 +1,4 @@
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Validation;
 using CalvaTra.Core.Modules.Configuration.Validation.Repositories;
 using CalvaTra.Core.Modules.Configuration.Validation.Services;
@@ -18,7 +18,7 @@ public class BoardValidationService : ValidatorServiceBase<Board, BoardValidate,
     /// required-field validators to the ones found by attribute.
     /// </summary>
     public static IEntityDescriptor EntityDescriptor =>
-        new EntityDescriptor("Board", typeof(BoardValidate), typeof(BoardValidationContext), validatorsToAdd: new List<Type>
+        new EntityDescriptor("Board", typeof(BoardValidate), typeof(BoardValidationContext), userDefinedValidatorTypes: new List<Type>
         {
             typeof(UserDefinedValidator),
             typeof(RequiredField)

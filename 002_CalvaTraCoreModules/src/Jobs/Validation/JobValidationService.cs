@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Modules.Jobs.Validation;
 using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Models;

@@ -18,7 +18,7 @@ namespace CalvaTra.Core.Modules.Configuration.Validation.Services
 
     public class EntityDescriptor : IEntityDescriptor
     {
-        public EntityDescriptor(string id, Type entityType, Type validationContextType, IList<string> excludeProperties = null, IList<Type> userDefinedValidatorTypes = null)
+        public EntityDescriptor(string id, Type entityType, Type validationContextType, List<string> excludeProperties = null, List<Type> userDefinedValidatorTypes = null)
         {
             Id = id;
             EntityType = entityType;

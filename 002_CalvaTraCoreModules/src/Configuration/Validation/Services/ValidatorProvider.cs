@@ -1,6 +1,5 @@
 using CalvaTra.API.Validation;
 using CalvaTra.Core.Lib;
-using CalvaTra.DataModels.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,11 +32,12 @@ namespace CalvaTra.Core.Modules.Configuration.Validation.Services
                 foreach (var classType in classTypes)
                 {
                     var prop = classType.GetProperty("Descriptor", BindingFlags.Static | BindingFlags.Public);
-                    if (prop is null)
+                    var attribute = classType.GetCustomAttribute<CalvaTra.API.Validation.Attributes.ValidatorAttribute>();
+                    if (prop is null && attribute is null)
                         throw new NotImplementedException(
                             $"You must implement the static property Descriptor on {classType.Namespace}.{classType.Name}.");
                     // A Descriptor that is not an IValidatorDescriptor is stored as null.
-                    var descriptor = prop.GetValue(null) as IValidatorDescriptor;
+                    var descriptor = prop is null ? attribute : prop.GetValue(null) as IValidatorDescriptor;
                     validators.Add(new ValidatorDetails(classType, descriptor));
                 }
             }

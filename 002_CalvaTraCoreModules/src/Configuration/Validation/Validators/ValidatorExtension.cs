@@ -14,6 +14,9 @@ namespace CalvaTra.Core.Modules.Configuration.Validation.Validators
 
             if (prop == null)
             {
+                var attribute = type.GetCustomAttribute<CalvaTra.API.Validation.Attributes.ValidatorAttribute>();
+                if (attribute != null) return attribute;
+
                 if (type.GetField("Descriptor") != null)
                 {
                     throw new Exception("The descriptor must be a property, not a field in '" + type.Name + "'");

@@ -1,6 +1,6 @@
 using CalvaTra.API.Lib.ActionResults;
 using CalvaTra.API.Lib.Database;
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Models;
 using CalvaTra.Core.Configuration.Events;

@@ -1,4 +1,4 @@
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Models;
 using CalvaTra.Core.Modules.Configuration.Validation.Repositories;

@@ -1,4 +1,4 @@
-using CalvaTra.Core.Lib.ActionResults;
+using CalvaTra.API.Lib.ActionResults;
 using CalvaTra.Core.Modules.Contacts.Names.Validation;
 using CalvaTra.DataModels.Contacts;
 

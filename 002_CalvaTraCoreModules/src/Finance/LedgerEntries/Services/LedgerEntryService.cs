@@ -1,5 +1,5 @@
 using CalvaTra.API.Lib.ActionResults;
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Validation;
 using CalvaTra.Core.Modules.Finance.LedgerEntries.Hydration;
 using CalvaTra.Core.Modules.Finance.LedgerEntries.Models;

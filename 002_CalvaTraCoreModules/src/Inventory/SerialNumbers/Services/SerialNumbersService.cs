@@ -3,7 +3,7 @@ using CalvaTra.API.Lib.Database;
 using CalvaTra.Core.Modules.Inventory.SerialNumbers.Repositories;
 using CalvaTra.Core.Modules.Inventory.SerialNumbers.Validation;
 using CalvaTra.Core.Modules.Inventory.SerialNumbers.Validation.Mappers;
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Validation;
 using CalvaTra.DataModels.Items;
 

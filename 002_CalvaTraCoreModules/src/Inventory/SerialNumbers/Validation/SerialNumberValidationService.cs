@@ -3,7 +3,7 @@ using CalvaTra.Core.Modules.Configuration.Validation.Repositories;
 using CalvaTra.Core.Modules.Configuration.Validation.Services;
 using CalvaTra.Core.Modules.Inventory.SerialNumbers.Validation.Mappers;
 using CalvaTra.Core.Modules.Inventory.SerialNumbers.Validation.Validators;
-using CalvaTra.API.Modules;
+using CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Models;
 using CalvaTra.DataModels.Items;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using CalvaTra.Core.Lib.ActionResults;
+using CalvaTra.API.Lib.ActionResults;
 
 namespace CalvaTra.Core.Modules.Configuration.Validation.Services.Models;
 
@@ -104,7 +104,7 @@ public class ValidationResultList : List<ValidationNotice>
         get
         {
             // Only notices at Error level or above make this level invalid.
-            if (this.Any(v => v.Level >= ValidationNoticeLevel.Error))
+            if (this.Any(v => v.Level >= CalvaTra.API.Validation.ErrorLevel.Error))
             {
                 return false;
             }

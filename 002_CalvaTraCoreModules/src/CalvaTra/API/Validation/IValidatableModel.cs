@@ -1,0 +1,9 @@
+namespace CalvaTra.API.Validation
+{
+    /// <summary>
+    /// Marks a model that validators read.
+    /// </summary>
+    public interface IValidatableModel
+    {
+    }
+}

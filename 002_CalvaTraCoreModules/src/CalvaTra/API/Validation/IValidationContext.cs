@@ -1,0 +1,7 @@
+namespace CalvaTra.API.Validation
+{
+    public interface IValidationContext
+    {
+        EntityState State { get; }
+    }
+}

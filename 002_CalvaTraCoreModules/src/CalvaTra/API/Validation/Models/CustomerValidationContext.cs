@@ -1,0 +1,6 @@
+namespace CalvaTra.API.Validation.Models
+{
+    public class CustomerValidationContext : ValidationContext
+    {
+    }
+}
