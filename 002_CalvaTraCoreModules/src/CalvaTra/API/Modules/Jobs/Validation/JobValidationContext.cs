@@ -1,0 +1,8 @@
+using CalvaTra.API.Validation;
+
+namespace CalvaTra.API.Modules.Jobs.Validation
+{
+    public class JobValidationContext : ValidationContext
+    {
+    }
+}
