@@ -1,5 +1,5 @@
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.LIb.Database;
+using CalvaTra.Core.Lib.Database;
 using CalvaTra.DataModels.Contacts;
 using Microsoft.EntityFrameworkCore;
 using System;

@@ -1,6 +1,6 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.Models;
-using CalvaTra.Core.LIb.Database;
+using CalvaTra.Core.Lib.Database;
 using CalvaTra.Core.Lib.Database;
 using CalvaTra.Core.Lib.Database.SuperSearch;
 using CalvaTra.Core.Lib.Extensions;

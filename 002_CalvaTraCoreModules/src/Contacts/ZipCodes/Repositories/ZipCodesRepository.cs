@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.LIb.Database;
+using CalvaTra.Core.Lib.Database;
 using CalvaTra.DataModels.Contacts;
 using Microsoft.EntityFrameworkCore;
 
