@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.Contacts
+{
+    public class CallerIdCrossReference
+    {
+        public string Id { get; set; }
+    }
+}

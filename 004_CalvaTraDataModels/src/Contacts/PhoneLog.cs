@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.Contacts
+{
+    public class PhoneLog
+    {
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace CalvaTra.DataModels.Contacts
+{
+    public enum ResidentialCommercial
+    {
+        R = 'R',
+        C = 'C'
+    }
+}

@@ -1,0 +1,17 @@
+using CalvaTra.DataModels.Users;
+
+namespace CalvaTra.DataModels.Dashboards
+{
+    public class Dashboard
+    {
+        public string? Id { get; set; }
+    }
+
+    public class DashboardUserGroup
+    {
+        public string? DashboardId { get; set; }
+        public Dashboard? Dashboard { get; set; }
+        public string? UserGroupId { get; set; }
+        public UserGroup? UserGroup { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.Deposits
+{
+    public class CreditCardTransaction
+    {
+        public string? Id { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.FormTemplates.JsonModels
+{
+    public class FieldDefinition
+    {
+        public string? Name { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.Integrations
+{
+    public class Integration
+    {
+        public string? Id { get; set; }
+    }
+}

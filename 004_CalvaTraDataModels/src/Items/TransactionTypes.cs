@@ -1,0 +1,8 @@
+namespace CalvaTra.DataModels.Items
+{
+    public enum TransactionTypes
+    {
+        WorkOrder,
+        PurchaseOrder
+    }
+}

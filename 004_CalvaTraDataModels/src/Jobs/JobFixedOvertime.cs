@@ -1,0 +1,8 @@
+namespace CalvaTra.DataModels.Jobs
+{
+    public enum JobFixedOvertime
+    {
+        Y = 'Y',
+        N = 'N'
+    }
+}

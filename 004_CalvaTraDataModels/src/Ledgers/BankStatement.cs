@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.Ledgers
+{
+    public class BankStatement
+    {
+        public long Id { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.Notifications
+{
+    public class NotificationQueue
+    {
+        public string? Id { get; set; }
+    }
+}

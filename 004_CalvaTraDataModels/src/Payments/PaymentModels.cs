@@ -1,0 +1,9 @@
+namespace CalvaTra.DataModels.Payments
+{
+    /// <summary>
+    /// The payment models' namespace, imported by the ledger models.
+    /// </summary>
+    internal static class PaymentModels
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvaTra.DataModels.Tools
+{
+    public class Tool
+    {
+        public string? Id { get; set; }
+    }
+}
