@@ -49,19 +49,19 @@ namespace CalvaTra.DataModels.Dispatching
         public string? Status { get; set; }
     }
 
-    public class InvoiceShipment : SalesTransactionShipment
+    public class InvoiceShipment : SalesTransactionShipment, ITransactionShipment
     {
         public long InvoiceId { get; set; }
         public Invoice? Invoice { get; set; }
     }
 
-    public class WorkOrderShipment : SalesTransactionShipment
+    public class WorkOrderShipment : SalesTransactionShipment, ITransactionShipment
     {
         public long WorkOrderId { get; set; }
         public WorkOrder? WorkOrder { get; set; }
     }
 
-    public class RentalShipment : BaseModel
+    public class RentalShipment : BaseModel, ITransactionShipment
     {
         public string? Id { get; set; }
         public string? RentalId { get; set; }

@@ -1,0 +1,9 @@
+namespace CalvaTra.DataModels.Dispatching
+{
+    public interface ITransactionShipment
+    {
+        string? Id { get; set; }
+        string? ShipmentId { get; set; }
+        Shipment? Shipment { get; set; }
+    }
+}
