@@ -1,10 +1,11 @@
 namespace CalvaTra.Core.Configuration
 {
     /// <summary>
-    /// The one set of JSON settings the stored configuration values are written and read with.
+    /// The JSON settings stored configuration values are written and read with: the snake_case
+    /// settings of the database's JSON columns.
     /// </summary>
     public static class JsonSerializerSettings
     {
-        public static readonly Newtonsoft.Json.JsonSerializerSettings Settings = new Newtonsoft.Json.JsonSerializerSettings();
+        public static Newtonsoft.Json.JsonSerializerSettings Settings => Database.ValueConversion.ValueConversionExtensions.JsonSerializerSettings;
     }
 }

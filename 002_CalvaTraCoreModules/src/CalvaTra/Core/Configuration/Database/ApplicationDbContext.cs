@@ -49,6 +49,11 @@ public class ApplicationDbContext : IdentityDbContext<User, IdentityRole, string
             userRole.HasOne(ur => ur.Role).WithMany().HasForeignKey(ur => ur.RoleId).IsRequired();
             userRole.HasOne(ur => ur.User).WithMany(u => u.UserRoles).HasForeignKey(ur => ur.UserId).IsRequired();
         });
-        builder.Entity<Company>().HasIndex(c => c.GalaxyCompanyId).IsUnique();
+        builder.Entity<Company>(entity =>
+        {
+            // The previous version's default-user link is not kept.
+            entity.Ignore(c => c.DefaultUsers);
+            entity.HasIndex(c => c.GalaxyCompanyId).IsUnique();
+        });
     }
 }

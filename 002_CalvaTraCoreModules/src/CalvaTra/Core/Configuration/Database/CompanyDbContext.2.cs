@@ -6,7 +6,6 @@ using CalvaTra.Core.Modules.Sales.Invoices.Entities;
 using CalvaTra.Core.Modules.Sales.Invoices.Repositories.Models;
 using CalvaTra.Core.Modules.Sales.Rentals.Entities;
 using CalvaTra.Core.Modules.Sales.WorkOrders.Entities;
-using CalvaTra.Core.Notifications;
 using CalvaTra.DataModels;
 using CalvaTra.DataModels.Accounting;
 using CalvaTra.DataModels.Agreements;

@@ -1,4 +1,4 @@
-using CalvaTra.Core.API.Integration.Providers;
+using CalvaTra.API.Lib.Database;
 using CalvaTra.Core.Configuration.Database.Models;
 using CalvaTra.DataModels;
 using CalvaTra.DataModels.Accounts;

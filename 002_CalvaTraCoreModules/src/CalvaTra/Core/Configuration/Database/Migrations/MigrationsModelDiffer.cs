@@ -11,9 +11,10 @@ public class MigrationsModelDiffer : Microsoft.EntityFrameworkCore.Migrations.In
 {
     public MigrationsModelDiffer(IRelationalTypeMappingSource typeMappingSource,
         IMigrationsAnnotationProvider migrationsAnnotationProvider,
+        IRelationalAnnotationProvider relationalAnnotationProvider,
         IRowIdentityMapFactory rowIdentityMapFactory,
         CommandBatchPreparerDependencies commandBatchPreparerDependencies)
-        : base(typeMappingSource, migrationsAnnotationProvider,
+        : base(typeMappingSource, migrationsAnnotationProvider, relationalAnnotationProvider,
             rowIdentityMapFactory, commandBatchPreparerDependencies)
     {
     }

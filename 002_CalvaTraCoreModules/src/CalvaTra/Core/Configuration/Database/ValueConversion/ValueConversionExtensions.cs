@@ -18,7 +18,7 @@ public static class ValueConversionExtensions
     /// <seealso cref="HasJsonConversion{T}"/>
     /// to be snake cased
     /// </summary>
-    public static JsonSerializerSettings JsonSerializerSettings = new JsonSerializerSettings
+    public static Newtonsoft.Json.JsonSerializerSettings JsonSerializerSettings = new Newtonsoft.Json.JsonSerializerSettings
     {
         ContractResolver = new DefaultContractResolver
         {

@@ -7,6 +7,8 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 public class Company : BaseNamedModel
 {
+    public string Id { get; set; }
+
     private PostgresConnectionInfo? connection;
 
     public string ConnectionString { get; set; }

@@ -7,6 +7,8 @@ namespace CalvaTra.Core.Configuration.Database.Version16.Models;
 
 public class LegacyServer : BaseNamedModel
 {
+    public string Id { get; set; }
+
     public int Number { get; set; }
 
     [DisplayName("FMT")]
