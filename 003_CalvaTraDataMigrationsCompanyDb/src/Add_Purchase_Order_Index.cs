@@ -5,7 +5,6 @@ using Microsoft.EntityFrameworkCore.Metadata;
 using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 using NpgsqlTypes;
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Types.Abstract;
 using CalvaTra.DataMigrations.Lib;
 
 #nullable disable

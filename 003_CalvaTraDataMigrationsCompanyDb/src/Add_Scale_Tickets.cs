@@ -1,8 +1,6 @@
 using Microsoft.EntityFrameworkCore.Migrations;
 using CalvaTra.Core.Configuration.Database;
 using Microsoft.EntityFrameworkCore;
-using DataModels.Models.Master.Financial;
-using DataModels.Models.Scale;
 
 #nullable disable
 

@@ -1,5 +1,4 @@
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Enums;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
