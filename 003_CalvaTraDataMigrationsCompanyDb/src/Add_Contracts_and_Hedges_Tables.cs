@@ -8,6 +8,44 @@ namespace CalvaTra.DataMigrations.CompanyDb;
 public partial class Add_Contracts_and_Hedges_Tables : Migration
 {
     /// <inheritdoc />
+    protected override void Up(MigrationBuilder migrationBuilder)
+    {
+        migrationBuilder.CreateTable(
+            name: "commodity_contract",
+            columns: table => new
+            {
+                id = table.Column<string>(type: "text", nullable: false)
+            },
+            constraints: table =>
+            {
+                table.PrimaryKey("pk_commodity_contract", x => x.id);
+            });
+
+        migrationBuilder.CreateTable(
+            name: "commodity_hedge",
+            columns: table => new
+            {
+                id = table.Column<string>(type: "text", nullable: false)
+            },
+            constraints: table =>
+            {
+                table.PrimaryKey("pk_commodity_hedge", x => x.id);
+            });
+
+        migrationBuilder.CreateTable(
+            name: "commodity_hedge_detail",
+            columns: table => new
+            {
+                id = table.Column<string>(type: "text", nullable: false),
+                line_num = table.Column<int>(type: "integer", nullable: false)
+            },
+            constraints: table =>
+            {
+                table.PrimaryKey("pk_commodity_hedge_detail", x => new { x.id, x.line_num });
+            });
+    }
+
+    /// <inheritdoc />
     protected override void Down(MigrationBuilder migrationBuilder)
     {
             // Rolling back deletes these three tables and every row in them, and nothing here

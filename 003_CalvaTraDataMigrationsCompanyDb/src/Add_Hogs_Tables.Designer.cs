@@ -11,6 +11,66 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     public partial class Add_Hogs_Tables : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.CreateTable(
+                name: "hog_investor",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_hog_investor", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "hog_investor_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<int>(type: "integer", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_hog_investor_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "hog_revenue_and_expense",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_hog_revenue_and_expense", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "hog_sort",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_hog_sort", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "hog_sort_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<int>(type: "integer", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_hog_sort_detail", x => new { x.id, x.line_num });
+                });
+        }
+
         protected override void Down(MigrationBuilder migrationBuilder)
         {
             migrationBuilder.DropTable(

@@ -11,6 +11,215 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     public partial class Add_Investment_Loan_Tables : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.CreateTable(
+                name: "investment_account",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    custodian_name = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    email = table.Column<string>(type: "text", nullable: true),
+                    phone = table.Column<string>(type: "text", nullable: true),
+                    fax = table.Column<string>(type: "text", nullable: true),
+                    alternate_phone = table.Column<string>(type: "text", nullable: true),
+                    ssn = table.Column<string>(type: "text", nullable: true),
+                    spouse_ssn = table.Column<string>(type: "text", nullable: true),
+                    form1099 = table.Column<string>(type: "text", nullable: true),
+                    cash_clearing_account_id = table.Column<int>(type: "integer", nullable: false),
+                    interest_expense_account_id = table.Column<int>(type: "integer", nullable: false),
+                    liability_balance_account_id = table.Column<int>(type: "integer", nullable: false),
+                    setup_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    updated = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    interest_compound_type = table.Column<string>(type: "text", nullable: true),
+                    payment_due_day = table.Column<long>(type: "bigint", nullable: false),
+                    recurring_payment_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    interest_payment_yn = table.Column<string>(type: "text", nullable: true),
+                    survivor_name = table.Column<string>(type: "text", nullable: true),
+                    survivor_address = table.Column<string>(type: "text", nullable: true),
+                    survivor_zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    survivor_zip_ext = table.Column<string>(type: "text", nullable: true),
+                    loan_officer_id = table.Column<string>(type: "text", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    ira_account_number = table.Column<string>(type: "text", nullable: true),
+                    original_loan_amount = table.Column<string>(type: "text", nullable: true),
+                    collateral_description = table.Column<string>(type: "text", nullable: true),
+                    account_type = table.Column<string>(type: "text", nullable: true),
+                    termination_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    collateral_value = table.Column<decimal>(type: "numeric", nullable: false),
+                    collateral_name1 = table.Column<string>(type: "text", nullable: true),
+                    collateral_name2 = table.Column<string>(type: "text", nullable: true),
+                    collateral_street_address = table.Column<string>(type: "text", nullable: true),
+                    collateral_zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    collateral_zip_ext = table.Column<string>(type: "text", nullable: true),
+                    collateral_county = table.Column<string>(type: "text", nullable: true),
+                    collateral_township = table.Column<string>(type: "text", nullable: true),
+                    print_code = table.Column<string>(type: "text", nullable: true),
+                    pay_frequency = table.Column<string>(type: "text", nullable: true),
+                    first_payment_due = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    settlement_company_id = table.Column<string>(type: "text", nullable: true),
+                    birth_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    spouse_birth_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    reserved1 = table.Column<string>(type: "text", nullable: true),
+                    lender_id = table.Column<string>(type: "text", nullable: true),
+                    constituency = table.Column<string>(type: "text", nullable: true),
+                    ucc_lapse_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    loan_quality = table.Column<string>(type: "text", nullable: true),
+                    loan_industry = table.Column<string>(type: "text", nullable: true),
+                    prospectus_state = table.Column<string>(type: "text", nullable: true),
+                    maturity_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    close_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    reserved2 = table.Column<string>(type: "text", nullable: true),
+                    reserved3 = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_investment_account", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "investment_account_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    post_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    principal_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    interest_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    current_interest_rate = table.Column<decimal>(type: "numeric", nullable: false),
+                    transaction_ptr = table.Column<string>(type: "text", nullable: true),
+                    due_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    lender_principal_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    lender_interest_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    lender_interest_discount = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_investment_account_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "investment_transaction",
+                columns: table => new
+                {
+                    id = table.Column<int>(type: "integer", nullable: false),
+                    investment_account_id = table.Column<string>(type: "text", nullable: true),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    new_interest_rate = table.Column<string>(type: "text", nullable: true),
+                    principal_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    principal_account_id = table.Column<int>(type: "integer", nullable: false),
+                    interest_accrued = table.Column<decimal>(type: "numeric", nullable: false),
+                    interest_account_id = table.Column<int>(type: "integer", nullable: false),
+                    transaction_type = table.Column<string>(type: "text", nullable: true),
+                    balance_sheet_account_id = table.Column<int>(type: "integer", nullable: false),
+                    check_number = table.Column<string>(type: "text", nullable: true),
+                    deposit_ledger_id = table.Column<string>(type: "text", nullable: true),
+                    due_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    payment_ledger_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    payee_vendor_id = table.Column<string>(type: "text", nullable: true),
+                    check_memo = table.Column<string>(type: "text", nullable: true),
+                    lender_id = table.Column<string>(type: "text", nullable: true),
+                    lender_discount = table.Column<decimal>(type: "numeric", nullable: false),
+                    past_due_amount = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_investment_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "lender",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    attention = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    email = table.Column<string>(type: "text", nullable: true),
+                    phone = table.Column<string>(type: "text", nullable: true),
+                    fax = table.Column<string>(type: "text", nullable: true),
+                    alternate_phone = table.Column<string>(type: "text", nullable: true),
+                    intrest_rate_discount = table.Column<decimal>(type: "numeric", nullable: false),
+                    interest_pass_through_type = table.Column<string>(type: "text", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    principal_account_id = table.Column<int>(type: "integer", nullable: false),
+                    interest_account_id = table.Column<int>(type: "integer", nullable: false),
+                    liability_account_id = table.Column<int>(type: "integer", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_lender", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "lender_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    investor_principal_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    investor_interest_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    loan_principal_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    loan_interest_balance = table.Column<decimal>(type: "numeric", nullable: false),
+                    loan_interest_discount = table.Column<decimal>(type: "numeric", nullable: false),
+                    investor_interest_discount = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_lender_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "loan_account",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_loan_account", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "loan_account_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_loan_account_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "loan_status",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_loan_status", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "loan_transaction",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_loan_transaction", x => x.id);
+                });
+        }
+
         protected override void Down(MigrationBuilder migrationBuilder)
         {
             migrationBuilder.DropTable(

@@ -11,7 +11,30 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20230403123200_Add_Item_Scans")]
-    partial class Add_Item_Scans
+    partial class Add_Item_Scans : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.CreateTable(
+                name: "item_scan",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    serial = table.Column<string>(type: "text", nullable: true),
+                    lot = table.Column<string>(type: "text", nullable: true),
+                    quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    transaction_type = table.Column<string>(type: "text", nullable: false),
+                    transaction_id = table.Column<int>(type: "integer", nullable: false),
+                    is_merged = table.Column<bool>(type: "boolean", nullable: false),
+                    user_id = table.Column<string>(type: "text", nullable: true),
+                    username = table.Column<string>(type: "text", nullable: true),
+                    item_number = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_item_scan", x => x.id);
+                });
+        }
     }
 }

@@ -11,6 +11,412 @@ using NetTopologySuite.Geometries;
 public partial class New_Ledger_Tables : Migration
 {
     /// <summary>
+    /// Replaces ledger and ledger_detail with ledger_entries and ledger_entry_details and narrows
+    /// the listed bigint columns to integer. Each view over an altered column is dropped before
+    /// the alter and created again after it with the same text.
+    /// </summary>
+    protected override void Up(MigrationBuilder migrationBuilder)
+    {
+        migrationBuilder.DropTable(
+            name: "ledger_detail");
+
+        migrationBuilder.DropTable(
+            name: "ledger");
+
+        migrationBuilder.CreateTable(
+            name: "ledger_entries",
+            columns: table => new
+            {
+                id = table.Column<long>(type: "bigint", nullable: false)
+                    .Annotation("Npgsql:ValueGenerationStrategy", Npgsql.EntityFrameworkCore.PostgreSQL.Metadata.NpgsqlValueGenerationStrategy.IdentityByDefaultColumn),
+                date = table.Column<DateOnly>(type: "date", nullable: false),
+                pay_period_end = table.Column<DateOnly>(type: "date", nullable: true),
+                transaction_type = table.Column<string>(type: "text", nullable: false),
+                check_num = table.Column<string>(type: "text", nullable: true),
+                sequence_id = table.Column<string>(type: "text", nullable: true),
+                external_id = table.Column<string>(type: "text", nullable: true),
+                status = table.Column<string>(type: "text", nullable: true),
+                name_id = table.Column<string>(type: "text", nullable: true),
+                customer_id = table.Column<string>(type: "text", nullable: true),
+                vendor_id = table.Column<string>(type: "text", nullable: true),
+                employee_id = table.Column<string>(type: "text", nullable: true)
+            },
+            constraints: table =>
+            {
+                table.PrimaryKey("pk_ledger_entries", x => x.id);
+            });
+
+        migrationBuilder.CreateTable(
+            name: "ledger_entry_details",
+            columns: table => new
+            {
+                id = table.Column<long>(type: "bigint", nullable: false)
+                    .Annotation("Npgsql:ValueGenerationStrategy", Npgsql.EntityFrameworkCore.PostgreSQL.Metadata.NpgsqlValueGenerationStrategy.IdentityByDefaultColumn),
+                ledger_entry_id = table.Column<long>(type: "bigint", nullable: false),
+                line_num = table.Column<int>(type: "integer", nullable: false),
+                gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                department_id = table.Column<string>(type: "text", nullable: true),
+                location_id = table.Column<string>(type: "text", nullable: true),
+                job_id = table.Column<string>(type: "text", nullable: true),
+                payroll_category_id = table.Column<string>(type: "text", nullable: true),
+                serial_number_id = table.Column<string>(type: "text", nullable: true),
+                debit_amount = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                credit_amount = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                unit = table.Column<string>(type: "text", nullable: true),
+                price = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                comment = table.Column<string>(type: "text", nullable: true),
+                tags = table.Column<string>(type: "text", nullable: true),
+                bank_statement_id = table.Column<long>(type: "bigint", nullable: true),
+                bill_detail_id = table.Column<long>(type: "bigint", nullable: true),
+                is_internal = table.Column<bool>(type: "boolean", nullable: false)
+            },
+            constraints: table =>
+            {
+                table.PrimaryKey("pk_ledger_entry_details", x => x.id);
+                table.ForeignKey(
+                    name: "fk_ledger_entry_details_ledger_entries_ledger_entry_id",
+                    column: x => x.ledger_entry_id,
+                    principalTable: "ledger_entries",
+                    principalColumn: "id",
+                    onDelete: ReferentialAction.Cascade);
+                table.ForeignKey(
+                    name: "fk_ledger_entry_details_department_department_id",
+                    column: x => x.department_id,
+                    principalTable: "department",
+                    principalColumn: "id",
+                    onDelete: ReferentialAction.Restrict);
+            });
+
+        migrationBuilder.RenameColumn(
+            name: "available1",
+            table: "gl_account",
+            newName: "account_class_id");
+
+        migrationBuilder.AlterColumn<int>(
+            name: "gl_adder",
+            table: "customer_type",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "line_num",
+            table: "deposit_detail",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "fed_dependents",
+            table: "employee",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.Sql("DROP VIEW print_invoice_details");
+
+        migrationBuilder.AlterColumn<int>(
+            name: "line_num",
+            table: "invoice_detail",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.Sql(@"
+CREATE VIEW print_invoice_details AS
+SELECT d.id, line_num, item.id AS item_id, COALESCE(description, d.item_id) AS description,
+    d.unit, pm.print_mode,
+    qar.ordered_quantity, qar.shipped_quantity,
+    qar.list_price, qar.sell_price, qar.amount, 
+    CASE WHEN cost <> 0 THEN cost END AS cost, 
+    CASE WHEN gl_account_id <> 0 THEN gl_account_id END AS gl_account_id, 
+    taxable_and_weight ->> 'taxable' AS taxable, 
+    CASE WHEN REPLACE(taxable_and_weight ->> 'weight', ' ', '') <> '' THEN (taxable_and_weight ->> 'weight')::numeric END AS weight,
+    quote_pricing ->> 'group_id' AS group_id, 
+    quote_pricing ->> 'is_auto_ordered' AS is_auto_ordered, 
+    quote_pricing ->> 'is_priced_by_item' AS is_priced_by_item, 
+    quote_pricing ->> 'is_revision_changed' AS is_revision_changed, 
+    CASE WHEN job_class_id_and_serial_numbers ->> 'JobClassId' <> '' THEN job_class_id_and_serial_numbers ->> 'JobClassId' END AS job_class_id,
+    job_class_id_and_serial_numbers -> 'lot_numbers' AS lot_numbers,
+    job_class_id_and_serial_numbers -> 'serial_numbers' AS serial_numbers
+FROM invoice_detail AS d
+LEFT JOIN unit_print_modes ON unit_print_modes.id = d.unit
+LEFT JOIN item ON item.id = d.item_id,
+LATERAL (SELECT COALESCE(print_mode, 'Print') AS print_mode) pm,
+LATERAL 
+    (SELECT
+        CASE WHEN pm.print_mode NOT LIKE '%Amount%' THEN CASE WHEN amount <> 0 THEN amount END END AS amount, 
+        CASE WHEN pm.print_mode NOT LIKE '%Price%' THEN CASE WHEN d.list_price <> 0 THEN d.list_price END END AS list_price, 
+        CASE WHEN pm.print_mode NOT LIKE '%Price%' THEN CASE WHEN sell_price <> 0 THEN sell_price END END AS sell_price, 
+        CASE WHEN pm.print_mode NOT LIKE '%Quantity%' THEN CASE WHEN sell_quantity <> 0 THEN sell_quantity END END AS shipped_quantity, 
+        CASE WHEN pm.print_mode NOT LIKE '%Quantity%' THEN CASE WHEN ordered_quantity <> 0 THEN ordered_quantity END END AS ordered_quantity
+    ) qar
+WHERE pm.print_mode <> 'Hide';
+			");
+
+        migrationBuilder.AlterColumn<int>(
+            name: "lead_time",
+            table: "item",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "change_orders",
+            table: "job",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "times_backordered",
+            table: "purchase_order",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "line_num",
+            table: "purchase_order_detail",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "quantity_of_labels",
+            table: "purchase_order_detail",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.Sql("DROP VIEW sales_orders_view");
+        migrationBuilder.Sql("DROP VIEW sales_order_line_items_view");
+
+        migrationBuilder.AlterColumn<int>(
+            name: "line_num",
+            table: "sales_order_line_items",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.Sql(@"
+CREATE VIEW sales_order_line_items_view AS
+SELECT li.*
+FROM sales_order_line_items li
+");
+
+        migrationBuilder.Sql(@"
+CREATE VIEW sales_orders_view AS
+SELECT s.*, COALESCE(i.order_total, 0) order_total
+FROM sales_orders s
+	LEFT JOIN (
+		SELECT sales_order_id, SUM(amount) order_total
+		FROM sales_order_line_items_view
+		GROUP BY sales_order_id
+	) i ON i.sales_order_id = s.id
+");
+
+        migrationBuilder.AlterColumn<int>(
+            name: "apgl_adder",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "auto_backup_user_number",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "current_period_number",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "department_start_number",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "fc_days",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "fc_days_free",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "number_of_ar_invoices",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "ot_per_days",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "ot_per_end_day",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "paycheck_sequence_number",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "periods_per_year",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "subcontract_adder",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "year_beginning_field_number",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "year_end_month",
+            table: "system_setup",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.AlterColumn<int>(
+            name: "orig_net_days",
+            table: "vendor",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.Sql("DROP VIEW print_work_order_details");
+
+        migrationBuilder.AlterColumn<int>(
+            name: "line_num",
+            table: "work_order_detail",
+            type: "integer",
+            nullable: false,
+            oldClrType: typeof(long),
+            oldType: "bigint",
+            oldNullable: false);
+
+        migrationBuilder.Sql(@"
+CREATE VIEW print_work_order_details AS
+SELECT d.id, line_num, item.id AS item_id, COALESCE(description, d.item_id) AS description,
+    d.unit, pm.print_mode,
+    qar.ordered_quantity, qar.shipped_quantity,
+    qar.list_price, qar.sell_price, qar.amount, 
+    CASE WHEN cost <> 0 THEN cost END AS cost, 
+    CASE WHEN gl_account_id <> 0 THEN gl_account_id END AS gl_account_id, 
+    taxable_and_weight ->> 'taxable' AS taxable, 
+    CASE WHEN REPLACE(taxable_and_weight ->> 'weight', ' ', '') <> '' THEN (taxable_and_weight ->> 'weight')::numeric END AS weight,
+    quote_pricing ->> 'group_id' AS group_id, 
+    quote_pricing ->> 'is_auto_ordered' AS is_auto_ordered, 
+    quote_pricing ->> 'is_priced_by_item' AS is_priced_by_item, 
+    quote_pricing ->> 'is_revision_changed' AS is_revision_changed, 
+    CASE WHEN job_class_id_and_serial_numbers ->> 'JobClassId' <> '' THEN job_class_id_and_serial_numbers ->> 'JobClassId' END AS job_class_id,
+    job_class_id_and_serial_numbers -> 'lot_numbers' AS lot_numbers,
+    job_class_id_and_serial_numbers -> 'serial_numbers' AS serial_numbers
+FROM work_order_detail AS d
+LEFT JOIN unit_print_modes ON unit_print_modes.id = d.unit
+LEFT JOIN item ON item.id = d.item_id,
+LATERAL (SELECT COALESCE(print_mode, 'Print') AS print_mode) pm,
+LATERAL 
+    (SELECT
+        CASE WHEN pm.print_mode NOT LIKE '%Amount%' THEN CASE WHEN amount <> 0 THEN amount END END AS amount, 
+        CASE WHEN pm.print_mode NOT LIKE '%Price%' THEN CASE WHEN d.list_price <> 0 THEN d.list_price END END AS list_price, 
+        CASE WHEN pm.print_mode NOT LIKE '%Price%' THEN CASE WHEN sell_price <> 0 THEN sell_price END END AS sell_price, 
+        CASE WHEN pm.print_mode NOT LIKE '%Quantity%' THEN CASE WHEN sell_quantity <> 0 THEN sell_quantity END END AS shipped_quantity, 
+        CASE WHEN pm.print_mode NOT LIKE '%Quantity%' THEN CASE WHEN ordered_quantity <> 0 THEN ordered_quantity END END AS ordered_quantity
+    ) qar
+WHERE pm.print_mode <> 'Hide';
+			");
+    }
+
+    /// <summary>
     /// Reverses the ledger migration. PostgreSQL will not change the type of a column that a view
     /// reads. So each view over an altered column is dropped first, then the column is widened,
     /// then the view is created again with the same text. Keep that bracket when moving steps.
