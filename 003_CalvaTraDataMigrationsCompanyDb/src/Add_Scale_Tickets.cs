@@ -1,6 +1,8 @@
 using Microsoft.EntityFrameworkCore.Migrations;
 using CalvaTra.Core.Configuration.Database;
 using Microsoft.EntityFrameworkCore;
+using DataModels.Models.Master.Financial;
+using DataModels.Models.Scale;
 
 #nullable disable
 

@@ -53,7 +53,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<long>(type: "bigint", nullable: false),
-                    text = table.Column<string>(type: "text", nullable: true)
+                    terms = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -66,7 +66,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<long>(type: "bigint", nullable: false),
-                    text = table.Column<string>(type: "text", nullable: true)
+                    terms = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {

@@ -1,0 +1,1987 @@
+using System;
+using CalvaTra.Core.Configuration.Database;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using NpgsqlTypes;
+
+#nullable disable
+
+namespace CalvaTra.DataMigrations.CompanyDb
+{
+    /// <summary>
+    /// The company schema as of version 15.18: the tables, columns, keys, functions and views that
+    /// the later migrations find in place. An imported database starts from this migration.
+    /// </summary>
+    [DbContext(typeof(CompanyDbContext))]
+    [Migration("20200201201736_Initialize_Version_15.18_Database")]
+    public partial class Initialize_Version_15_18_Database : Migration
+    {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AlterDatabase()
+                .Annotation("Npgsql:PostgresExtension:citext", ",,")
+                .Annotation("Npgsql:PostgresExtension:pg_trgm", ",,")
+                .Annotation("Npgsql:PostgresExtension:postgis", ",,")
+                .Annotation("Npgsql:Enum:item_serialization_mode", "NotRequired,SerialNumber");
+
+            migrationBuilder.CreateTable(
+                name: "item",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    lead_time = table.Column<long>(type: "bigint", nullable: false),
+                    unit = table.Column<string>(type: "text", nullable: true),
+                    list_price = table.Column<decimal?>(type: "numeric", nullable: true),
+                    sale_gl_account_id = table.Column<long?>(type: "bigint", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_item", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rentals",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    shipping_customer_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rentals", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_details",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    price = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_details", x => x.id);
+                    table.ForeignKey(
+                        name: "fk_rental_details_rentals_rental_id",
+                        column: x => x.rental_id,
+                        principalTable: "rentals",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_surcharges",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    charge = table.Column<decimal?>(type: "numeric", nullable: true),
+                    quantity = table.Column<int>(type: "integer", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_surcharges", x => x.id);
+                    table.ForeignKey(
+                        name: "fk_rental_surcharges_rentals_rental_id",
+                        column: x => x.rental_id,
+                        principalTable: "rentals",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_contract_signatures",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    rental_id = table.Column<long?>(type: "bigint", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_contract_signatures", x => x.id);
+                    table.ForeignKey(
+                        name: "fk_rental_contract_signatures_rentals_rental_id",
+                        column: x => x.rental_id,
+                        principalTable: "rentals",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_item_logs",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    rental_id = table.Column<long?>(type: "bigint", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_item_logs", x => x.id);
+                    table.ForeignKey(
+                        name: "fk_rental_item_logs_rentals_rental_id",
+                        column: x => x.rental_id,
+                        principalTable: "rentals",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "sms_messages",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_sms_messages", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "gl_account",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    statement1type = table.Column<string>(type: "text", nullable: true),
+                    statement2type = table.Column<string>(type: "text", nullable: true),
+                    statement3type = table.Column<string>(type: "text", nullable: true),
+                    available0 = table.Column<string>(type: "text", nullable: true),
+                    available1 = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_gl_account", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "customer",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    ship_residential_commercial = table.Column<string>(type: "text", nullable: true),
+                    attention = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    office_phone = table.Column<string>(type: "text", nullable: true),
+                    home_phone = table.Column<string>(type: "text", nullable: true),
+                    email = table.Column<string>(type: "text", nullable: true),
+                    print_code = table.Column<string>(type: "text", nullable: true),
+                    message1 = table.Column<string>(type: "text", nullable: true),
+                    message2 = table.Column<string>(type: "text", nullable: true),
+                    message3 = table.Column<string>(type: "text", nullable: true),
+                    alert = table.Column<string>(type: "text", nullable: true),
+                    contact_person = table.Column<string>(type: "text", nullable: true),
+                    fax = table.Column<string>(type: "text", nullable: true),
+                    secondary_address = table.Column<string>(type: "text", nullable: true),
+                    ship_address2 = table.Column<string>(type: "text", nullable: true),
+                    ship_address3 = table.Column<string>(type: "text", nullable: true),
+                    ship_address4 = table.Column<string>(type: "text", nullable: true),
+                    mail_invoice = table.Column<string>(type: "text", nullable: true),
+                    customer_type_id = table.Column<string>(type: "text", nullable: true),
+                    ship_to_name_id = table.Column<string>(type: "text", nullable: true),
+                    new_customer_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_customer", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "customer_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    balance = table.Column<decimal?>(type: "numeric", nullable: true),
+                    order_deposits = table.Column<decimal?>(type: "numeric", nullable: true),
+                    non_invoice_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_customer_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "invoice",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    customer_id = table.Column<string>(type: "text", nullable: true),
+                    ship_to_name_id = table.Column<string>(type: "text", nullable: true),
+                    slip_number = table.Column<string>(type: "text", nullable: true),
+                    salesperson_id = table.Column<string>(type: "text", nullable: true),
+                    tax_status = table.Column<string>(type: "text", nullable: true),
+                    ship_via = table.Column<string>(type: "text", nullable: true),
+                    customer_po_number = table.Column<string>(type: "text", nullable: true),
+                    orig_order_id = table.Column<long?>(type: "bigint", nullable: true),
+                    order_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    terms = table.Column<string>(type: "text", nullable: true),
+                    total_invoice = table.Column<decimal?>(type: "numeric", nullable: true),
+                    total_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    back_order_amount_held = table.Column<decimal?>(type: "numeric", nullable: true),
+                    due_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    discount_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    discount_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    delivery_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    date_back_ordered = table.Column<DateTime?>(type: "date", nullable: true),
+                    job_id = table.Column<string>(type: "text", nullable: true),
+                    @operator = table.Column<string>(type: "text", nullable: true),
+                    forms = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_invoice", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "deposit",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    customer_id = table.Column<string>(type: "text", nullable: true),
+                    amount_not_applied = table.Column<decimal?>(type: "numeric", nullable: true),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    tendered_details = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_deposit", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "deposit_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    discount_earned = table.Column<string>(type: "text", nullable: true),
+                    payment_applied = table.Column<decimal?>(type: "numeric", nullable: true),
+                    discount_applied = table.Column<decimal?>(type: "numeric", nullable: true),
+                    invoice_id = table.Column<long?>(type: "bigint", nullable: true),
+                    invoice_balance = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_deposit_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "system_setup",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    year_end_month = table.Column<long>(type: "bigint", nullable: false),
+                    year_beginning_field_number = table.Column<long>(type: "bigint", nullable: false),
+                    subcontract_adder = table.Column<long>(type: "bigint", nullable: false),
+                    periods_per_year = table.Column<long>(type: "bigint", nullable: false),
+                    paycheck_sequence_number = table.Column<long>(type: "bigint", nullable: false),
+                    ot_per_end_day = table.Column<long>(type: "bigint", nullable: false),
+                    ot_per_days = table.Column<long>(type: "bigint", nullable: false),
+                    number_of_ar_invoices = table.Column<long>(type: "bigint", nullable: false),
+                    fc_days_free = table.Column<long>(type: "bigint", nullable: false),
+                    fc_days = table.Column<long>(type: "bigint", nullable: false),
+                    department_start_number = table.Column<long>(type: "bigint", nullable: false),
+                    current_period_number = table.Column<long>(type: "bigint", nullable: false),
+                    auto_backup_user_number = table.Column<long>(type: "bigint", nullable: false),
+                    apgl_adder = table.Column<long>(type: "bigint", nullable: false),
+                    customer_company_id_format = table.Column<string>(type: "text", nullable: true),
+                    customer_person_id_format = table.Column<string>(type: "text", nullable: true),
+                    employee_id_format = table.Column<string>(type: "text", nullable: true),
+                    name_company_id_format = table.Column<string>(type: "text", nullable: true),
+                    name_person_id_format = table.Column<string>(type: "text", nullable: true),
+                    vendor_company_id_format = table.Column<string>(type: "text", nullable: true),
+                    vendor_person_id_format = table.Column<string>(type: "text", nullable: true),
+                    ar_invoice_message = table.Column<string>(type: "text", nullable: true),
+                    sale_start_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    customer_type = table.Column<string>(type: "text", nullable: true),
+                    ap_ledger_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    payroll_cash_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    bank1gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    bank2gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    bank3gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    bank4gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    bank5gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    department_multiplier = table.Column<long?>(type: "bigint", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_system_setup", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "gl_account_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    post_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    mtd_total = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month1 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month2 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month3 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month4 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month5 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month6 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month7 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month8 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month9 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month10 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month11 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month12 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month13 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month14 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month15 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month16 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month17 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month18 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month19 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month20 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month21 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month22 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month23 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month24 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month25 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month26 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month27 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month28 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_ytd = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior2year = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_gl_account_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_a_transaction",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_a_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_a_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_a_transaction_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_b_transaction",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_b_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_b_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_b_transaction_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_c_transaction",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_c_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_c_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_c_transaction_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_d_transaction",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_d_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_d_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_d_transaction_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_e_transaction",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_e_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_e_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_e_transaction_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_f_transaction",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_f_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_f_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_f_transaction_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_g_transaction",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_g_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_g_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_g_transaction_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "employee",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    attention = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    ss = table.Column<string>(type: "text", nullable: true),
+                    drivers_license_id = table.Column<string>(type: "text", nullable: true),
+                    phone = table.Column<string>(type: "text", nullable: true),
+                    workman_comp_id = table.Column<string>(type: "text", nullable: true),
+                    apprentice_rate = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                    fed_dependents = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_employee", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "item_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    prior_bough_quantity = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_item_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "reports",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_reports", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "report_stylesheets",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_report_stylesheets", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "report_category_links",
+                columns: table => new
+                {
+                    report_id = table.Column<string>(type: "text", nullable: false),
+                    category_id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_report_category_links", x => new { x.report_id, x.category_id });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "report_categories",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_report_categories", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "bill",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    pay_code = table.Column<string>(type: "text", nullable: true),
+                    date_received = table.Column<DateTime?>(type: "date", nullable: true),
+                    control_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    total_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    terms = table.Column<string>(type: "jsonb", nullable: true),
+                    price_update_id = table.Column<string>(type: "text", nullable: true),
+                    job_id = table.Column<string>(type: "text", nullable: true),
+                    po_id = table.Column<string>(type: "text", nullable: true),
+                    ship_to_code = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_bill", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "bill_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_bill_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "bill_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    freight_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    lot_serial_numbers = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_bill_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "accounts_payable_check",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    check_id = table.Column<string>(type: "text", nullable: true),
+                    printed_check_id0 = table.Column<string>(type: "text", nullable: true),
+                    record0id = table.Column<string>(type: "text", nullable: true),
+                    record1id = table.Column<string>(type: "text", nullable: true),
+                    table0id = table.Column<string>(type: "text", nullable: true),
+                    table1id = table.Column<string>(type: "text", nullable: true),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_accounts_payable_check", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "vendor",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    attention = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    email = table.Column<string>(type: "text", nullable: true),
+                    phone = table.Column<string>(type: "text", nullable: true),
+                    print_code = table.Column<string>(type: "text", nullable: true),
+                    fed_id = table.Column<string>(type: "text", nullable: true),
+                    fica_id = table.Column<string>(type: "text", nullable: true),
+                    salesperson = table.Column<string>(type: "text", nullable: true),
+                    salesperson_phone = table.Column<string>(type: "text", nullable: true),
+                    fax = table.Column<string>(type: "text", nullable: true),
+                    salesperson_fax = table.Column<string>(type: "text", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    secondary_address = table.Column<string>(type: "text", nullable: true),
+                    salutation = table.Column<string>(type: "text", nullable: true),
+                    last = table.Column<string>(type: "text", nullable: true),
+                    first = table.Column<string>(type: "text", nullable: true),
+                    middle = table.Column<string>(type: "text", nullable: true),
+                    township = table.Column<string>(type: "text", nullable: true),
+                    county = table.Column<string>(type: "text", nullable: true),
+                    orig_net_days = table.Column<long>(type: "bigint", nullable: false),
+                    ship_residential_commercial = table.Column<string>(type: "text", nullable: true),
+                    delete_po = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_vendor", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "invoice_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    unit = table.Column<string>(type: "text", nullable: true),
+                    cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    taxable_and_weight = table.Column<string>(type: "jsonb", nullable: true),
+                    quote_pricing = table.Column<string>(type: "jsonb", nullable: true),
+                    job_class_id_and_serial_numbers = table.Column<string>(type: "jsonb", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    list_price = table.Column<decimal?>(type: "numeric", nullable: true),
+                    sell_price = table.Column<decimal?>(type: "numeric", nullable: true),
+                    sell_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    ordered_quantity = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_invoice_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "work_order",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    customer_id = table.Column<string>(type: "text", nullable: true),
+                    ship_to_name_id = table.Column<string>(type: "text", nullable: true),
+                    slip_number = table.Column<string>(type: "text", nullable: true),
+                    salesperson_id = table.Column<string>(type: "text", nullable: true),
+                    tax_status = table.Column<string>(type: "text", nullable: true),
+                    ship_via = table.Column<string>(type: "text", nullable: true),
+                    customer_po_number = table.Column<string>(type: "text", nullable: true),
+                    orig_order_id = table.Column<long?>(type: "bigint", nullable: true),
+                    order_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    terms = table.Column<string>(type: "text", nullable: true),
+                    total_invoice = table.Column<decimal?>(type: "numeric", nullable: true),
+                    total_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    back_order_amount_held = table.Column<decimal?>(type: "numeric", nullable: true),
+                    due_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    discount_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    discount_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    delivery_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    date_back_ordered = table.Column<DateTime?>(type: "date", nullable: true),
+                    job_id = table.Column<string>(type: "text", nullable: true),
+                    @operator = table.Column<string>(type: "text", nullable: true),
+                    forms = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_work_order", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "work_order_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    unit = table.Column<string>(type: "text", nullable: true),
+                    cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    taxable_and_weight = table.Column<string>(type: "jsonb", nullable: true),
+                    quote_pricing = table.Column<string>(type: "jsonb", nullable: true),
+                    job_class_id_and_serial_numbers = table.Column<string>(type: "jsonb", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    list_price = table.Column<decimal?>(type: "numeric", nullable: true),
+                    sell_price = table.Column<decimal?>(type: "numeric", nullable: true),
+                    sell_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    ordered_quantity = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_work_order_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "form1099",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    dividend = table.Column<decimal?>(type: "numeric", nullable: true),
+                    w2amount = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_form1099", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_bank_transactions",
+                columns: table => new
+                {
+                    ledger = table.Column<int>(type: "integer", nullable: false),
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    ledger_type = table.Column<string>(type: "text", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    employee_id = table.Column<string>(type: "text", nullable: true),
+                    paycheck_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    bank_statement_id = table.Column<long?>(type: "bigint", nullable: true),
+                    is_internal = table.Column<bool>(type: "boolean", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_bank_transactions", x => new { x.ledger, x.id, x.ledger_type });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "paycheck",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    check_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    employee_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_paycheck", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "bank_statements",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    start_balance = table.Column<decimal?>(type: "numeric", nullable: true),
+                    end_balance = table.Column<decimal?>(type: "numeric", nullable: true),
+                    debits = table.Column<decimal?>(type: "numeric", nullable: true),
+                    credits = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_bank_statements", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "loads",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_loads", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "shipments",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    load_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_shipments", x => x.id);
+                    table.ForeignKey(
+                        name: "fk_shipments_loads_load_id",
+                        column: x => x.load_id,
+                        principalTable: "loads",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "shipment_logs",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    shipment_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_shipment_logs", x => x.id);
+                    table.ForeignKey(
+                        name: "fk_shipment_logs_shipments_shipment_id",
+                        column: x => x.shipment_id,
+                        principalTable: "shipments",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "scale_ticket",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    vehicle_license = table.Column<string>(type: "text", nullable: true),
+                    trailer_license = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_scale_ticket", x => x.id);
+                    table.ForeignKey(
+                        name: "fk_scale_ticket_item_item_id",
+                        column: x => x.item_id,
+                        principalTable: "item",
+                        principalColumn: "id",
+                        onDelete: ReferentialAction.Restrict);
+                });
+
+            migrationBuilder.CreateIndex(
+                name: "ix_scale_ticket_item_id",
+                table: "scale_ticket",
+                column: "item_id");
+
+            migrationBuilder.CreateTable(
+                name: "time_card_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    work_class = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_time_card_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "job",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    work_class = table.Column<string>(type: "text", nullable: true),
+                    change_orders = table.Column<long>(type: "bigint", nullable: false),
+                    customer_id = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_job", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "work_order_dates",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    row_version = table.Column<byte[]>(type: "bytea", nullable: true),
+                    work_order_id = table.Column<long>(type: "bigint", nullable: false),
+                    work_order_detail_id = table.Column<string>(type: "text", nullable: true),
+                    type = table.Column<string>(type: "text", nullable: true),
+                    start_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    end_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    weight = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_work_order_dates", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "invoice_dates",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    row_version = table.Column<byte[]>(type: "bytea", nullable: true),
+                    invoice_id = table.Column<long>(type: "bigint", nullable: false),
+                    invoice_detail_id = table.Column<string>(type: "text", nullable: true),
+                    type = table.Column<string>(type: "text", nullable: true),
+                    start_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    end_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    weight = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_invoice_dates", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "customer_type",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    privilege_codes = table.Column<string>(type: "text", nullable: true),
+                    gl_adder = table.Column<long>(type: "bigint", nullable: false),
+                    default_sale_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    spare0 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    default_terms = table.Column<string>(type: "text", nullable: true),
+                    ar_discount_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    hold_back_order_amount = table.Column<string>(type: "text", nullable: true),
+                    ar_prepayment_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    special_discount_level = table.Column<string>(type: "text", nullable: true),
+                    dealer_customer_id = table.Column<string>(type: "text", nullable: true),
+                    spare1 = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_customer_type", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "invoice_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_invoice_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "work_order_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_work_order_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "invoice_shipments",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    invoice_id = table.Column<long>(type: "bigint", nullable: false),
+                    shipment_id = table.Column<string>(type: "text", nullable: true),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    row_version = table.Column<byte[]>(type: "bytea", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_invoice_shipments", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "work_order_shipments",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    work_order_id = table.Column<long>(type: "bigint", nullable: false),
+                    shipment_id = table.Column<string>(type: "text", nullable: true),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    row_version = table.Column<byte[]>(type: "bytea", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_work_order_shipments", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "zip_code",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    city = table.Column<string>(type: "text", nullable: true),
+                    state = table.Column<string>(type: "text", nullable: true),
+                    country = table.Column<string>(type: "text", nullable: true),
+                    county = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_zip_code", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "name",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    full_name = table.Column<string>(type: "text", nullable: true),
+                    ship_residential_commercial = table.Column<string>(type: "text", nullable: true),
+                    attention = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    phone = table.Column<string>(type: "text", nullable: true),
+                    email = table.Column<string>(type: "text", nullable: true),
+                    print_code = table.Column<string>(type: "text", nullable: true),
+                    title = table.Column<string>(type: "text", nullable: true),
+                    greeting_name = table.Column<string>(type: "text", nullable: true),
+                    comment = table.Column<string>(type: "text", nullable: true),
+                    fax = table.Column<string>(type: "text", nullable: true),
+                    contact_person = table.Column<string>(type: "text", nullable: true),
+                    fed_id = table.Column<string>(type: "text", nullable: true),
+                    secondary_address = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_name", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "salesperson",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    phone = table.Column<string>(type: "text", nullable: true),
+                    extension = table.Column<string>(type: "text", nullable: true),
+                    default_commission_code = table.Column<string>(type: "text", nullable: true),
+                    commission_code_a = table.Column<string>(type: "text", nullable: true),
+                    commission_code_b = table.Column<string>(type: "text", nullable: true),
+                    commission_code_c = table.Column<string>(type: "text", nullable: true),
+                    commission_code_d = table.Column<string>(type: "text", nullable: true),
+                    commission_code_e = table.Column<string>(type: "text", nullable: true),
+                    commission_code_f = table.Column<string>(type: "text", nullable: true),
+                    commission_code_g = table.Column<string>(type: "text", nullable: true),
+                    commission_code_h = table.Column<string>(type: "text", nullable: true),
+                    commission_code_i = table.Column<string>(type: "text", nullable: true),
+                    commission_code_j = table.Column<string>(type: "text", nullable: true),
+                    commission_code_k = table.Column<string>(type: "text", nullable: true),
+                    commission_code_l = table.Column<string>(type: "text", nullable: true),
+                    commission_code_m = table.Column<string>(type: "text", nullable: true),
+                    commission_code_n = table.Column<string>(type: "text", nullable: true),
+                    commission_code_o = table.Column<string>(type: "text", nullable: true),
+                    commission_code_p = table.Column<string>(type: "text", nullable: true),
+                    commission_code_q = table.Column<string>(type: "text", nullable: true),
+                    commission_code_r = table.Column<string>(type: "text", nullable: true),
+                    commission_code_s = table.Column<string>(type: "text", nullable: true),
+                    commission_code_t = table.Column<string>(type: "text", nullable: true),
+                    commission_code_u = table.Column<string>(type: "text", nullable: true),
+                    commission_code_v = table.Column<string>(type: "text", nullable: true),
+                    commission_code_w = table.Column<string>(type: "text", nullable: true),
+                    commission_code_x = table.Column<string>(type: "text", nullable: true),
+                    commission_code_y = table.Column<string>(type: "text", nullable: true),
+                    commission_code_z = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_salesperson", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "configurations",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    module = table.Column<string>(type: "text", nullable: false),
+                    @namespace = table.Column<string>(type: "text", nullable: false),
+                    key = table.Column<string>(type: "text", nullable: false),
+                    value = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_configurations", x => new { x.id, x.module, x.@namespace, x.key });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "serial_number",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_serial_number", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    available1 = table.Column<string>(type: "text", nullable: true),
+                    available2 = table.Column<string>(type: "text", nullable: true),
+                    date = table.Column<DateTime?>(type: "date", nullable: true),
+                    reversing_entry_id = table.Column<long>(type: "bigint", nullable: false),
+                    modified_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    br_id = table.Column<string>(type: "text", nullable: true),
+                    vendor_number = table.Column<string>(type: "text", nullable: true),
+                    company_number = table.Column<string>(type: "text", nullable: true),
+                    ledger_type = table.Column<string>(type: "text", nullable: true),
+                    employee_number = table.Column<string>(type: "text", nullable: true),
+                    total = table.Column<string>(type: "text", nullable: true),
+                    original_amount = table.Column<string>(type: "text", nullable: true),
+                    customer_number = table.Column<string>(type: "text", nullable: true),
+                    reference_id = table.Column<long>(type: "bigint", nullable: false),
+                    available4 = table.Column<string>(type: "text", nullable: true),
+                    adopted_date = table.Column<DateTime?>(type: "date", nullable: true),
+                    system_generated = table.Column<string>(type: "text", nullable: true),
+                    survey_response_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    br_id = table.Column<string>(type: "text", nullable: true),
+                    reference_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    total = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                    original_amount = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                    available1 = table.Column<string>(type: "text", nullable: true),
+                    available2 = table.Column<string>(type: "text", nullable: true),
+                    exchange_rate = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                    gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    tax_amount = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    available3 = table.Column<string>(type: "text", nullable: true),
+                    base_amount = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
+                    company_id = table.Column<string>(type: "text", nullable: true),
+                    company_class_id = table.Column<string>(type: "text", nullable: true),
+                    department_id = table.Column<string>(type: "text", nullable: true),
+                    name_class_id = table.Column<string>(type: "text", nullable: true),
+                    transaction_class_id = table.Column<string>(type: "text", nullable: true),
+                    adopted_date = table.Column<string>(type: "text", nullable: true),
+                    original_base_amount = table.Column<string>(type: "text", nullable: true),
+                    mapped_account_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_detail", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "department",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_department", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "purchase_order",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    times_backordered = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_purchase_order", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "purchase_order_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    receive_flag = table.Column<string>(type: "text", nullable: true),
+                    quantity_of_labels = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_purchase_order_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "sales_orders",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    num = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTimeOffset?>(type: "timestamp with time zone", nullable: true),
+                    web_store_id = table.Column<Guid?>(type: "uuid", nullable: true),
+                    web_store_order_number = table.Column<string>(type: "text", nullable: true),
+                    delivery_date = table.Column<DateTimeOffset?>(type: "timestamp with time zone", nullable: true),
+                    bill_to_customer_id = table.Column<string>(type: "text", nullable: true),
+                    bill_to_first_name = table.Column<string>(type: "text", nullable: true),
+                    bill_to_last_name = table.Column<string>(type: "text", nullable: true),
+                    bill_to_full_name = table.Column<string>(type: "text", nullable: true),
+                    bill_to_company = table.Column<string>(type: "text", nullable: true),
+                    bill_to_address1 = table.Column<string>(type: "text", nullable: true),
+                    bill_to_address2 = table.Column<string>(type: "text", nullable: true),
+                    bill_to_state = table.Column<string>(type: "text", nullable: true),
+                    bill_to_city = table.Column<string>(type: "text", nullable: true),
+                    bill_to_country = table.Column<string>(type: "text", nullable: true),
+                    bill_to_postal_code = table.Column<string>(type: "text", nullable: true),
+                    bill_to_set_as_default = table.Column<bool?>(type: "boolean", nullable: true),
+                    ship_to_name_id = table.Column<string>(type: "text", nullable: true),
+                    ship_to_first_name = table.Column<string>(type: "text", nullable: true),
+                    ship_to_last_name = table.Column<string>(type: "text", nullable: true),
+                    ship_to_full_name = table.Column<string>(type: "text", nullable: true),
+                    ship_to_company = table.Column<string>(type: "text", nullable: true),
+                    ship_to_address1 = table.Column<string>(type: "text", nullable: true),
+                    ship_to_address2 = table.Column<string>(type: "text", nullable: true),
+                    ship_to_state = table.Column<string>(type: "text", nullable: true),
+                    ship_to_city = table.Column<string>(type: "text", nullable: true),
+                    ship_to_country = table.Column<string>(type: "text", nullable: true),
+                    ship_to_postal_code = table.Column<string>(type: "text", nullable: true),
+                    ship_to_set_as_default = table.Column<bool?>(type: "boolean", nullable: true),
+                    tax_status = table.Column<string>(type: "text", nullable: true),
+                    ship_via = table.Column<string>(type: "text", nullable: true),
+                    customer_po_number = table.Column<string>(type: "text", nullable: true),
+                    terms = table.Column<string>(type: "text", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    is_draft = table.Column<bool>(type: "boolean", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_sales_orders", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "sales_order_line_items",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    sales_order_id = table.Column<Guid>(type: "uuid", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    ordered = table.Column<decimal?>(type: "numeric", nullable: true),
+                    shipped = table.Column<decimal?>(type: "numeric", nullable: true),
+                    unit = table.Column<string>(type: "text", nullable: true),
+                    price = table.Column<decimal?>(type: "numeric", nullable: true),
+                    amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    line_num = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_sales_order_line_items", x => x.id);
+                });
+
+            migrationBuilder.Sql(@"CREATE VIEW sales_order_line_items_view AS
+SELECT li.*
+FROM sales_order_line_items li");
+
+            migrationBuilder.Sql(@"CREATE VIEW sales_orders_view AS
+SELECT s.*, COALESCE(i.order_total, 0) order_total
+FROM sales_orders s
+	LEFT JOIN (
+		SELECT sales_order_id, SUM(amount) order_total
+		FROM sales_order_line_items_view
+		GROUP BY sales_order_id
+	) i ON i.sales_order_id = s.id");
+
+            migrationBuilder.CreateTable(
+                name: "print_channels",
+                columns: table => new
+                {
+                    id = table.Column<int>(type: "serial", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_print_channels", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "user_authorizations",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    user_id = table.Column<string>(type: "text", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    policies = table.Column<string[]>(type: "text[]", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_user_authorizations", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "customer_search_terms",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    terms = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_customer_search_terms", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "vendor_search_terms",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    terms = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_vendor_search_terms", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "employee_search_terms",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    terms = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_employee_search_terms", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "name_search_terms",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    terms = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_name_search_terms", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "zip_code_search_terms",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    terms = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_zip_code_search_terms", x => x.id);
+                });
+
+            migrationBuilder.Sql(@"CREATE FUNCTION compile_zip_code_search_terms(z zip_code) RETURNS text AS $$
+BEGIN
+  return LOWER(regexp_replace(
+    z.id || ' ' ||
+    COALESCE(z.city, '') || ' ' ||
+    COALESCE(z.state, '') || ' ' ||
+    COALESCE(z.country, '') || ' ' ||
+    COALESCE(z.county, ''), '\s+', ' ', 'g'));
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION compile_customer_search_terms(c customer) RETURNS text AS $$
+BEGIN
+  return LOWER(regexp_replace(
+    c.id || ' ' ||
+    COALESCE(c.name, '') || ' ' ||
+    COALESCE(c.attention, '') || ' ' ||
+    COALESCE(c.street_address, '') || ' ' ||
+    COALESCE(c.zip_code_id, '') || ' ' ||
+    COALESCE(c.zip_ext, '') || ' ' ||
+    COALESCE(c.email, '') || ' ' ||
+    COALESCE(c.office_phone, '') || ' ' || regexp_replace(COALESCE(c.office_phone, ''), '[\(\)-]', '', 'g') || ' ' ||
+    COALESCE(c.print_code, '') || ' ' ||
+    COALESCE(c.message1, '') || ' ' ||
+    COALESCE(c.message2, '') || ' ' ||
+    COALESCE(c.message3, '') || ' ' ||
+    COALESCE(c.alert, '') || ' ' ||
+    COALESCE(c.contact_person, '') || ' ' ||
+    COALESCE(c.home_phone, '') || ' ' || regexp_replace(COALESCE(c.home_phone, ''), '[\(\)-]', '', 'g') || ' ' ||
+    COALESCE(c.fax, '') || ' ' || regexp_replace(COALESCE(c.fax, ''), '[\(\)-]', '', 'g') || ' ' ||
+    COALESCE(c.secondary_address, '') || ' ' ||
+    COALESCE(c.ship_address2, '') || ' ' ||
+    COALESCE(c.ship_address3, '') || ' ' ||
+    COALESCE(c.ship_address4, ''), '\s+', ' ', 'g')) || ' ' ||
+    COALESCE((SELECT terms FROM zip_code_search_terms WHERE id = c.zip_code_id LIMIT 1),'');
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION compile_vendor_search_terms(v vendor) RETURNS text AS $$
+BEGIN
+  return LOWER(regexp_replace(
+    v.id || ' ' ||
+    COALESCE(v.name, '') || ' ' ||
+    COALESCE(v.attention, '') || ' ' ||
+    COALESCE(v.street_address, '') || ' ' ||
+    COALESCE(v.zip_code_id, '') || ' ' ||
+    COALESCE(v.zip_ext, '') || ' ' ||
+    COALESCE(v.email, '') || ' ' ||
+    COALESCE(v.phone, '') || ' ' || regexp_replace(COALESCE(v.phone, ''), '[\(\)-]', '', 'g') || ' ' ||
+    COALESCE(v.print_code, '') || ' ' ||
+    COALESCE(v.fed_id, '') || ' ' ||
+    COALESCE(v.fica_id, '') || ' ' ||
+    COALESCE(v.salesperson, '') || ' ' ||
+    COALESCE(v.salesperson_phone, '') || ' ' || regexp_replace(COALESCE(v.salesperson_phone, ''), '[\(\)-]', '', 'g') || ' ' ||
+    COALESCE(v.fax, '') || ' ' || regexp_replace(COALESCE(v.fax, ''), '[\(\)-]', '', 'g') || ' ' ||
+    COALESCE(v.salesperson_fax, '') || ' ' || regexp_replace(COALESCE(v.salesperson_fax, ''), '[\(\)-]', '', 'g') || ' ' ||
+    COALESCE(v.remark, '') || ' ' ||
+    COALESCE(v.secondary_address, '') || ' ' ||
+    COALESCE(v.salutation, '') || ' ' ||
+    COALESCE(v.last, '') || ' ' ||
+    COALESCE(v.first, '') || ' ' ||
+    COALESCE(v.middle, '') || ' ' ||
+    COALESCE(v.township, '') || ' ' ||
+    COALESCE(v.county, ''), '\s+', ' ', 'g')) || ' ' ||
+    COALESCE((SELECT terms FROM zip_code_search_terms WHERE id = v.zip_code_id LIMIT 1),'');
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION compile_employee_search_terms(e employee) RETURNS text AS $$
+BEGIN
+return LOWER(regexp_replace(
+  e.id || ' ' ||
+  COALESCE(e.name, '') || ' ' ||
+  COALESCE(e.attention, '') || ' ' ||
+  COALESCE(e.street_address, '') || ' ' ||
+  COALESCE(e.zip_code_id, '') || ' ' ||
+  COALESCE(e.zip_ext, '') || ' ' ||
+  COALESCE(e.email, '') || ' ' ||
+  COALESCE(e.phone, '') || ' ' || regexp_replace(COALESCE(e.phone, ''), '[\(\)-]', '', 'g') || ' ' ||
+  COALESCE(e.ss, '') || ' ' ||
+  COALESCE(e.drivers_license_id, '') || ' ' ||
+  COALESCE(e.workman_comp_id, ''), '\s+', ' ', 'g')) || ' ' ||
+  COALESCE((SELECT terms FROM zip_code_search_terms WHERE id = e.zip_code_id LIMIT 1),'');
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION compile_name_search_terms(n public.name) RETURNS text AS $$
+BEGIN
+return LOWER(regexp_replace(
+  n.id || ' ' ||
+  COALESCE(n.full_name, '') || ' ' ||
+  COALESCE(n.attention, '') || ' ' ||
+  COALESCE(n.street_address, '') || ' ' ||
+  COALESCE(n.zip_code_id, '') || ' ' ||
+  COALESCE(n.zip_ext, '') || ' ' ||
+  COALESCE(n.email, '') || ' ' ||
+  COALESCE(n.phone, '') || ' ' || regexp_replace(COALESCE(n.phone, ''), '[\(\)-]', '', 'g') || ' ' ||
+  COALESCE(n.print_code, '') || ' ' ||
+  COALESCE(n.title, '') || ' ' ||
+  COALESCE(n.greeting_name, '') || ' ' ||
+  COALESCE(n.comment, '') || ' ' ||
+  COALESCE(n.fax, '') || ' ' || regexp_replace(COALESCE(n.fax, ''), '[\(\)-]', '', 'g') || ' ' ||
+  COALESCE(n.contact_person, '') || ' ' ||
+  COALESCE(n.fed_id, '') || ' ' ||
+  COALESCE(n.secondary_address, ''), '\s+', ' ', 'g')) || ' ' ||
+  COALESCE((SELECT terms FROM zip_code_search_terms WHERE id = n.zip_code_id LIMIT 1),'');
+END
+$$ LANGUAGE plpgsql;");
+
+            migrationBuilder.Sql(@"CREATE FUNCTION customer_search_update() RETURNS trigger AS $$
+BEGIN
+  IF (TG_OP = 'DELETE') THEN
+    DELETE FROM customer_search_terms WHERE id = OLD.id;
+    RETURN OLD;
+  ELSE
+    INSERT INTO customer_search_terms(id, terms) 
+      VALUES (NEW.id, compile_customer_search_terms(NEW))
+    ON CONFLICT ON CONSTRAINT pk_customer_search_terms
+    DO
+      UPDATE SET terms = compile_customer_search_terms(NEW)
+      WHERE customer_search_terms.id = NEW.id;
+  END IF;
+  RETURN NEW;
+
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION vendor_search_update() RETURNS trigger AS $$
+BEGIN
+  IF (TG_OP = 'DELETE') THEN
+    DELETE FROM vendor_search_terms WHERE id = OLD.id;
+    RETURN OLD;
+  ELSE
+    INSERT INTO vendor_search_terms(id, terms) 
+      VALUES (NEW.id, compile_vendor_search_terms(NEW))
+    ON CONFLICT ON CONSTRAINT pk_vendor_search_terms
+    DO
+      UPDATE SET terms = compile_vendor_search_terms(NEW)
+      WHERE vendor_search_terms.id = NEW.id;
+  END IF;
+  RETURN NEW;
+
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION employee_search_update() RETURNS trigger AS $$
+BEGIN
+  IF (TG_OP = 'DELETE') THEN
+    DELETE FROM employee_search_terms WHERE id = OLD.id;
+    RETURN OLD;
+  ELSE
+    INSERT INTO employee_search_terms(id, terms) 
+      VALUES (NEW.id, compile_employee_search_terms(NEW))
+    ON CONFLICT ON CONSTRAINT pk_employee_search_terms
+    DO
+      UPDATE SET terms = compile_employee_search_terms(NEW)
+      WHERE employee_search_terms.id = NEW.id;
+  END IF;
+  RETURN NEW;
+
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION name_search_update() RETURNS trigger AS $$
+BEGIN
+  IF (TG_OP = 'DELETE') THEN
+    DELETE FROM name_search_terms WHERE id = OLD.id;
+    RETURN OLD;
+  ELSE
+    INSERT INTO name_search_terms(id, terms) 
+      VALUES (NEW.id, compile_name_search_terms(NEW))
+    ON CONFLICT ON CONSTRAINT pk_name_search_terms
+    DO
+      UPDATE SET terms = compile_name_search_terms(NEW)
+      WHERE name_search_terms.id = NEW.id;
+  END IF;
+  RETURN NEW;
+
+END
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION zip_code_search_update() RETURNS trigger AS $$
+BEGIN
+  IF (TG_OP = 'DELETE') THEN
+    DELETE FROM zip_code_search_terms WHERE id = OLD.id;
+    RETURN OLD;
+  ELSE
+    INSERT INTO zip_code_search_terms(id, terms) 
+      VALUES (NEW.id, compile_zip_code_search_terms(NEW))
+    ON CONFLICT ON CONSTRAINT pk_zip_code_search_terms
+    DO
+      UPDATE SET terms = compile_zip_code_search_terms(NEW)
+      WHERE zip_code_search_terms.id = NEW.id;
+  END IF;
+  RETURN NEW;
+
+END
+$$ LANGUAGE plpgsql;");
+
+            migrationBuilder.Sql(@"CREATE TRIGGER customer_search_update_trigger 
+  BEFORE INSERT OR UPDATE OR DELETE
+  ON customer FOR EACH ROW EXECUTE FUNCTION customer_search_update();
+
+CREATE TRIGGER vendor_search_update_trigger 
+  BEFORE INSERT OR UPDATE OR DELETE
+  ON vendor FOR EACH ROW EXECUTE FUNCTION vendor_search_update();
+
+CREATE TRIGGER employee_search_update_trigger 
+  BEFORE INSERT OR UPDATE OR DELETE
+  ON employee FOR EACH ROW EXECUTE FUNCTION employee_search_update();
+
+CREATE TRIGGER name_search_update_trigger 
+  BEFORE INSERT OR UPDATE OR DELETE
+  ON name FOR EACH ROW EXECUTE FUNCTION name_search_update();
+
+CREATE TRIGGER zip_code_search_update_trigger 
+  BEFORE INSERT OR UPDATE OR DELETE
+  ON zip_code FOR EACH ROW EXECUTE FUNCTION zip_code_search_update();");
+        }
+
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.Sql(@"DROP TRIGGER zip_code_search_update_trigger ON zip_code;");
+
+            migrationBuilder.Sql(@"DROP TRIGGER name_search_update_trigger ON name;");
+
+            migrationBuilder.Sql(@"DROP TRIGGER employee_search_update_trigger ON employee;");
+
+            migrationBuilder.Sql(@"DROP TRIGGER vendor_search_update_trigger ON vendor;");
+
+            migrationBuilder.Sql(@"DROP TRIGGER customer_search_update_trigger ON customer;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION zip_code_search_update;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION name_search_update;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION employee_search_update;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION vendor_search_update;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION customer_search_update;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION compile_name_search_terms;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION compile_employee_search_terms;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION compile_vendor_search_terms;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION compile_customer_search_terms;");
+
+            migrationBuilder.Sql(@"DROP FUNCTION compile_zip_code_search_terms;");
+
+            migrationBuilder.DropTable(
+                name: "zip_code_search_terms");
+
+            migrationBuilder.DropTable(
+                name: "name_search_terms");
+
+            migrationBuilder.DropTable(
+                name: "employee_search_terms");
+
+            migrationBuilder.DropTable(
+                name: "vendor_search_terms");
+
+            migrationBuilder.DropTable(
+                name: "customer_search_terms");
+
+            migrationBuilder.DropTable(
+                name: "user_authorizations");
+
+            migrationBuilder.DropTable(
+                name: "print_channels");
+
+            migrationBuilder.Sql(@"DROP VIEW sales_orders_view;");
+
+            migrationBuilder.Sql(@"DROP VIEW sales_order_line_items_view;");
+
+            migrationBuilder.DropTable(
+                name: "sales_order_line_items");
+
+            migrationBuilder.DropTable(
+                name: "sales_orders");
+
+            migrationBuilder.DropTable(
+                name: "purchase_order_detail");
+
+            migrationBuilder.DropTable(
+                name: "purchase_order");
+
+            migrationBuilder.DropTable(
+                name: "department");
+
+            migrationBuilder.DropTable(
+                name: "ledger_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger");
+
+            migrationBuilder.DropTable(
+                name: "serial_number");
+
+            migrationBuilder.DropTable(
+                name: "configurations");
+
+            migrationBuilder.DropTable(
+                name: "salesperson");
+
+            migrationBuilder.DropTable(
+                name: "name");
+
+            migrationBuilder.DropTable(
+                name: "zip_code");
+
+            migrationBuilder.DropTable(
+                name: "work_order_shipments");
+
+            migrationBuilder.DropTable(
+                name: "invoice_shipments");
+
+            migrationBuilder.DropTable(
+                name: "work_order_posted");
+
+            migrationBuilder.DropTable(
+                name: "invoice_posted");
+
+            migrationBuilder.DropTable(
+                name: "customer_type");
+
+            migrationBuilder.DropTable(
+                name: "invoice_dates");
+
+            migrationBuilder.DropTable(
+                name: "work_order_dates");
+
+            migrationBuilder.DropTable(
+                name: "job");
+
+            migrationBuilder.DropTable(
+                name: "time_card_detail");
+
+            migrationBuilder.DropTable(
+                name: "scale_ticket");
+
+            migrationBuilder.DropTable(
+                name: "shipment_logs");
+
+            migrationBuilder.DropTable(
+                name: "shipments");
+
+            migrationBuilder.DropTable(
+                name: "loads");
+
+            migrationBuilder.DropTable(
+                name: "bank_statements");
+
+            migrationBuilder.DropTable(
+                name: "paycheck");
+
+            migrationBuilder.DropTable(
+                name: "ledger_bank_transactions");
+
+            migrationBuilder.DropTable(
+                name: "form1099");
+
+            migrationBuilder.DropTable(
+                name: "work_order_detail");
+
+            migrationBuilder.DropTable(
+                name: "work_order");
+
+            migrationBuilder.DropTable(
+                name: "invoice_detail");
+
+            migrationBuilder.DropTable(
+                name: "vendor");
+
+            migrationBuilder.DropTable(
+                name: "accounts_payable_check");
+
+            migrationBuilder.DropTable(
+                name: "bill_detail");
+
+            migrationBuilder.DropTable(
+                name: "bill_posted");
+
+            migrationBuilder.DropTable(
+                name: "bill");
+
+            migrationBuilder.DropTable(
+                name: "report_categories");
+
+            migrationBuilder.DropTable(
+                name: "report_category_links");
+
+            migrationBuilder.DropTable(
+                name: "report_stylesheets");
+
+            migrationBuilder.DropTable(
+                name: "reports");
+
+            migrationBuilder.DropTable(
+                name: "item_posted");
+
+            migrationBuilder.DropTable(
+                name: "employee");
+
+            migrationBuilder.DropTable(
+                name: "ledger_g_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_g_transaction");
+
+            migrationBuilder.DropTable(
+                name: "ledger_f_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_f_transaction");
+
+            migrationBuilder.DropTable(
+                name: "ledger_e_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_e_transaction");
+
+            migrationBuilder.DropTable(
+                name: "ledger_d_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_d_transaction");
+
+            migrationBuilder.DropTable(
+                name: "ledger_c_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_c_transaction");
+
+            migrationBuilder.DropTable(
+                name: "ledger_b_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_b_transaction");
+
+            migrationBuilder.DropTable(
+                name: "ledger_a_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_a_transaction");
+
+            migrationBuilder.DropTable(
+                name: "gl_account_posted");
+
+            migrationBuilder.DropTable(
+                name: "system_setup");
+
+            migrationBuilder.DropTable(
+                name: "deposit_detail");
+
+            migrationBuilder.DropTable(
+                name: "deposit");
+
+            migrationBuilder.DropTable(
+                name: "invoice");
+
+            migrationBuilder.DropTable(
+                name: "customer_posted");
+
+            migrationBuilder.DropTable(
+                name: "customer");
+
+            migrationBuilder.DropTable(
+                name: "gl_account");
+
+            migrationBuilder.DropTable(
+                name: "sms_messages");
+
+            migrationBuilder.DropTable(
+                name: "rental_item_logs");
+
+            migrationBuilder.DropTable(
+                name: "rental_contract_signatures");
+
+            migrationBuilder.DropTable(
+                name: "rental_surcharges");
+
+            migrationBuilder.DropTable(
+                name: "rental_details");
+
+            migrationBuilder.DropTable(
+                name: "rentals");
+
+            migrationBuilder.DropTable(
+                name: "item");
+
+            migrationBuilder.AlterDatabase()
+                .OldAnnotation("Npgsql:Enum:item_serialization_mode", "NotRequired,SerialNumber");
+        }
+    }
+}
