@@ -32,12 +32,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "cabinet_formula_detail",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false),
-                    line_num = table.Column<int>(type: "integer", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false)
                 },
                 constraints: table =>
                 {
-                    table.PrimaryKey("pk_cabinet_formula_detail", x => new { x.id, x.line_num });
+                    table.PrimaryKey("pk_cabinet_formula_detail", x => x.id);
                 });
 
             migrationBuilder.CreateTable(
@@ -88,12 +87,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "cabinet_shop_order_unit_detail",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false),
-                    line_num = table.Column<int>(type: "integer", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false)
                 },
                 constraints: table =>
                 {
-                    table.PrimaryKey("pk_cabinet_shop_order_unit_detail", x => new { x.id, x.line_num });
+                    table.PrimaryKey("pk_cabinet_shop_order_unit_detail", x => x.id);
                 });
 
             migrationBuilder.CreateTable(

@@ -36,12 +36,11 @@ public partial class Add_Contracts_and_Hedges_Tables : Migration
             name: "commodity_hedge_detail",
             columns: table => new
             {
-                id = table.Column<string>(type: "text", nullable: false),
-                line_num = table.Column<int>(type: "integer", nullable: false)
+                id = table.Column<string>(type: "text", nullable: false)
             },
             constraints: table =>
             {
-                table.PrimaryKey("pk_commodity_hedge_detail", x => new { x.id, x.line_num });
+                table.PrimaryKey("pk_commodity_hedge_detail", x => x.id);
             });
     }
 

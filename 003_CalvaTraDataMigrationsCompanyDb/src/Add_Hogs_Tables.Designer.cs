@@ -28,12 +28,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "hog_investor_detail",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false),
-                    line_num = table.Column<int>(type: "integer", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false)
                 },
                 constraints: table =>
                 {
-                    table.PrimaryKey("pk_hog_investor_detail", x => new { x.id, x.line_num });
+                    table.PrimaryKey("pk_hog_investor_detail", x => x.id);
                 });
 
             migrationBuilder.CreateTable(
@@ -62,12 +61,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "hog_sort_detail",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false),
-                    line_num = table.Column<int>(type: "integer", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false)
                 },
                 constraints: table =>
                 {
-                    table.PrimaryKey("pk_hog_sort_detail", x => new { x.id, x.line_num });
+                    table.PrimaryKey("pk_hog_sort_detail", x => x.id);
                 });
         }
 

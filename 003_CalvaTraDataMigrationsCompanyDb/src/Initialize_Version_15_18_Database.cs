@@ -135,7 +135,18 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<long>(type: "bigint", nullable: false),
-                    shipping_customer_id = table.Column<string>(type: "text", nullable: true)
+                    shipping_customer_id = table.Column<string>(type: "text", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    number = table.Column<long>(type: "bigint", nullable: false),
+                    customer_id = table.Column<string>(type: "text", nullable: true),
+                    contract_id = table.Column<string>(type: "text", nullable: true),
+                    delivery_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    pickup_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    deliver_by = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    days = table.Column<int>(type: "integer", nullable: false),
+                    hours_allowed = table.Column<int?>(type: "integer", nullable: true),
+                    total = table.Column<decimal>(type: "numeric", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -149,7 +160,13 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     id = table.Column<string>(type: "text", nullable: false),
                     rental_id = table.Column<long?>(type: "bigint", nullable: true),
                     item_id = table.Column<string>(type: "text", nullable: true),
-                    price = table.Column<decimal>(type: "numeric", nullable: false)
+                    price = table.Column<decimal>(type: "numeric", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    item_group = table.Column<string>(type: "text", nullable: true),
+                    group_id = table.Column<string>(type: "text", nullable: true),
+                    list_price = table.Column<decimal?>(type: "numeric", nullable: true),
+                    overage_charge = table.Column<decimal>(type: "numeric", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -169,7 +186,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     id = table.Column<string>(type: "text", nullable: false),
                     rental_id = table.Column<long?>(type: "bigint", nullable: true),
                     charge = table.Column<decimal?>(type: "numeric", nullable: true),
-                    quantity = table.Column<int>(type: "integer", nullable: false)
+                    quantity = table.Column<int>(type: "integer", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    list_price = table.Column<decimal?>(type: "numeric", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -187,7 +208,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    rental_id = table.Column<long?>(type: "bigint", nullable: true)
+                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    html_layout = table.Column<string>(type: "text", nullable: true),
+                    signature = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -205,7 +230,12 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    rental_id = table.Column<long?>(type: "bigint", nullable: true)
+                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    hours = table.Column<decimal>(type: "numeric", nullable: false),
+                    maintenance_notes = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -239,7 +269,9 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     statement2type = table.Column<string>(type: "text", nullable: true),
                     statement3type = table.Column<string>(type: "text", nullable: true),
                     available0 = table.Column<string>(type: "text", nullable: true),
-                    available1 = table.Column<string>(type: "text", nullable: true)
+                    available1 = table.Column<string>(type: "text", nullable: true),
+                    bank_access_token = table.Column<string>(type: "text", nullable: true),
+                    bank_account_id = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -274,7 +306,32 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     mail_invoice = table.Column<string>(type: "text", nullable: true),
                     customer_type_id = table.Column<string>(type: "text", nullable: true),
                     ship_to_name_id = table.Column<string>(type: "text", nullable: true),
-                    new_customer_id = table.Column<string>(type: "text", nullable: true)
+                    new_customer_id = table.Column<string>(type: "text", nullable: true),
+                    credit_limit = table.Column<decimal>(type: "numeric", nullable: false),
+                    allow_late_charge = table.Column<bool?>(type: "boolean", nullable: true),
+                    tax_status = table.Column<string>(type: "text", nullable: true),
+                    discount_level = table.Column<string>(type: "text", nullable: true),
+                    remain_on_file = table.Column<string>(type: "text", nullable: true),
+                    ship_via = table.Column<string>(type: "text", nullable: true),
+                    terms = table.Column<string>(type: "text", nullable: true),
+                    salesperson_id = table.Column<string>(type: "text", nullable: true),
+                    advertiser = table.Column<string>(type: "text", nullable: true),
+                    billing = table.Column<string>(type: "text", nullable: true),
+                    commission = table.Column<string>(type: "text", nullable: true),
+                    zone = table.Column<string>(type: "text", nullable: true),
+                    old_id = table.Column<string>(type: "text", nullable: true),
+                    church_group = table.Column<string>(type: "text", nullable: true),
+                    scan_words = table.Column<string>(type: "text", nullable: true),
+                    drivers_license_id = table.Column<string>(type: "text", nullable: true),
+                    prefix = table.Column<string>(type: "text", nullable: true),
+                    field51 = table.Column<string>(type: "text", nullable: true),
+                    field52 = table.Column<string>(type: "text", nullable: true),
+                    field53 = table.Column<string>(type: "text", nullable: true),
+                    field54 = table.Column<string>(type: "text", nullable: true),
+                    field55 = table.Column<string>(type: "text", nullable: true),
+                    field56 = table.Column<string>(type: "text", nullable: true),
+                    recurring_charges1 = table.Column<string>(type: "text", nullable: true),
+                    auto_add_items_to_invoice = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -322,7 +379,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     date_back_ordered = table.Column<DateTime?>(type: "date", nullable: true),
                     job_id = table.Column<string>(type: "text", nullable: true),
                     @operator = table.Column<string>(type: "text", nullable: true),
-                    forms = table.Column<string>(type: "jsonb", nullable: true)
+                    forms = table.Column<string>(type: "jsonb", nullable: true),
+                    bill_code = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -333,7 +391,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "deposit",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false),
+                    id = table.Column<long>(type: "bigint", nullable: false),
                     customer_id = table.Column<string>(type: "text", nullable: true),
                     amount_not_applied = table.Column<decimal?>(type: "numeric", nullable: true),
                     date = table.Column<DateTime?>(type: "date", nullable: true),
@@ -348,7 +406,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "deposit_detail",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false),
+                    id = table.Column<long>(type: "bigint", nullable: false),
                     line_num = table.Column<long>(type: "bigint", nullable: false),
                     discount_earned = table.Column<string>(type: "text", nullable: true),
                     payment_applied = table.Column<decimal?>(type: "numeric", nullable: true),
@@ -397,7 +455,88 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     bank3gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
                     bank4gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
                     bank5gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    department_multiplier = table.Column<long?>(type: "bigint", nullable: true)
+                    department_multiplier = table.Column<long?>(type: "bigint", nullable: true),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    name_cont = table.Column<string>(type: "text", nullable: true),
+                    short_name = table.Column<string>(type: "text", nullable: true),
+                    initials = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    email = table.Column<string>(type: "text", nullable: true),
+                    phone = table.Column<string>(type: "text", nullable: true),
+                    fax = table.Column<string>(type: "text", nullable: true),
+                    website = table.Column<string>(type: "text", nullable: true),
+                    system_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    argl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    apgl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    inventory_start_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    inventory_end_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    inventory_reversal = table.Column<long>(type: "bigint", nullable: false),
+                    retained_earnings_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    purchase_start_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    purchase_end_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    bank1name = table.Column<string>(type: "text", nullable: true),
+                    special_alt_b_screens = table.Column<string>(type: "text", nullable: true),
+                    bank2name = table.Column<string>(type: "text", nullable: true),
+                    order_printer = table.Column<string>(type: "text", nullable: true),
+                    bank3name = table.Column<string>(type: "text", nullable: true),
+                    company_number = table.Column<string>(type: "text", nullable: true),
+                    bank4name = table.Column<string>(type: "text", nullable: true),
+                    label_printer = table.Column<string>(type: "text", nullable: true),
+                    bank5name = table.Column<string>(type: "text", nullable: true),
+                    floor_planning_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    inventory_markup = table.Column<decimal>(type: "numeric", nullable: false),
+                    tax = table.Column<string>(type: "text", nullable: true),
+                    fc_remark = table.Column<string>(type: "text", nullable: true),
+                    fc_rate = table.Column<decimal>(type: "numeric", nullable: false),
+                    fc_minimum_charge = table.Column<decimal>(type: "numeric", nullable: false),
+                    fcgl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    compound_int = table.Column<string>(type: "text", nullable: true),
+                    last_fc_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    maximum_proposal_id = table.Column<long>(type: "bigint", nullable: false),
+                    customer_statement_report_number = table.Column<long>(type: "bigint", nullable: false),
+                    lower_statement_limit = table.Column<decimal>(type: "numeric", nullable: false),
+                    upper_statement_limit = table.Column<decimal>(type: "numeric", nullable: false),
+                    ap_discount_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    suspense_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    suppress_stock_errors = table.Column<string>(type: "text", nullable: true),
+                    price_update_id = table.Column<string>(type: "text", nullable: true),
+                    ot_base = table.Column<decimal>(type: "numeric", nullable: false),
+                    ot_factor = table.Column<decimal>(type: "numeric", nullable: false),
+                    ap_closeout = table.Column<string>(type: "text", nullable: true),
+                    auto_back_orders = table.Column<string>(type: "text", nullable: true),
+                    print_customer_message_number = table.Column<long>(type: "bigint", nullable: false),
+                    ar_discount_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    purchase_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    omit_company_heading_ar_invoice = table.Column<string>(type: "text", nullable: true),
+                    ap_check_printer = table.Column<string>(type: "text", nullable: true),
+                    gl_check_printer = table.Column<string>(type: "text", nullable: true),
+                    ar_invoice_printer = table.Column<string>(type: "text", nullable: true),
+                    ein = table.Column<string>(type: "text", nullable: true),
+                    subcontract_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    ar_invoice_report_number = table.Column<long>(type: "bigint", nullable: false),
+                    job_labor_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    job_material_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    job_sub_contract_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    job_ap_material_markup = table.Column<decimal>(type: "numeric", nullable: false),
+                    job_ap_subcontract_markup = table.Column<decimal>(type: "numeric", nullable: false),
+                    price_update_multiplier = table.Column<decimal>(type: "numeric", nullable: false),
+                    billing_job_class_id = table.Column<string>(type: "text", nullable: true),
+                    price_p_os = table.Column<string>(type: "text", nullable: true),
+                    deposit_ticket_bank_account_id = table.Column<string>(type: "text", nullable: true),
+                    create_quote_price_file = table.Column<string>(type: "text", nullable: true),
+                    gl_statement_footnote = table.Column<string>(type: "text", nullable: true),
+                    auto_post_deposits = table.Column<string>(type: "text", nullable: true),
+                    ap_book_increase = table.Column<decimal>(type: "numeric", nullable: false),
+                    pos_invoice_report_number = table.Column<long>(type: "bigint", nullable: false),
+                    commission_sale_start_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    commission_sale_end_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    special_deposit_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    multi_location_id = table.Column<string>(type: "text", nullable: true),
+                    field202 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    field203 = table.Column<decimal?>(type: "numeric", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -665,7 +804,75 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     phone = table.Column<string>(type: "text", nullable: true),
                     workman_comp_id = table.Column<string>(type: "text", nullable: true),
                     apprentice_rate = table.Column<decimal>(type: "numeric(28,2)", nullable: false),
-                    fed_dependents = table.Column<long>(type: "bigint", nullable: false)
+                    fed_dependents = table.Column<long>(type: "bigint", nullable: false),
+                    marital_status = table.Column<string>(type: "text", nullable: true),
+                    pay_frequency = table.Column<string>(type: "text", nullable: true),
+                    state_credit = table.Column<decimal>(type: "numeric", nullable: false),
+                    birth_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    hire_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    termination_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    review_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    last_raise_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    extra_fed_wh = table.Column<decimal>(type: "numeric", nullable: false),
+                    fed_wh_exempt = table.Column<string>(type: "text", nullable: true),
+                    state_id = table.Column<string>(type: "text", nullable: true),
+                    extra_state_wh = table.Column<decimal>(type: "numeric", nullable: false),
+                    state_exempt = table.Column<string>(type: "text", nullable: true),
+                    other_state_id = table.Column<string>(type: "text", nullable: true),
+                    extra_other_state_wh = table.Column<decimal>(type: "numeric", nullable: false),
+                    other_state_exempt = table.Column<string>(type: "text", nullable: true),
+                    local_wh_id = table.Column<string>(type: "text", nullable: true),
+                    extra_local_wh = table.Column<decimal>(type: "numeric", nullable: false),
+                    local_wh_exempt = table.Column<string>(type: "text", nullable: true),
+                    other_wh1 = table.Column<string>(type: "text", nullable: true),
+                    extra_other_wh1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    other_wh_exempt1 = table.Column<string>(type: "text", nullable: true),
+                    other_wh2 = table.Column<string>(type: "text", nullable: true),
+                    extra_other_wh2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    other_wh_exempt2 = table.Column<string>(type: "text", nullable: true),
+                    ded_earn1 = table.Column<string>(type: "text", nullable: true),
+                    pay_ded_amt1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_to_deduct1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    ded_earn2 = table.Column<string>(type: "text", nullable: true),
+                    pay_ded_amt2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_to_deduct2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    pay_earn3 = table.Column<string>(type: "text", nullable: true),
+                    pay_ded_amt3 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_to_deduct3 = table.Column<decimal>(type: "numeric", nullable: false),
+                    pay_earn4 = table.Column<string>(type: "text", nullable: true),
+                    pay_ded_amt4 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_to_deduct4 = table.Column<decimal>(type: "numeric", nullable: false),
+                    ded_earn5 = table.Column<string>(type: "text", nullable: true),
+                    pay_ded_amt5 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_to_deduct5 = table.Column<decimal>(type: "numeric", nullable: false),
+                    ded_earn6 = table.Column<string>(type: "text", nullable: true),
+                    pay_ded_amt6 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_to_deduct6 = table.Column<decimal>(type: "numeric", nullable: false),
+                    ded_earn7 = table.Column<string>(type: "text", nullable: true),
+                    pay_ded_amt7 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_to_deduct7 = table.Column<decimal>(type: "numeric", nullable: false),
+                    deduct_once1 = table.Column<string>(type: "text", nullable: true),
+                    deduct_once2 = table.Column<string>(type: "text", nullable: true),
+                    fica_exempt = table.Column<string>(type: "text", nullable: true),
+                    futa_exempt = table.Column<string>(type: "text", nullable: true),
+                    sui_exempt = table.Column<string>(type: "text", nullable: true),
+                    insurance = table.Column<decimal>(type: "numeric", nullable: false),
+                    classification = table.Column<string>(type: "text", nullable: true),
+                    other_status = table.Column<string>(type: "text", nullable: true),
+                    federal_status = table.Column<string>(type: "text", nullable: true),
+                    pension_plan = table.Column<string>(type: "text", nullable: true),
+                    other_dependents = table.Column<string>(type: "text", nullable: true),
+                    time_clock = table.Column<string>(type: "text", nullable: true),
+                    note = table.Column<string>(type: "text", nullable: true),
+                    federal_wage_adjustment = table.Column<decimal>(type: "numeric", nullable: false),
+                    fringe_benefits = table.Column<decimal>(type: "numeric", nullable: false),
+                    automatic_vacation = table.Column<string>(type: "text", nullable: true),
+                    automatic_over_time = table.Column<string>(type: "text", nullable: true),
+                    break_item_id = table.Column<string>(type: "text", nullable: true),
+                    custom1 = table.Column<string>(type: "text", nullable: true),
+                    custom2 = table.Column<string>(type: "text", nullable: true),
+                    last_time_card_paid_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    next_time_card_to_pay_id = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -677,7 +884,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    prior_bough_quantity = table.Column<decimal?>(type: "numeric", nullable: true)
+                    prior_bough_quantity = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -688,7 +895,14 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "reports",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    notes = table.Column<string>(type: "text", nullable: true),
+                    cram_id = table.Column<string>(type: "text", nullable: true),
+                    default_parameters = table.Column<string>(type: "text", nullable: true),
+                    print_channel_id = table.Column<int>(type: "integer", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -711,7 +925,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     report_id = table.Column<string>(type: "text", nullable: false),
-                    category_id = table.Column<string>(type: "text", nullable: false)
+                    category_id = table.Column<string>(type: "text", nullable: false),
+                    report_is_custom = table.Column<bool>(type: "boolean", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -722,7 +937,12 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "report_categories",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    notes = table.Column<string>(type: "text", nullable: true),
+                    parent_policy_id = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -742,7 +962,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     terms = table.Column<string>(type: "jsonb", nullable: true),
                     price_update_id = table.Column<string>(type: "text", nullable: true),
                     job_id = table.Column<string>(type: "text", nullable: true),
-                    po_id = table.Column<string>(type: "text", nullable: true),
+                    po_id = table.Column<long?>(type: "bigint", nullable: true),
                     ship_to_code = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
@@ -828,7 +1048,40 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     county = table.Column<string>(type: "text", nullable: true),
                     orig_net_days = table.Column<long>(type: "bigint", nullable: false),
                     ship_residential_commercial = table.Column<string>(type: "text", nullable: true),
-                    delete_po = table.Column<string>(type: "text", nullable: true)
+                    delete_po = table.Column<string>(type: "text", nullable: true),
+                    credit_limit = table.Column<decimal>(type: "numeric", nullable: false),
+                    gl_accounts = table.Column<string>(type: "text", nullable: true),
+                    purchaser_account = table.Column<string>(type: "text", nullable: true),
+                    discount_days = table.Column<int>(type: "integer", nullable: false),
+                    discount_percent = table.Column<decimal>(type: "numeric", nullable: false),
+                    po_special_instructions1 = table.Column<string>(type: "text", nullable: true),
+                    po_special_instructions2 = table.Column<string>(type: "text", nullable: true),
+                    po_addresses = table.Column<string>(type: "text", nullable: true),
+                    auto_pay = table.Column<string>(type: "text", nullable: true),
+                    subcontract = table.Column<string>(type: "text", nullable: true),
+                    terms = table.Column<string>(type: "text", nullable: true),
+                    taxable = table.Column<string>(type: "text", nullable: true),
+                    new_net_days = table.Column<int>(type: "integer", nullable: false),
+                    spare1 = table.Column<string>(type: "text", nullable: true),
+                    incorporated = table.Column<string>(type: "text", nullable: true),
+                    price_po = table.Column<string>(type: "text", nullable: true),
+                    remit_to_name_id = table.Column<string>(type: "text", nullable: true),
+                    fob = table.Column<string>(type: "text", nullable: true),
+                    old_id = table.Column<string>(type: "text", nullable: true),
+                    order_from_vendor_id = table.Column<string>(type: "text", nullable: true),
+                    list_for_prepayment = table.Column<string>(type: "text", nullable: true),
+                    spare2 = table.Column<string>(type: "text", nullable: true),
+                    spare3 = table.Column<string>(type: "text", nullable: true),
+                    spare4 = table.Column<string>(type: "text", nullable: true),
+                    spare5 = table.Column<string>(type: "text", nullable: true),
+                    spare6 = table.Column<string>(type: "text", nullable: true),
+                    spare7 = table.Column<string>(type: "text", nullable: true),
+                    spare9 = table.Column<string>(type: "text", nullable: true),
+                    spare10 = table.Column<string>(type: "text", nullable: true),
+                    spare11 = table.Column<string>(type: "text", nullable: true),
+                    spare12 = table.Column<string>(type: "text", nullable: true),
+                    spare13 = table.Column<string>(type: "text", nullable: true),
+                    spare14 = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -886,7 +1139,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     date_back_ordered = table.Column<DateTime?>(type: "date", nullable: true),
                     job_id = table.Column<string>(type: "text", nullable: true),
                     @operator = table.Column<string>(type: "text", nullable: true),
-                    forms = table.Column<string>(type: "jsonb", nullable: true)
+                    forms = table.Column<string>(type: "jsonb", nullable: true),
+                    bill_code = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -958,7 +1212,9 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     id = table.Column<long>(type: "bigint", nullable: false),
                     date = table.Column<DateTime?>(type: "date", nullable: true),
                     check_amount = table.Column<decimal?>(type: "numeric", nullable: true),
-                    employee_id = table.Column<string>(type: "text", nullable: true)
+                    employee_id = table.Column<string>(type: "text", nullable: true),
+                    period_ending_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    type1 = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -986,7 +1242,12 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "loads",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    number = table.Column<long>(type: "bigint", nullable: false),
+                    driver_id = table.Column<string>(type: "text", nullable: true),
+                    truck_id = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -998,7 +1259,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    load_id = table.Column<string>(type: "text", nullable: true)
+                    load_id = table.Column<string>(type: "text", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    delivery_address_id = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -1016,7 +1281,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    shipment_id = table.Column<string>(type: "text", nullable: true)
+                    shipment_id = table.Column<string>(type: "text", nullable: true),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    status = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -1108,7 +1377,90 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     work_class = table.Column<string>(type: "text", nullable: true),
                     change_orders = table.Column<long>(type: "bigint", nullable: false),
                     customer_id = table.Column<string>(type: "text", nullable: true),
-                    zip_code_id = table.Column<string>(type: "text", nullable: true)
+                    zip_code_id = table.Column<string>(type: "text", nullable: true),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    name_cont = table.Column<string>(type: "text", nullable: true),
+                    street_address = table.Column<string>(type: "text", nullable: true),
+                    zip_ext = table.Column<string>(type: "text", nullable: true),
+                    job_phone = table.Column<string>(type: "text", nullable: true),
+                    contact_person = table.Column<string>(type: "text", nullable: true),
+                    customer_po = table.Column<string>(type: "text", nullable: true),
+                    customer_terms = table.Column<string>(type: "text", nullable: true),
+                    customer_type_id = table.Column<string>(type: "text", nullable: true),
+                    department_id = table.Column<string>(type: "text", nullable: true),
+                    salesperson_id = table.Column<string>(type: "text", nullable: true),
+                    group_id = table.Column<string>(type: "text", nullable: true),
+                    type = table.Column<string>(type: "text", nullable: true),
+                    tax_code = table.Column<string>(type: "text", nullable: true),
+                    advertiser = table.Column<string>(type: "text", nullable: true),
+                    building = table.Column<string>(type: "text", nullable: true),
+                    call_answered_by = table.Column<string>(type: "text", nullable: true),
+                    foreman = table.Column<string>(type: "text", nullable: true),
+                    inspection_description = table.Column<string>(type: "text", nullable: true),
+                    quote_number = table.Column<string>(type: "text", nullable: true),
+                    trim_size = table.Column<string>(type: "text", nullable: true),
+                    labor_bill_code = table.Column<string>(type: "text", nullable: true),
+                    bill_code_detail_combine_sub_jobclass = table.Column<string>(type: "text", nullable: true),
+                    oh_code1 = table.Column<string>(type: "text", nullable: true),
+                    oh_code2 = table.Column<string>(type: "text", nullable: true),
+                    oh_code3 = table.Column<string>(type: "text", nullable: true),
+                    oh_code4 = table.Column<string>(type: "text", nullable: true),
+                    spare1 = table.Column<string>(type: "text", nullable: true),
+                    scale_wage = table.Column<string>(type: "text", nullable: true),
+                    bill_description1 = table.Column<string>(type: "text", nullable: true),
+                    bill_description2 = table.Column<string>(type: "text", nullable: true),
+                    bill_description3 = table.Column<string>(type: "text", nullable: true),
+                    bill_description4 = table.Column<string>(type: "text", nullable: true),
+                    job_description1 = table.Column<string>(type: "text", nullable: true),
+                    job_description2 = table.Column<string>(type: "text", nullable: true),
+                    job_description3 = table.Column<string>(type: "text", nullable: true),
+                    job_description4 = table.Column<string>(type: "text", nullable: true),
+                    job_description5 = table.Column<string>(type: "text", nullable: true),
+                    last_bill_ref_billed = table.Column<string>(type: "text", nullable: true),
+                    last_mat_ref_billed = table.Column<string>(type: "text", nullable: true),
+                    last_time_ref_billed = table.Column<string>(type: "text", nullable: true),
+                    award_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    quote_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    date_started = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    date_completed1 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    date_completed2 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    date_completed3 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    date_completed4 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    end_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    inspection_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    last_date_billed = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates1 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates2 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates3 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates4 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates5 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates6 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates7 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    job_dates8 = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    amount_change_orders = table.Column<decimal>(type: "numeric", nullable: false),
+                    amount_to_bill1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    amount_to_bill2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    amount_to_bill3 = table.Column<decimal>(type: "numeric", nullable: false),
+                    amount_to_bill4 = table.Column<decimal>(type: "numeric", nullable: false),
+                    contracted_price = table.Column<decimal>(type: "numeric", nullable: false),
+                    commission_dollars = table.Column<decimal>(type: "numeric", nullable: false),
+                    commission_percent = table.Column<decimal>(type: "numeric", nullable: false),
+                    cost_from_scheduling = table.Column<decimal>(type: "numeric", nullable: false),
+                    estimated_hours = table.Column<decimal>(type: "numeric", nullable: false),
+                    fixed_overhead = table.Column<decimal>(type: "numeric", nullable: false),
+                    material_discount_percent = table.Column<decimal>(type: "numeric", nullable: false),
+                    retainer_percent = table.Column<decimal>(type: "numeric", nullable: false),
+                    subcontract_disc = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_billing_rate1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_billing_rate2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_billing_rate3 = table.Column<decimal>(type: "numeric", nullable: false),
+                    book_pages = table.Column<int>(type: "integer", nullable: false),
+                    manuscript_pages = table.Column<int>(type: "integer", nullable: false),
+                    number_of_colors = table.Column<int>(type: "integer", nullable: false),
+                    number_of_copies = table.Column<int>(type: "integer", nullable: false),
+                    labor_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    material_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    sub_contract_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -1242,7 +1594,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     city = table.Column<string>(type: "text", nullable: true),
                     state = table.Column<string>(type: "text", nullable: true),
                     country = table.Column<string>(type: "text", nullable: true),
-                    county = table.Column<string>(type: "text", nullable: true)
+                    county = table.Column<string>(type: "text", nullable: true),
+                    geographical_area = table.Column<string>(type: "text", nullable: true),
+                    group_end = table.Column<string>(type: "text", nullable: true),
+                    spare7 = table.Column<string>(type: "text", nullable: true),
+                    tax_status = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -1269,7 +1625,30 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     fax = table.Column<string>(type: "text", nullable: true),
                     contact_person = table.Column<string>(type: "text", nullable: true),
                     fed_id = table.Column<string>(type: "text", nullable: true),
-                    secondary_address = table.Column<string>(type: "text", nullable: true)
+                    secondary_address = table.Column<string>(type: "text", nullable: true),
+                    multi_code_y = table.Column<string>(type: "text", nullable: true),
+                    multi_code_z = table.Column<string>(type: "text", nullable: true),
+                    bill_to0customer_id = table.Column<string>(type: "text", nullable: true),
+                    bill_to1customer_id = table.Column<string>(type: "text", nullable: true),
+                    birth_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    death_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    father_name_id = table.Column<string>(type: "text", nullable: true),
+                    mother_name_id = table.Column<string>(type: "text", nullable: true),
+                    sex = table.Column<string>(type: "text", nullable: true),
+                    old_id = table.Column<string>(type: "text", nullable: true),
+                    spare0 = table.Column<string>(type: "text", nullable: true),
+                    spare1 = table.Column<string>(type: "text", nullable: true),
+                    spare2 = table.Column<string>(type: "text", nullable: true),
+                    spare3 = table.Column<string>(type: "text", nullable: true),
+                    spare4 = table.Column<string>(type: "text", nullable: true),
+                    spare5 = table.Column<string>(type: "text", nullable: true),
+                    spare6 = table.Column<string>(type: "text", nullable: true),
+                    spare7 = table.Column<string>(type: "text", nullable: true),
+                    spare8 = table.Column<string>(type: "text", nullable: true),
+                    spare9 = table.Column<string>(type: "text", nullable: true),
+                    subscription_code = table.Column<string>(type: "text", nullable: true),
+                    bill_code = table.Column<string>(type: "text", nullable: true),
+                    message_imprint_number = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -1473,7 +1852,10 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "department",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false),
+                    updated_by = table.Column<string>(type: "text", nullable: true),
+                    code = table.Column<string>(type: "text", nullable: true),
+                    name = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -1485,7 +1867,22 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<long>(type: "bigint", nullable: false),
-                    times_backordered = table.Column<long>(type: "bigint", nullable: false)
+                    times_backordered = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    order_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    vendor_name = table.Column<string>(type: "text", nullable: true),
+                    vendor_invoice_number = table.Column<string>(type: "text", nullable: true),
+                    vendor_street = table.Column<string>(type: "text", nullable: true),
+                    vendor_city_state_zip = table.Column<string>(type: "text", nullable: true),
+                    job_id = table.Column<string>(type: "text", nullable: true),
+                    ar_invoice_id = table.Column<long>(type: "bigint", nullable: false),
+                    requestor = table.Column<string>(type: "text", nullable: true),
+                    ship_via = table.Column<string>(type: "text", nullable: true),
+                    special_instructions1 = table.Column<string>(type: "text", nullable: true),
+                    special_instructions2 = table.Column<string>(type: "text", nullable: true),
+                    special_instructions3 = table.Column<string>(type: "text", nullable: true),
+                    total_amount = table.Column<decimal>(type: "numeric", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -1501,7 +1898,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     item_id = table.Column<string>(type: "text", nullable: true),
                     quantity = table.Column<decimal?>(type: "numeric", nullable: true),
                     receive_flag = table.Column<string>(type: "text", nullable: true),
-                    quantity_of_labels = table.Column<long>(type: "bigint", nullable: false)
+                    quantity_of_labels = table.Column<long>(type: "bigint", nullable: false),
+                    vendor_item_id = table.Column<string>(type: "text", nullable: true),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    serial_numbers = table.Column<string>(type: "text", nullable: true),
+                    amount = table.Column<decimal>(type: "numeric", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -1547,7 +1948,9 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     customer_po_number = table.Column<string>(type: "text", nullable: true),
                     terms = table.Column<string>(type: "text", nullable: true),
                     remark = table.Column<string>(type: "text", nullable: true),
-                    is_draft = table.Column<bool>(type: "boolean", nullable: false)
+                    is_draft = table.Column<bool>(type: "boolean", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -1567,7 +1970,9 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     unit = table.Column<string>(type: "text", nullable: true),
                     price = table.Column<decimal?>(type: "numeric", nullable: true),
                     amount = table.Column<decimal?>(type: "numeric", nullable: true),
-                    line_num = table.Column<long>(type: "bigint", nullable: false)
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -1606,7 +2011,8 @@ FROM sales_orders s
                     id = table.Column<string>(type: "text", nullable: false),
                     user_id = table.Column<string>(type: "text", nullable: true),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
-                    policies = table.Column<string[]>(type: "text[]", nullable: true)
+                    policies = table.Column<string[]>(type: "text[]", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
                 },
                 constraints: table =>
                 {
