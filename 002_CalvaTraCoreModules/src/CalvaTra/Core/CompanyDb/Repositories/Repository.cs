@@ -1,0 +1,72 @@
+using Microsoft.EntityFrameworkCore;
+
+namespace CalvaTra.Core.CompanyDb.Repositories
+{
+    /// <summary>
+    /// Reads and writes one entity set of a context; entities are found by their string Id.
+    /// </summary>
+    public class Repository<TEntity, TContext>
+        where TEntity : class
+        where TContext : DbContext
+    {
+        public readonly TContext context;
+
+        public Repository(TContext context)
+        {
+            this.context = context;
+        }
+
+        /// <summary>
+        /// With attach false the results are not tracked.
+        /// </summary>
+        public IQueryable<TEntity> Get(bool attach = true)
+        {
+            var query = context.Set<TEntity>().AsQueryable();
+            return attach ? query : query.AsNoTracking();
+        }
+
+        protected IQueryable<TEntity> GetByIdQuery(string id, bool attach = true)
+        {
+            return Get(attach).Where(e => EF.Property<string>(e, "Id") == id);
+        }
+
+        public virtual async Task<TEntity> GetByIdAsync(string id, bool attach = true)
+        {
+            return await GetByIdQuery(id, attach).FirstOrDefaultAsync();
+        }
+
+        public async Task<TEntity> AddAsync(TEntity entity, bool save = true)
+        {
+            context.Add(entity);
+            if (save)
+            {
+                await context.SaveChangesAsync();
+            }
+            return entity;
+        }
+
+        public async Task<TEntity> UpdateAsync(TEntity entity, bool save = true)
+        {
+            context.Update(entity);
+            if (save)
+            {
+                await context.SaveChangesAsync();
+            }
+            return entity;
+        }
+
+        public async Task DeleteAsync(TEntity entity, bool save = true)
+        {
+            context.Remove(entity);
+            if (save)
+            {
+                await context.SaveChangesAsync();
+            }
+        }
+
+        public Task<int> SaveChangesAsync()
+        {
+            return context.SaveChangesAsync();
+        }
+    }
+}
