@@ -1,0 +1,9 @@
+namespace CalvaTra.Core.Modules.Configuration.Companies.Models
+{
+    public enum CompanyImportMigrateStatuses
+    {
+        Progress,
+        Finished,
+        Error
+    }
+}

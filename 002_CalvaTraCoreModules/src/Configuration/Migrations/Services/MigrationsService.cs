@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using CalvaTra.Core.Configuration.Database;
+using CalvaTra.Core.Modules.Configuration.Backups.Services;
+using CalvaTra.Core.Modules.Configuration.Migrations.Events;
+using Hangfire;
+using HotChocolate.Subscriptions;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.Extensions.Logging;
+
+namespace CalvaTra.Core.Modules.Configuration.Migrations.Services
+{
+    /// <summary>
+    /// Brings a company's database to a given migration in a background job. The database is
+    /// backed up first; when the migration fails it is cleaned up and the backup restored. Each
+    /// step is sent to the "CompanyMigrationStatus" subscription.
+    /// </summary>
+    public class MigrationsService
+    {
+        private const string StatusTopic = "CompanyMigrationStatus";
+
+        private readonly ICompanyDbContextFactory companyDbFactory;
+        private readonly CompanyBackupsService backupsService;
+        private readonly ITopicEventSender eventSender;
+        private readonly ILogger<MigrationsService> logger;
+
+        public MigrationsService(ICompanyDbContextFactory companyDbFactory, CompanyBackupsService backupsService, ITopicEventSender eventSender, ILogger<MigrationsService> logger)
+        {
+            this.companyDbFactory = companyDbFactory;
+            this.backupsService = backupsService;
+            this.eventSender = eventSender;
+            this.logger = logger;
+        }
+
+        public Task ScheduleMigrationAsync(string companyId, string migration)
+        {
+            BackgroundJob.Enqueue<MigrationsService>(s => s.MigrateAsync(companyId, migration));
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Public so Hangfire can invoke it by expression.
+        /// </summary>
+        public async Task MigrateAsync(string companyId, string migration)
+        {
+            await eventSender.SendAsync(StatusTopic, CompanyMigrationStatus.BackingUp);
+            var backup = await backupsService.RunBackupNowAsync(companyId);
+            await eventSender.SendAsync(StatusTopic, CompanyMigrationStatus.Backed);
+
+            try
+            {
+                await using var context = companyDbFactory.CreateDbContextFromCompanyId(companyId, true);
+                await context.Database.GetService<IMigrator>().MigrateAsync(migration);
+                logger.LogInformation("Company {CompanyId} migrated to {Migration}.", companyId, migration);
+            }
+            catch (Exception e)
+            {
+                logger.LogError(e, "Migrating company {CompanyId} to {Migration} failed; restoring the backup {Backup}.", companyId, migration, backup.Name);
+                await eventSender.SendAsync(StatusTopic, CompanyMigrationStatus.Failed);
+
+                var connection = backupsService.GetCompanyConnection(companyId);
+                await eventSender.SendAsync(StatusTopic, CompanyMigrationStatus.CleaningUpCompanyDatabase);
+                await backupsService.RecreateDatabaseAsync(connection);
+                await eventSender.SendAsync(StatusTopic, CompanyMigrationStatus.CompanyDatabaseCleaned);
+
+                await eventSender.SendAsync(StatusTopic, CompanyMigrationStatus.RestoreBackup);
+                await backupsService.RestoreFileAsync(Path.Combine(await backupsService.GetBackupsPathAsync(companyId), backup.Name), connection);
+                await eventSender.SendAsync(StatusTopic, CompanyMigrationStatus.RestoreBackupComplete);
+            }
+        }
+    }
+}
