@@ -5,11 +5,9 @@ using System.Security.Cryptography;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using CalvaTra.API.Constants;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
 using CalvaTra.Core.Modules.Configuration.LegacyServers.Services;
-using CalvaTra.Core.Modules.Configuration.LegacyServers.Shared.Config;
 using Microsoft.EntityFrameworkCore;
 using OpenIddict.Abstractions;
 using OpenIddict.EntityFrameworkCore.Models;
@@ -129,7 +127,7 @@ namespace CalvaTra.Core.Modules.Configuration.LegacyServers.OAuthServices
                 Permissions = {
                     Permissions.Endpoints.Authorization,
                     Permissions.Endpoints.Token,
-                    Permissions.Endpoints.Logout,
+                    Permissions.Endpoints.EndSession,
 
                     Permissions.GrantTypes.AuthorizationCode,
                     Permissions.GrantTypes.RefreshToken,
@@ -140,7 +138,7 @@ namespace CalvaTra.Core.Modules.Configuration.LegacyServers.OAuthServices
                     Requirements.Features.ProofKeyForCodeExchange
                 },
                 ConsentType = OpenIddictConstants.ConsentTypes.Implicit,
-                Type = OpenIddictConstants.ClientTypes.Confidential,
+                ClientType = OpenIddictConstants.ClientTypes.Confidential,
                 Properties =
                 {
                     [nameof(OpenIddictApplicationDescriptor.ClientSecret)] = JsonSerializer.SerializeToElement(secret),
