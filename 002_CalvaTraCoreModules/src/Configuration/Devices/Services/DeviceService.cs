@@ -41,7 +41,7 @@ namespace CalvaTra.Core.Modules.Configuration.Devices.Services
             // Name is the only rule checked; null, empty or whitespace-only names fail.
             if (device.Name.IsNullOrWhitespace())
             {
-                validation.Add(new ValidationNotice(nameof(Device.Name), "This field is required.", ErrorLevel.Error));
+                validation.Add(new ValidationNotice(nameof(Device.Name), "This field is required.", ErrorLevel.Error, false, Array.Empty<ValidationSuggestion>()));
             }
             return new DeviceValidateResult()
             {
