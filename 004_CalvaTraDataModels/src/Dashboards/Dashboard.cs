@@ -5,6 +5,8 @@ namespace CalvaTra.DataModels.Dashboards
     public class Dashboard
     {
         public string? Id { get; set; }
+        public string? GroupId { get; set; }
+        public string[]? Users { get; set; }
     }
 
     public class DashboardUserGroup
