@@ -1,6 +1,5 @@
 using CalvaTra.Core.Modules.Configuration.Users.Authorization.Services;
 using CalvaTra.Core.Modules.Configuration.Users.OpenIddict;
-using CalvaTra.Core.Modules.Configuration.Users.OpenIddict.Models.UserClaims;
 using CalvaTra.Core.Modules.Configuration.Users.OpenIddict.Scopes;
 using CalvaTra.Core.Modules.Configuration.Users.Repositories;
 using CalvaTra.Core.Modules.Configuration.Users.Services;

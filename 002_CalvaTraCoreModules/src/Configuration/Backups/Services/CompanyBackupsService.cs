@@ -232,25 +232,36 @@ namespace CalvaTra.Core.Modules.Configuration.Backups.Services
         /// </summary>
         public async Task RecreateDatabaseAsync(PostgresConnectionInfo connection)
         {
-            var server = new PostgresConnectionInfo(connection.ToString()) { Database = "postgres" };
-            var database = "\"" + connection.Database.Replace("\"", "\"\"") + "\"";
-
-            await using (var conn = new NpgsqlConnection(server.ToString()))
-            {
-                await conn.OpenAsync();
-                await using (var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS {database} WITH (FORCE)", conn))
-                {
-                    await drop.ExecuteNonQueryAsync();
-                }
-
-                await using (var create = new NpgsqlCommand($"CREATE DATABASE {database}", conn))
-                {
-                    await create.ExecuteNonQueryAsync();
-                }
-            }
-
+            await ExecuteOnServerAsync(connection, $"DROP DATABASE IF EXISTS {QuoteDatabase(connection)} WITH (FORCE)");
             // Pooled connections to the dropped database are dead.
             NpgsqlConnection.ClearAllPools();
+            await CreateDatabaseAsync(connection);
+        }
+
+        /// <summary>
+        /// Creates the empty database; fails when it exists already.
+        /// </summary>
+        public Task CreateDatabaseAsync(PostgresConnectionInfo connection)
+        {
+            return ExecuteOnServerAsync(connection, $"CREATE DATABASE {QuoteDatabase(connection)}");
+        }
+
+        /// <summary>
+        /// Runs a statement on the server's "postgres" database, as statements about whole
+        /// databases cannot run in the database they are about.
+        /// </summary>
+        private static async Task ExecuteOnServerAsync(PostgresConnectionInfo connection, string sql)
+        {
+            var server = new PostgresConnectionInfo(connection.ToString()) { Database = "postgres" };
+            await using var conn = new NpgsqlConnection(server.ToString());
+            await conn.OpenAsync();
+            await using var command = new NpgsqlCommand(sql, conn);
+            await command.ExecuteNonQueryAsync();
+        }
+
+        private static string QuoteDatabase(PostgresConnectionInfo connection)
+        {
+            return "\"" + connection.Database.Replace("\"", "\"\"") + "\"";
         }
 
         public PostgresConnectionInfo GetCompanyConnection(string companyId)

@@ -34,7 +34,7 @@ namespace CalvaTra.Core.Modules.Configuration.Users.Services
         {
             // Plain messages use the "SendGrid" sender settings, while template e-mails use
             // "SendGrid:Account".
-            var sender = new SendGridClient(GetAuthString("SendGrid","ApiKey", true));
+            var sender = new SendGridClient(GetAuthString("SendGrid","ApiKey", true), GetAuthString("SendGrid", "Host"));
             var from = new EmailAddress(GetAuthString("SendGrid", "FromEmail", true), GetAuthString("SendGrid", "FromName", true));
             var to = new EmailAddress(email);
            
@@ -63,7 +63,7 @@ namespace CalvaTra.Core.Modules.Configuration.Users.Services
         {
             // The API key comes from "SendGrid" for both kinds of mail; only the sender address
             // differs.
-            var sender = new SendGridClient(GetAuthString("SendGrid","ApiKey", true));
+            var sender = new SendGridClient(GetAuthString("SendGrid","ApiKey", true), GetAuthString("SendGrid", "Host"));
             var from = new EmailAddress(GetAuthString("SendGrid:Account", "FromEmail", true), GetAuthString("SendGrid:Account", "FromName", true));
             var to = new EmailAddress(templateData.Email);
             // The template data is sent as dynamic template data, so the JsonProperty names must

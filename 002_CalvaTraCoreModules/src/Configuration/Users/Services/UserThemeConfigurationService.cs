@@ -1,6 +1,5 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Modules.Configuration.Companies.Services;
-using CalvaTra.Core.Configuration.Configuration.Services;
 using System.Threading.Tasks;
 using CalvaTra.Core.Lib;
 using CalvaTra.Core.Modules.Configuration.Configuration;
