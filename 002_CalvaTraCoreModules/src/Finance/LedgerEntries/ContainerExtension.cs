@@ -2,6 +2,7 @@ using CalvaTra.Core.Modules.Finance.LedgerEntries.Hydration;
 using CalvaTra.Core.Modules.Finance.LedgerEntries.Repositories;
 using CalvaTra.Core.Modules.Finance.LedgerEntries.Services;
 using CalvaTra.Core.Modules.Finance.LedgerEntries.Validation;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace CalvaTra.Core.Modules.Finance.LedgerEntries;
 

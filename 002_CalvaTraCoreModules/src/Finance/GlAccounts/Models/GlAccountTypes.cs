@@ -1,5 +1,4 @@
 using CalvaTra.DataModels.Accounts;
-using CalvaTra.DataModels.Generated;
 
 
 namespace CalvaTra.Core.Modules.Finance.GlAccounts.Models;

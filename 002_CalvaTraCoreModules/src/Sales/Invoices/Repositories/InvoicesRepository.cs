@@ -30,7 +30,9 @@ namespace CalvaTra.Core.Modules.Sales.Invoices.Repositories
         public enum TopCustomersSort
         {
             Total,
-            Count
+            Count,
+            Amount = Total,
+            Qty = Count
         }
         public async Task<IEnumerable<TopCustomers>> GetTopCustomersAsync(DateTime from, DateTime to, int qty,
             TopCustomersSort sort = TopCustomersSort.Total)

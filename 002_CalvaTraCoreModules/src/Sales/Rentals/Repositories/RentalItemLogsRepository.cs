@@ -1,6 +1,6 @@
 using CalvaTra.Core.CompanyDb.Repositories;
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.DataModels;
+using CalvaTra.DataModels.Rentals;
 
 namespace CalvaTra.Core.Modules.Sales.Rentals.Repositories
 {

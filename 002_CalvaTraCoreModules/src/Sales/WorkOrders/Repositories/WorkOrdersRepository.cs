@@ -1,4 +1,5 @@
 using CalvaTra.Core.Configuration.Database;
+using CalvaTra.API.Lib.Database;
 using CalvaTra.Core.Lib.Database;
 using CalvaTra.Core.Lib.Database.SuperSearch;
 using CalvaTra.Core.Lib.Extensions;

@@ -3,7 +3,6 @@ using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Attributes;
 using CalvaTra.API.Validation.Models;
 using CalvaTra.Core.Modules.Finance.GlAccounts.Repositories;
-using CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Models;
 
 namespace CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Validators.BankTransfers;
 

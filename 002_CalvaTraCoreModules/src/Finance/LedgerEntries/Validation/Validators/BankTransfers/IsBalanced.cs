@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Attributes;
 using CalvaTra.API.Validation.Models;
-using CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Models;
 
 namespace CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Validators.BankTransfers;
 

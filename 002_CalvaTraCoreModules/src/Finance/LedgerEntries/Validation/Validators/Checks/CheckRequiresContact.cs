@@ -9,7 +9,6 @@ using CalvaTra.Core.Modules.Contacts.Customers.Services;
 using CalvaTra.Core.Modules.Contacts.Employees.Services;
 using CalvaTra.Core.Modules.Contacts.Names.Services;
 using CalvaTra.Core.Modules.Contacts.Vendors.Services;
-using CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Models;
 using ValidationError = CalvaTra.API.Validation.ValidationError;
 
 namespace CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Validators.Checks;

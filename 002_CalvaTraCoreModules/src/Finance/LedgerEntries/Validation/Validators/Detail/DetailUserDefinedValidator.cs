@@ -1,6 +1,5 @@
 using CalvaTra.API.Validation.Models;
 using CalvaTra.Core.Modules.Configuration.Validation.Validators;
-using CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Models;
 using DynamicExpresso;
 
 namespace CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Validators.Detail;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Attributes;
 using CalvaTra.API.Validation.Models;
-using CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Models;
 using ValidationError = CalvaTra.API.Validation.ValidationError;
 
 namespace CalvaTra.Core.Modules.Finance.LedgerEntries.Validation.Validators.Entry;
