@@ -1,4 +1,5 @@
 using CalvaTra.Core.Modules._Debug.Database;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace CalvaTra.Core.Modules._Debug;
 

@@ -1,5 +1,7 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Modules._Debug.Database.Models;
+using Dapper;
+using Microsoft.EntityFrameworkCore;
 
 namespace CalvaTra.Core.Modules._Debug.Database;
 

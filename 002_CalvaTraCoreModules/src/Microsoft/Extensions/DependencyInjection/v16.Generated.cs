@@ -21,7 +21,7 @@ namespace Microsoft.Extensions.DependencyInjection
 			services.AddSingleton(sp => sp.GetRequiredService<ClientServiceProvider>().GetRequiredService<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.LegacyServerDeleteMutation>()); ;
 			services.AddSingleton(sp => sp.GetRequiredService<ClientServiceProvider>().GetRequiredService<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.V16Client>()); ;
 			services.AddSingleton(sp => sp.GetRequiredService<ClientServiceProvider>().GetRequiredService<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.IV16Client>()); ;
-			return new ClientBuilder<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.V16ClientStoreAccessor>("V16Client", services, clientServices);
+			return new global::StrawberryShake.ClientBuilder<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.V16ClientStoreAccessor>("V16Client", services, clientServices);
 		}
 
 		private static global::Microsoft.Extensions.DependencyInjection.IServiceCollection ConfigureClient(global::System.IServiceProvider parentServices, global::Microsoft.Extensions.DependencyInjection.ServiceCollection services,global::StrawberryShake.ExecutionStrategy strategy = global::StrawberryShake.ExecutionStrategy.NetworkOnly)

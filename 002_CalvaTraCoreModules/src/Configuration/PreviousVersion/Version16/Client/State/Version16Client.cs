@@ -24,7 +24,7 @@ namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.S
         {
             get
             {
-                return typeof(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ICompanyDeleteResult);
+                return typeof(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ICompanyDeleteResult);
             }
         }
 
@@ -37,9 +37,9 @@ namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.S
             throw new ArgumentException("CompanyDeleteResultInfo expected.");
         }
 
-        private global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ICompanyDelete_CompanyDelete MapNonNullableICompanyDelete_CompanyDelete(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.CompanyDeleteStatusData data)
+        private global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ICompanyDelete_CompanyDelete MapNonNullableICompanyDelete_CompanyDelete(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.CompanyDeleteStatusData data)
         {
-            global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ICompanyDelete_CompanyDelete? CompanyDelete = null;
+            global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ICompanyDelete_CompanyDelete? CompanyDelete = null;
             if (data.__typename.Equals("CompanyDeleteStatus", StringComparison.Ordinal))
             {
                 CompanyDelete = new global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.CompanyDelete_CompanyDelete_CompanyDeleteStatus(data.CompanyId ?? throw new ArgumentNullException());
@@ -88,7 +88,7 @@ namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.S
         {
             get
             {
-                return typeof(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerStatusResult);
+                return typeof(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerStatusResult);
             }
         }
 
@@ -96,18 +96,18 @@ namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.S
         {
             if (dataInfo is LegacyServerStatusResultInfo LegacyServerStatusResultInfo)
             {
-                return new global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.LegacyServerStatusResult(MapNonNullableILegacyServerStatus_LegacyServersNonNullableArray(LegacyServerStatusResultInfo.LegacyServers));
+                return new global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.LegacyServerStatusResult(MapNonNullableILegacyServerStatus_LegacyServersNonNullableArray(LegacyServerStatusResultInfo.LegacyServers));
             }
             throw new ArgumentException("LegacyServerStatusResultInfo expected.");
         }
 
-        private global::System.Collections.Generic.IReadOnlyList<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerStatus_LegacyServers> MapNonNullableILegacyServerStatus_LegacyServersNonNullableArray(IReadOnlyList<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.LegacyServerData> list)
+        private global::System.Collections.Generic.IReadOnlyList<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerStatus_LegacyServers> MapNonNullableILegacyServerStatus_LegacyServersNonNullableArray(IReadOnlyList<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.LegacyServerData> list)
         {
             if (list is null)
             {
                 throw new ArgumentNullException();
             }
-            var temp0 = new global::System.Collections.Generic.List<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerStatus_LegacyServers>();
+            var temp0 = new global::System.Collections.Generic.List<global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerStatus_LegacyServers>();
             foreach (global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.LegacyServerData elm in list)
             {
                 temp0.Add(MapNonNullableILegacyServerStatus_LegacyServers(elm));
@@ -115,9 +115,9 @@ namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.S
             return temp0;
         }
 
-        private global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerStatus_LegacyServers MapNonNullableILegacyServerStatus_LegacyServers(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.LegacyServerData data)
+        private global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerStatus_LegacyServers MapNonNullableILegacyServerStatus_LegacyServers(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.LegacyServerData data)
         {
-            global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerStatus_LegacyServers? LegacyServers = null;
+            global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerStatus_LegacyServers? LegacyServers = null;
             if (data.__typename.Equals("LegacyServer", StringComparison.Ordinal))
             {
                 LegacyServers = new global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.LegacyServerStatus_LegacyServers_LegacyServer(data.Id ?? throw new ArgumentNullException(), MapNonNullableILegacyServerStatus_LegacyServers_Service(data.Service ?? throw new ArgumentNullException()));
@@ -129,9 +129,9 @@ namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.S
             return LegacyServers;
         }
 
-        private global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerStatus_LegacyServers_Service MapNonNullableILegacyServerStatus_LegacyServers_Service(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ServerServiceData data)
+        private global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerStatus_LegacyServers_Service MapNonNullableILegacyServerStatus_LegacyServers_Service(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ServerServiceData data)
         {
-            global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerStatus_LegacyServers_Service? Service = null;
+            global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerStatus_LegacyServers_Service? Service = null;
             if (data.__typename.Equals("ServerService", StringComparison.Ordinal))
             {
                 if (data.IsRunning == null)
@@ -184,7 +184,7 @@ namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.S
         {
             get
             {
-                return typeof(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.State.ILegacyServerDeleteResult);
+                return typeof(global::CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client.ILegacyServerDeleteResult);
             }
         }
 
