@@ -2,6 +2,7 @@ using CalvaTra.Core.Configuration.Database.Version16;
 using CalvaTra.Core.Modules.Configuration.Licensing.Services;
 using CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Services;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
 using System.Text.RegularExpressions;
 
 namespace CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Client;
@@ -9,6 +10,7 @@ internal partial class V16ClientConfigurationService
 {
     private readonly PreviousVersionService previousVersionService;
     private readonly MachineInfoService machineInfoService;
+    private readonly Uri serverAddress;
 
     /// <summary>
     /// Account name used both to find the account in the previous release's database and to
@@ -16,10 +18,12 @@ internal partial class V16ClientConfigurationService
     /// </summary>
     private const string Username = "SOLMEREN_VERSION_17";
 
-    public V16ClientConfigurationService(PreviousVersionService previousVersionService, MachineInfoService machineInfoService)
+    public V16ClientConfigurationService(PreviousVersionService previousVersionService, MachineInfoService machineInfoService, IConfiguration configuration)
     {
         this.previousVersionService = previousVersionService;
         this.machineInfoService = machineInfoService;
+        // The previous release's server is the "Version16:Url" setting.
+        this.serverAddress = new Uri(configuration["Version16:Url"] ?? "http://localhost:5016", UriKind.Absolute);
     }
 
     /// <summary>
@@ -28,7 +32,7 @@ internal partial class V16ClientConfigurationService
     /// </summary>
     public void ConfigureClient(HttpClient client)
     {
-        client.BaseAddress = new Uri("http://localhost:5016/graphql", UriKind.Absolute);
+        client.BaseAddress = new Uri(serverAddress, "graphql");
         // The short timeout keeps startup from stalling when no previous-release server is
         // listening.
         client.Timeout = TimeSpan.FromSeconds(2);
@@ -56,7 +60,7 @@ internal partial class V16ClientConfigurationService
     /// </summary>
     private bool LogIn(HttpClient client)
     {
-        var request = new HttpRequestMessage(HttpMethod.Post, new Uri("http://localhost:5016/identity/account/login", UriKind.Absolute));
+        var request = new HttpRequestMessage(HttpMethod.Post, new Uri(serverAddress, "identity/account/login"));
 
         var content = new FormUrlEncodedContent(new[]
         {
@@ -104,7 +108,7 @@ internal partial class V16ClientConfigurationService
             new KeyValuePair<string, string>("__RequestVerificationToken", GetCsrfToken(client)),
         });
 
-        var request = new HttpRequestMessage(HttpMethod.Post, new Uri("http://localhost:5016/identity/account/register", UriKind.Absolute));
+        var request = new HttpRequestMessage(HttpMethod.Post, new Uri(serverAddress, "identity/account/register"));
 
         request.Content = content;
 
@@ -140,9 +144,9 @@ internal partial class V16ClientConfigurationService
     /// Loads the register page and pulls the hidden anti-forgery token out of the HTML. If the
     /// pattern does not match, the token is an empty string.
     /// </summary>
-    private static string GetCsrfToken(HttpClient client)
+    private string GetCsrfToken(HttpClient client)
     {
-        var registerRequest = new HttpRequestMessage(HttpMethod.Get, new Uri("http://localhost:5016/identity/account/register", UriKind.Absolute));
+        var registerRequest = new HttpRequestMessage(HttpMethod.Get, new Uri(serverAddress, "identity/account/register"));
         // Blocks on the async read because the whole setup runs synchronously.
         var registerResponseBody = client.Send(registerRequest).Content.ReadAsStringAsync().Result;
         var token = CsrfRegex().Match(registerResponseBody).Groups[1].Value;

@@ -227,7 +227,7 @@ public class PreviousVersionService
                     Permissions = application.Permissions,
                     Properties = application.Properties,
                     Requirements = application.Requirements,
-                    Type = application.Type,
+                    ClientType = application.ClientType,
                     ConsentType = application.ConsentType,
                     ClientSecret = application.ClientSecret,
                     ClientId = application.ClientId,
