@@ -5,15 +5,18 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace SolidMapper
 {
+    /// <summary>
+    /// A mapper implements the directions it offers; the others are not supported.
+    /// </summary>
     public interface IMapper<TSource, TTarget>
     {
-        TTarget Map(TSource source);
+        TTarget Map(TSource source) => throw new NotSupportedException();
 
-        TSource Map(TTarget source);
+        TSource Map(TTarget source) => throw new NotSupportedException();
 
-        void Map(TTarget source, TSource target);
+        void Map(TTarget source, TSource target) => throw new NotSupportedException();
 
-        void Map(TSource source, TTarget target);
+        void Map(TSource source, TTarget target) => throw new NotSupportedException();
     }
 
     public static class ServiceCollectionExtensions

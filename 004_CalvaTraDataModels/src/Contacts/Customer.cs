@@ -26,6 +26,7 @@ namespace CalvaTra.DataModels.Contacts
         public string? SalespersonId { get; set; }
         public string? Advertiser { get; set; }
         public string? ShipToNameId { get; set; }
+        public Name? ShipToName { get; set; }
         public string? CustomerTypeId { get; set; }
         public CustomerType? CustomerType { get; set; }
         public string? Message1 { get; set; }

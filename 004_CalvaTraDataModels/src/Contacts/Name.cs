@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using CalvaTra.DataModels.BaseModels;
 
 namespace CalvaTra.DataModels.Contacts
@@ -50,6 +51,12 @@ namespace CalvaTra.DataModels.Contacts
         public string? TaxStatus { get; set; }
         public string? TaxNumber { get; set; }
         public DateTime? SalesTaxExpire { get; set; }
+
+        /// <summary>
+        /// When the name was deleted; the name table keeps no such column, so it is not stored.
+        /// </summary>
+        [NotMapped]
+        public DateTime? DateDeleted { get; set; }
         public List<Location> Locations { get; set; }
     }
 
