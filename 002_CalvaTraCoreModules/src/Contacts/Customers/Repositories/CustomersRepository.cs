@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.Models;
-using CalvaTra.Core.Lib.Database;
+using CalvaTra.API.Lib.Database;
 using CalvaTra.DataModels.Contacts;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;

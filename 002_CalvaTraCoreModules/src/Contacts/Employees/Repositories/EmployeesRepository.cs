@@ -1,7 +1,6 @@
 using CalvaTra.API.Lib.Database;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Lib.Database;
-using CalvaTra.Core.Lib.Database.Repository;
 using CalvaTra.Core.Lib.Database.SuperSearch;
 using CalvaTra.Core.Lib.Extensions;
 using CalvaTra.DataModels.Contacts;

@@ -5,7 +5,6 @@ using CalvaTra.API.Validation;
 using CalvaTra.API.Validation.Models;
 using CalvaTra.Core.Configuration.Events;
 using CalvaTra.Core.Lib.Extensions;
-using CalvaTra.Core.Models.Tasks;
 using CalvaTra.Core.Modules.Contacts.CodeGeneration.Services;
 using CalvaTra.Core.Modules.Contacts.Employees.Events;
 using CalvaTra.Core.Modules.Contacts.Employees.Models;

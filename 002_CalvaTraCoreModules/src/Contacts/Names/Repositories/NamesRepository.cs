@@ -3,14 +3,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.Models;
-using CalvaTra.Core.Lib.Database;
+using CalvaTra.API.Lib.Database;
 using CalvaTra.DataModels.Contacts;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;
 
 namespace CalvaTra.Core.Modules.Contacts.Names.Repositories;
 
-public partial class NamesRepository : INamesRepository, IEntityGetRepository<Name, string>, IEntitySaveRepository<Name>
+public partial class NamesRepository : INamesRepository, IEntityGetRepository<Name, string>
 {
     private readonly CompanyDbContext context;
     private IDbContextTransaction? transaction;

@@ -67,6 +67,8 @@ namespace CalvaTra.Core.Modules.Contacts.Names.Services
         /// </summary>
         public async Task<NameResult> New(Name name, string quoteRecordId = "\"")
         {
+            // An empty quote record id means the default one.
+            if (string.IsNullOrEmpty(quoteRecordId)) quoteRecordId = "\"";
             if (!quoteRecordId.StartsWith("\""))
             {
                 throw new ArgumentException($"Invalid quote record '{quoteRecordId}'");

@@ -1,5 +1,5 @@
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Lib.Database;
+using CalvaTra.API.Lib.Database;
 using CalvaTra.DataModels.Salespeople;
 using Microsoft.EntityFrameworkCore;
 using System.Linq;

@@ -1,7 +1,7 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.Models;
 using CalvaTra.Core.Lib.Database;
-using CalvaTra.Core.Lib.Database;
+using CalvaTra.API.Lib.Database;
 using CalvaTra.Core.Lib.Database.SuperSearch;
 using CalvaTra.Core.Lib.Extensions;
 using CalvaTra.DataModels.Salespeople;
@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace CalvaTra.Core.Modules.Contacts.Salespeople.Repositories
 {
-  public class SalespersonRepository : ISalespersonRepository, IEntityGetRepository<Salesperson, string>, IEntitySaveRepository<Salesperson>, IEntityQueryableRepository<Salesperson>
+  public class SalespersonRepository : ISalespersonRepository, IEntityGetRepository<Salesperson, string>, IEntityQueryableRepository<Salesperson>
   {
     private readonly CompanyDbContext context;
 

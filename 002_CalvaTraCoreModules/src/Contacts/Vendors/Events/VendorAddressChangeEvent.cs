@@ -1,4 +1,3 @@
-using CalvaTra.Core.Modules.Contacts.ZipCodes.Events;
 using CalvaTra.DataModels.Contacts;
 using libc.eventbus.Types;
 using Vendor = CalvaTra.DataModels.Contacts.Vendor;

@@ -1,7 +1,6 @@
 using CalvaTra.API.Lib.ActionResults;
 using CalvaTra.Core.Modules.Contacts.Vendors.Events;
 using CalvaTra.Core.Modules.Contacts.Vendors.Validation;
-using CalvaTra.Core.Modules.Contacts.ZipCodes.Events;
 using CalvaTra.Core.Modules.Contacts.ZipCodes.Models;
 using CalvaTra.DataModels.Contacts;
 
