@@ -21,7 +21,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace CalvaTra.Core.Modules.Contacts
 {
-    internal static class ContainerExtension
+    internal static partial class ContainerExtension
     {
         /// <summary>
         /// Registers the contacts services: customers, employees, names, salespeople, vendors, zip
@@ -58,6 +58,14 @@ namespace CalvaTra.Core.Modules.Contacts
 
             services.AddScoped<IZipCodesRepository, ZipCodesRepository>();
             services.AddScoped<IZipCodesService, ZipCodesService>();
+
+            AddGeocodingServices(services);
         }
+
+        /// <summary>
+        /// The geocoding service and the address change handlers that reach it, in
+        /// ContainerExtension.Geocoding.cs.
+        /// </summary>
+        static partial void AddGeocodingServices(IServiceCollection services);
     }
 }

@@ -7,6 +7,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using NetTopologySuite.Geometries;
+using Location = CalvaTra.DataModels.Contacts.Location;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +19,7 @@ namespace CalvaTra.Core.Modules.Contacts.Geocoding
     /// Each update drops the record's current location links, geocodes the address, reuses or
     /// creates a location at the returned point, then deletes locations left with no owner.
     /// </summary>
-    public class GeocodingService
+    public partial class GeocodingService
     {
         private readonly IHost host;
         private readonly IAddressLookupService lookupService;
