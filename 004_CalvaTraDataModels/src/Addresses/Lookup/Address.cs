@@ -1,3 +1,4 @@
+using CalvaTra.API.AddressLookup;
 using CalvaTra.DataModels.Contacts;
 
 namespace CalvaTra.DataModels.Addresses.Lookup
@@ -11,5 +12,6 @@ namespace CalvaTra.DataModels.Addresses.Lookup
         public string? PostalExtension { get; set; }
         public PostalCode? PostalCode { get; set; }
         public string? VerificationId { get; set; }
+        public AddressLookupOptions VerificationProvider { get; set; }
     }
 }
