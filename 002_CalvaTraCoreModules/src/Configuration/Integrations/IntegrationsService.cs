@@ -3,7 +3,6 @@ using CalvaTra.Core.Lib.Extensions;
 using CalvaTra.Core.Modules.Configuration.Integrations.Models;
 using CalvaTra.Core.Modules.Configuration.Integrations.Services.ConfigurationKeys;
 using CalvaTra.Core.Modules.Configuration.Integrations.Services.Models;
-using CalvaTra.Core.Modules.Configuration.Services;
 using CalvaTra.WebServer.Modules.Configuration.Integrations.Models;
 using Newtonsoft.Json;
 using System.Collections.Generic;
