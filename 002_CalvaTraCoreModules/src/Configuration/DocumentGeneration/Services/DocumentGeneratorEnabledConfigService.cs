@@ -1,6 +1,4 @@
-using CalvaTra.Core.Configuration.Database.ApplicationModels.DocumentGeneration;
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Lib.Data;
 using CalvaTra.Core.Lib.Extensions;
 using CalvaTra.Core.Modules.Configuration.DocumentGeneration.Services.Models;
 using CalvaTra.Core.Modules.Configuration.Configuration;

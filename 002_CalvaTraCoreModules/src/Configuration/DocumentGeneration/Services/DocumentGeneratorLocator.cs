@@ -1,0 +1,6 @@
+namespace CalvaTra.Core.Modules.Configuration.DocumentGeneration.Services
+{
+    public class DocumentGeneratorLocator : IDocumentGeneratorLocator
+    {
+    }
+}
