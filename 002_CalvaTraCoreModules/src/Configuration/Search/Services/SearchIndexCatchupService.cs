@@ -17,12 +17,12 @@ using Npgsql;
 namespace CalvaTra.Core.Modules.Configuration.Search.Services;
 
 internal class SearchIndexCatchupService : IHostedService {
-	private readonly ApplicationDbFactory applicationDbFactory;
+	private readonly IDbContextFactory<ApplicationDbContext> applicationDbFactory;
 	private readonly ICompanyDbContextFactory companyDbContextFactory;
 	private readonly SearchIndexRefresher refresher;
 	private readonly SearchIndexInfoService infoService;
 
-	public SearchIndexCatchupService(ApplicationDbFactory applicationDbFactory, ICompanyDbContextFactory companyDbContextFactory, SearchIndexRefresher refresher,
+	public SearchIndexCatchupService(IDbContextFactory<ApplicationDbContext> applicationDbFactory, ICompanyDbContextFactory companyDbContextFactory, SearchIndexRefresher refresher,
 		SearchIndexInfoService infoService) {
 		this.applicationDbFactory = applicationDbFactory;
 		this.companyDbContextFactory = companyDbContextFactory;

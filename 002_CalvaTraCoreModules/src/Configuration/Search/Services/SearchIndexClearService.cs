@@ -38,7 +38,7 @@ namespace CalvaTra.Core.Modules.Configuration.Search.Services
             var queue = Hangfire.JobStorage.Current.GetMonitoringApi().EnqueuedJobs("search_index", 0, int.MaxValue);
             // A job matches only when its first argument is a SearchIndexRefreshData for this
             // company; other argument types never match.
-            var found = queue.Where(j =>  j.Value.Job.Method.Name == nameof(SearchIndexUpdateService.ExecuteIndexUpdate) && (j.Value.Job.Args[0] as SearchIndexRefreshData)?.CompanyId == companyId);
+            var found = queue.Where(j =>  j.Value.Job.Method.Name == nameof(SearchIndexRefresher.ExecuteIndexUpdate) && (j.Value.Job.Args[0] as SearchIndexRefreshData)?.CompanyId == companyId);
 
             foreach (var enqueuedJobDto in found)
             {
