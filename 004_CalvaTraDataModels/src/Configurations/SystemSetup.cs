@@ -9,6 +9,7 @@ namespace CalvaTra.DataModels.Configurations
         public string? Name { get; set; }
         public string? NameCont { get; set; }
         public string? ShortName { get; set; }
+        public string? ReportStylesheetId { get; set; }
         public string? Initials { get; set; }
         public string? StreetAddress { get; set; }
         public string? ZipCodeId { get; set; }

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using CalvaTra.Core.Modules.Reports.Repositories;
-using CalvaTra.Core.Modules.Reports.Repositories.Data;
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Configuration.Security;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
 using CalvaTra.Core.Configuration.Session;
 

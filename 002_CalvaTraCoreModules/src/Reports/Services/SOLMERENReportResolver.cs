@@ -13,10 +13,10 @@ using Telerik.Reporting.Services;
 using Telerik.Reporting.XmlSerialization;
 using CalvaTra.DataModels.Reports;
 using CalvaTra.Core.Configuration.Session;
-using CalvaTra.Core.Configuration.Security;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
 using CalvaTra.Core.Lib.Extensions;
+using Report = CalvaTra.DataModels.Reports.Report;
 
 namespace CalvaTra.Core.Modules.Reports.Services {
     /// <summary>
