@@ -52,18 +52,19 @@ public class SearchIndexRefresher {
 		var config = await configurationService.GetConfigurationValueAsync(new SearchIndexConfigKey(service.EntityTableName), companyId: data.CompanyId) ??
 		             SearchIndexInfoService.GetDefaultConfig(service.FieldDefinitions);
 		var definitions = service.FieldDefinitions;
+		// The table name is the configuration's own; every value goes in as a parameter.
 		var table = $"search.\"{service.EntityTableName}_search_terms\"";
+		var upsert = $"INSERT INTO {table} (id, terms) VALUES ({{0}}, {{1}}) ON CONFLICT (id) DO UPDATE SET terms = excluded.terms";
+		var delete = $"DELETE FROM {table} WHERE id = {{0}}";
 
 		var (ids, found) = await Load(service, data, config);
 
 		foreach (var (id, entity) in found) {
-			await context.Database.ExecuteSqlRawAsync(
-				$"INSERT INTO {table} (id, terms) VALUES ({{0}}, {{1}}) ON CONFLICT (id) DO UPDATE SET terms = excluded.terms",
-				id, BuildTerms(entity, config, definitions));
+			await context.Database.ExecuteSqlRawAsync(upsert, id, BuildTerms(entity, config, definitions));
 		}
 
 		foreach (var id in ids.Where(i => found.All(f => f.Id.ToString() != i.ToString()))) {
-			await context.Database.ExecuteSqlRawAsync($"DELETE FROM {table} WHERE id = {{0}}", id);
+			await context.Database.ExecuteSqlRawAsync(delete, id);
 		}
 	}
 
@@ -78,9 +79,8 @@ public class SearchIndexRefresher {
 		}
 
 		await using var context = companyDbContextFactory.CreateDbContextFromCompanyId(companyId, true);
-		await context.Database.ExecuteSqlRawAsync(
-			$"INSERT INTO search.search_queue (table_name, action, entity_id) SELECT {{0}}, 'Reindex', id FROM public.\"{service.EntityTableName}\" ON CONFLICT DO NOTHING",
-			service.EntityTableName);
+		var queueAll = $"INSERT INTO search.search_queue (table_name, action, entity_id) SELECT {{0}}, 'Reindex', id FROM public.\"{service.EntityTableName}\" ON CONFLICT DO NOTHING";
+		await context.Database.ExecuteSqlRawAsync(queueAll, service.EntityTableName);
 
 		var queued = await context.SearchQueue.AsNoTracking()
 			.Where(q => q.TableName == service.EntityTableName && q.Action == "Reindex")
