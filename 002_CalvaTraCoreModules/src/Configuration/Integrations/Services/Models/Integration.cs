@@ -38,7 +38,9 @@ namespace CalvaTra.Core.Modules.Configuration.Integrations.Services.Models
 
         /// <summary>
         /// Lists every property of the integration's configuration type with its value in the
-        /// given configuration, read by its snake_case name; a null configuration gives null values.
+        /// given configuration (an environment's configuration, or the stored environments, of which
+        /// the enabled one is read), read by its snake_case name; a null configuration gives null
+        /// values.
         /// Enums are reported as string with their snake_case names as allowed values.
         /// </summary>
         public IEnumerable<IntegrationConfigField> Fields(object configuration)
@@ -46,6 +48,12 @@ namespace CalvaTra.Core.Modules.Configuration.Integrations.Services.Models
             var values = configuration == null
                 ? null
                 : configuration as JObject ?? JObject.FromObject(configuration, JsonSerializer.Create(JsonSerializerSettings.Settings));
+
+            // The stored environments of the integration give the configuration of the enabled one.
+            if (values?["environments"] is JObject environments && values["enabled_environment"] is JValue enabled)
+            {
+                values = environments[enabled.ToString()]?["config"] as JObject;
+            }
 
             return descriptor.ConfigurationType.GetProperties().Select(p =>
             {
