@@ -42,6 +42,7 @@ namespace CalvaTra.DataModels.Reports
         public Category? Category { get; set; }
         public string? UserId { get; set; }
         public string? UserGroupId { get; set; }
+        public bool AllowAll { get; set; }
         public bool IsDeleted { get; set; }
         public byte[]? RowVersion { get; set; }
     }
