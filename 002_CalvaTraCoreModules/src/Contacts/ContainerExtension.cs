@@ -1,4 +1,5 @@
 using CalvaTra.Core.Modules.Contacts.CodeGeneration.Services;
+using CalvaTra.Core.Modules.Contacts.Geocoding;
 using CalvaTra.Core.Modules.Contacts.Customers.Repositories;
 using CalvaTra.Core.Modules.Contacts.Customers.Services;
 using CalvaTra.Core.Modules.Contacts.Customers.Validation;
@@ -21,7 +22,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace CalvaTra.Core.Modules.Contacts
 {
-    internal static partial class ContainerExtension
+    internal static class ContainerExtension
     {
         /// <summary>
         /// Registers the contacts services: customers, employees, names, salespeople, vendors, zip
@@ -59,13 +60,7 @@ namespace CalvaTra.Core.Modules.Contacts
             services.AddScoped<IZipCodesRepository, ZipCodesRepository>();
             services.AddScoped<IZipCodesService, ZipCodesService>();
 
-            AddGeocodingServices(services);
+            services.AddGeocodingServices();
         }
-
-        /// <summary>
-        /// The geocoding service and the address change handlers that reach it, in
-        /// ContainerExtension.Geocoding.cs.
-        /// </summary>
-        static partial void AddGeocodingServices(IServiceCollection services);
     }
 }

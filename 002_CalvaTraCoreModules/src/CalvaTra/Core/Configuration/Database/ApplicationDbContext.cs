@@ -30,6 +30,14 @@ public class ApplicationDbContext : IdentityDbContext<User, IdentityRole, string
             .UseOpenIddict();
     }
 
+    /// <summary>
+    /// Times are stored as written, without time zone.
+    /// </summary>
+    protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
+    {
+        configurationBuilder.Properties<DateTime>().HaveColumnType("timestamp without time zone");
+    }
+
     public DbSet<LegacyServer> LegacyServers => Set<LegacyServer>();
     public DbSet<Company> Companies => Set<Company>();
     public DbSet<Device> Devices => Set<Device>();
@@ -49,11 +57,9 @@ public class ApplicationDbContext : IdentityDbContext<User, IdentityRole, string
             userRole.HasOne(ur => ur.Role).WithMany().HasForeignKey(ur => ur.RoleId).IsRequired();
             userRole.HasOne(ur => ur.User).WithMany(u => u.UserRoles).HasForeignKey(ur => ur.UserId).IsRequired();
         });
-        builder.Entity<Company>(entity =>
-        {
-            // The previous version's default-user link is not kept.
-            entity.Ignore(c => c.DefaultUsers);
-            entity.HasIndex(c => c.GalaxyCompanyId).IsUnique();
-        });
+        // The previous version's default-user link is not kept.
+        builder.Ignore<Version16.Models.User>();
+        builder.Ignore<Modules.Configuration.Companies.Models.PostgresConnectionInfo>();
+        builder.Entity<Company>().HasIndex(c => c.GalaxyCompanyId).IsUnique();
     }
 }
