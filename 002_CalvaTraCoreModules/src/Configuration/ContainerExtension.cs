@@ -34,6 +34,7 @@ namespace CalvaTra.Core.Modules.Configuration
             CalvaTra.Core.Modules.Configuration.Companies.ContainerExtension.AddCompaniesServices(services);
             CalvaTra.Core.Modules.Configuration.Dashboards.ContainerExtension.AddDashboardServices(services);
             CalvaTra.Core.Modules.Configuration.Devices.ContainerExtension.AddDevicesServices(services);
+            CalvaTra.Core.Modules.Configuration.Features.ContainerExtension.AddFeatureServices(services);
             CalvaTra.Core.Modules.Configuration.DocumentGeneration.ContainerExtension.AddDocumentGenerationServices(services);
             // Galaxy is the only area here that needs settings, so it alone receives the
             // configuration.
@@ -42,6 +43,8 @@ namespace CalvaTra.Core.Modules.Configuration
             CalvaTra.Core.Modules.Configuration.LegacyServers.ContainerExtension.AddLegacyServerServices(services);
             CalvaTra.Core.Modules.Configuration.Licensing.ContainerExtension.AddLicensingServices(services);
             CalvaTra.Core.Modules.Configuration.Migrations.ContainerExtension.AddMigrationsServices(services);
+            CalvaTra.Core.Modules.Configuration.PreviousVersion.ContainerExtension.AddPreviousVersionServices(services);
+            CalvaTra.Core.Modules.Configuration.PrintChannels.ContainerExtension.AddPrintChannelServices(services);
             CalvaTra.Core.Modules.Configuration.Search.ContainerExtension.AddSearchServices(services);
             CalvaTra.Core.Modules.Configuration.ShortLinks.ContainerExtension.AddShortLinksServices(services);
             CalvaTra.Core.Modules.Configuration.Users.ContainerExtension.AddUserServices(services);

@@ -1,12 +1,17 @@
 using System.IO;
 using System.Reflection;
 using CalvaTra.Core.Configuration;
+using CalvaTra.Core.Configuration.Authorization.Requirements;
+using CalvaTra.Core.Configuration.Events;
+using CalvaTra.Core.Configuration.HangFire;
+using CalvaTra.Core.Configuration.Session;
+using Microsoft.AspNetCore.Authorization;
 using CalvaTra.Core.Configuration.Database.AppConfiguration;
 using CalvaTra.Core.Configuration.Telerik;
 using CalvaTra.Core.Lib.Database;
 using CalvaTra.Core.Modules;
-using Hangfire;
-using Hangfire.PostgreSql;
+using CalvaTra.Core.Modules.Configuration;
+using CalvaTra.Core.Configuration.Database;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using SolidMapper;
@@ -23,20 +28,20 @@ namespace CalvaTra.Core
         /// </summary>
         public static void AddCoreServices(this IServiceCollection services, IConfiguration configuration)
         {
-            services.AddHangfire((config =>
-            {
-                config.UsePostgreSqlStorage(configuration.GetConnectionString("DefaultConnection"));
-            }));
-            services.AddHangfireServer(options =>
-            {
-                options.Queues = new[] {"default", "search_index"};
-            });
-            // Sets the global job storage so static Hangfire calls outside dependency injection
-            // reach the same database.
-            JobStorage.Current = new PostgreSqlStorage(configuration.GetConnectionString("DefaultConnection"));
+            // One Hangfire setup: the one whose activator binds jobs to their company.
+            services.ConfigureHangfire(configuration);
 
             // Register solid mapper
             services.AddSolidMapper(typeof(Initialization).Assembly);
+
+            services.AddDatabaseServices(configuration);
+            services.AddScoped<ABCSession>();
+            services.AddScoped<IABCSession>(s => s.GetRequiredService<ABCSession>());
+            services.AddScoped<IABCConfigurableSession>(s => s.GetRequiredService<ABCSession>());
+            services.AddScoped<ScopeConfigurationService>();
+            services.AddScoped<EventBus>();
+            services.AddEventHandlers();
+            services.AddScoped<IAuthorizationHandler, RecordRequirementHandler>();
 
             services.AddConfigurationServices(configuration);
             services.AddModuleServices(configuration);

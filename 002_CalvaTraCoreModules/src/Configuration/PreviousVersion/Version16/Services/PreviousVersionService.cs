@@ -15,7 +15,6 @@ using Dapper;
 using CalvaTra.Core.Lib.Extensions;
 using Newtonsoft.Json;
 using CalvaTra.DataModels.Users;
-using CalvaTra.Core.Modules.Configuration.LegacyServers.Models.GraphQL;
 using V16 = CalvaTra.Core.Configuration.Database.Version16;
 using ApplicationModels = CalvaTra.Core.Configuration.Database.ApplicationModels;
 

@@ -1,3 +1,4 @@
+using CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Services;
 using Microsoft.Extensions.Configuration;
 
 namespace CalvaTra.Core.Configuration.Database.AppConfiguration;
@@ -8,6 +9,9 @@ internal static class ConfigurationExtensions
     {
         // Builds the current sources first, so the database source can read settings that were
         // added before it.
-        return builder.Add(new DbConfigurationSource(builder.Build()));
+        var configuration = builder.Build();
+        // The application database is brought up to date before its companies are read.
+        ApplicationDbMigrationExecutor.EnsureDatabase(configuration);
+        return builder.Add(new DbConfigurationSource(configuration));
     }
 }

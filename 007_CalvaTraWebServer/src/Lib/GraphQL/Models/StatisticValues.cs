@@ -1,0 +1,24 @@
+namespace CalvaTra.WebServer.Lib.GraphQL.Models
+{
+    public class StatisticValue
+    {
+        public StatisticValue(string id, long value)
+        {
+            Id = id;
+            Value = value;
+        }
+
+        public string Id { get; }
+        public long Value { get; }
+    }
+
+    public class LabeledStatisticValue : StatisticValue
+    {
+        public LabeledStatisticValue(string label, long value, string id) : base(id, value)
+        {
+            Label = label;
+        }
+
+        public string Label { get; }
+    }
+}
