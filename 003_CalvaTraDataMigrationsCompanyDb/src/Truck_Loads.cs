@@ -38,7 +38,7 @@ namespace CalvaTra.DataMigrations.CompanyDb {
             migrationBuilder.CreateTable(
                 name: "order_load_maps",
                 columns: table => new {
-                    rental_id = table.Column<long>(nullable: false),
+                    rental_id = table.Column<string>(nullable: false),
                     truck_load_id = table.Column<string>(nullable: false),
                 },
                 constraints: table => {

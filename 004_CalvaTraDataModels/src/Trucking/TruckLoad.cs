@@ -15,7 +15,7 @@ namespace CalvaTra.DataModels.Trucking
 
     public class OrderLoadMap
     {
-        public long RentalId { get; set; }
+        public string? RentalId { get; set; }
         public string? TruckLoadId { get; set; }
     }
 }
