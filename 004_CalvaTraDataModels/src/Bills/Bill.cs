@@ -2,7 +2,7 @@ namespace CalvaTra.DataModels.Bills
 {
     public class Bill
     {
-        public string? Id { get; set; }
+        public long Id { get; set; }
         public string? VendorId { get; set; }
         public string? JobId { get; set; }
         public long PoId { get; set; }
@@ -11,7 +11,8 @@ namespace CalvaTra.DataModels.Bills
 
     public class BillDetail
     {
-        public string? Id { get; set; }
+        public long Id { get; set; }
+        public long LineNum { get; set; }
         public string? Description { get; set; }
         public string? Location { get; set; }
     }
@@ -23,7 +24,7 @@ namespace CalvaTra.DataModels.Bills
 
     public class BillPosted
     {
-        public string? Id { get; set; }
+        public long Id { get; set; }
     }
 
     public class AccountsPayableCheck

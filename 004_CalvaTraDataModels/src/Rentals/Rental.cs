@@ -81,7 +81,6 @@ namespace CalvaTra.DataModels.Rentals
     public class RentalDate : BaseModel
     {
         public string? Id { get; set; }
-        public string? RentalId { get; set; }
         public string? RecordId { get; set; }
         public Rental? Record { get; set; }
         public string? Type { get; set; }
@@ -91,6 +90,7 @@ namespace CalvaTra.DataModels.Rentals
 
     public class InvoiceDate
     {
+        public string? Id { get; set; }
         public long InvoiceId { get; set; }
         public Invoices.Invoice? Record { get; set; }
         public string? Type { get; set; }
@@ -100,6 +100,7 @@ namespace CalvaTra.DataModels.Rentals
 
     public class WorkOrderDate
     {
+        public string? Id { get; set; }
         public long WorkOrderId { get; set; }
         public WorkOrders.WorkOrder? Record { get; set; }
         public string? Type { get; set; }

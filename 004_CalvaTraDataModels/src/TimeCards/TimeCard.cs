@@ -8,6 +8,7 @@ namespace CalvaTra.DataModels.TimeCards
     public class TimeCardDetail
     {
         public string? Id { get; set; }
+        public long LineNum { get; set; }
         public string? JobClassId { get; set; }
     }
 
