@@ -2,6 +2,8 @@ using System;
 using CalvaTra.Core.Configuration.Database;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
+using NetTopologySuite.Geometries;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 using NpgsqlTypes;
 
 #nullable disable
@@ -10,7 +12,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     /// <summary>
     /// The company schema as of version 15.18: the tables, columns, keys, functions and views that
-    /// the later migrations find in place. An imported database starts from this migration.
+    /// the later migrations find in place, and the tables of the company records that no later
+    /// migration creates. An imported database starts from this migration.
     /// </summary>
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20200201201736_Initialize_Version_15.18_Database")]
@@ -32,8 +35,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     description = table.Column<string>(type: "text", nullable: true),
                     lead_time = table.Column<long>(type: "bigint", nullable: false),
                     unit = table.Column<string>(type: "text", nullable: true),
-                    list_price = table.Column<decimal?>(type: "numeric", nullable: true),
-                    sale_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    list_price = table.Column<decimal>(type: "numeric", nullable: false),
+                    sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
                     multiplier = table.Column<string>(type: "text", nullable: true),
                     book_cost = table.Column<decimal>(type: "numeric", nullable: false),
                     vendor_id = table.Column<string>(type: "text", nullable: true),
@@ -71,7 +74,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     upc = table.Column<string>(type: "text", nullable: true),
                     new_item_id = table.Column<string>(type: "text", nullable: true),
                     weight = table.Column<string>(type: "text", nullable: true),
-                    track_serial_number = table.Column<bool?>(type: "boolean", nullable: true),
+                    track_serial_number = table.Column<string>(type: "text", nullable: true),
                     pre_adjustment_quantity = table.Column<decimal>(type: "numeric", nullable: false),
                     special_discount = table.Column<string>(type: "text", nullable: true),
                     alternate_unit = table.Column<string>(type: "text", nullable: true),
@@ -123,7 +126,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     spare30 = table.Column<string>(type: "text", nullable: true),
                     spare31 = table.Column<string>(type: "text", nullable: true),
                     spare32 = table.Column<string>(type: "text", nullable: true),
-                    spare33 = table.Column<string>(type: "text", nullable: true)
+                    spare33 = table.Column<string>(type: "text", nullable: true),
+                    book_changed = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    list_changed = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    price_change_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    taxable = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -134,7 +141,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "rentals",
                 columns: table => new
                 {
-                    id = table.Column<long>(type: "bigint", nullable: false),
+                    id = table.Column<string>(type: "text", nullable: false),
                     shipping_customer_id = table.Column<string>(type: "text", nullable: true),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
@@ -146,7 +153,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     deliver_by = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
                     days = table.Column<int>(type: "integer", nullable: false),
                     hours_allowed = table.Column<int?>(type: "integer", nullable: true),
-                    total = table.Column<decimal>(type: "numeric", nullable: false)
+                    total = table.Column<decimal>(type: "numeric", nullable: false),
+                    status = table.Column<int>(type: "integer", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -158,7 +166,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    rental_id = table.Column<string>(type: "text", nullable: true),
                     item_id = table.Column<string>(type: "text", nullable: true),
                     price = table.Column<decimal>(type: "numeric", nullable: false),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
@@ -184,7 +192,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    rental_id = table.Column<string>(type: "text", nullable: true),
                     charge = table.Column<decimal?>(type: "numeric", nullable: true),
                     quantity = table.Column<int>(type: "integer", nullable: false),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
@@ -208,7 +216,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    rental_id = table.Column<string>(type: "text", nullable: true),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     html_layout = table.Column<string>(type: "text", nullable: true),
@@ -230,12 +238,13 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
-                    rental_id = table.Column<long?>(type: "bigint", nullable: true),
+                    rental_id = table.Column<string>(type: "text", nullable: true),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     item_id = table.Column<string>(type: "text", nullable: true),
                     hours = table.Column<decimal>(type: "numeric", nullable: false),
-                    maintenance_notes = table.Column<string>(type: "text", nullable: true)
+                    maintenance_notes = table.Column<string>(type: "text", nullable: true),
+                    status = table.Column<int>(type: "integer", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -365,10 +374,10 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     tax_status = table.Column<string>(type: "text", nullable: true),
                     ship_via = table.Column<string>(type: "text", nullable: true),
                     customer_po_number = table.Column<string>(type: "text", nullable: true),
-                    orig_order_id = table.Column<long?>(type: "bigint", nullable: true),
+                    orig_order_id = table.Column<long>(type: "bigint", nullable: false),
                     order_date = table.Column<DateTime?>(type: "date", nullable: true),
                     terms = table.Column<string>(type: "text", nullable: true),
-                    total_invoice = table.Column<decimal?>(type: "numeric", nullable: true),
+                    total_invoice = table.Column<decimal>(type: "numeric", nullable: false),
                     total_cost = table.Column<decimal?>(type: "numeric", nullable: true),
                     back_order_amount_held = table.Column<decimal?>(type: "numeric", nullable: true),
                     due_date = table.Column<DateTime?>(type: "date", nullable: true),
@@ -446,16 +455,16 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     vendor_company_id_format = table.Column<string>(type: "text", nullable: true),
                     vendor_person_id_format = table.Column<string>(type: "text", nullable: true),
                     ar_invoice_message = table.Column<string>(type: "text", nullable: true),
-                    sale_start_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
+                    sale_start_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
                     customer_type = table.Column<string>(type: "text", nullable: true),
-                    ap_ledger_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    payroll_cash_gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    bank1gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    bank2gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    bank3gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    bank4gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    bank5gl_account_id = table.Column<long?>(type: "bigint", nullable: true),
-                    department_multiplier = table.Column<long?>(type: "bigint", nullable: true),
+                    ap_ledger_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    payroll_cash_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    bank1gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    bank2gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    bank3gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    bank4gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    bank5gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    department_multiplier = table.Column<long>(type: "bigint", nullable: false),
                     name = table.Column<string>(type: "text", nullable: true),
                     name_cont = table.Column<string>(type: "text", nullable: true),
                     short_name = table.Column<string>(type: "text", nullable: true),
@@ -902,7 +911,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     notes = table.Column<string>(type: "text", nullable: true),
                     cram_id = table.Column<string>(type: "text", nullable: true),
                     default_parameters = table.Column<string>(type: "text", nullable: true),
-                    print_channel_id = table.Column<int>(type: "integer", nullable: false)
+                    print_channel_id = table.Column<int>(type: "integer", nullable: false),
+                    definition = table.Column<byte[]>(type: "bytea", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -913,7 +923,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 name: "report_stylesheets",
                 columns: table => new
                 {
-                    id = table.Column<string>(type: "text", nullable: false)
+                    id = table.Column<string>(type: "text", nullable: false),
+                    styles = table.Column<byte[]>(type: "bytea", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -962,7 +973,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     terms = table.Column<string>(type: "jsonb", nullable: true),
                     price_update_id = table.Column<string>(type: "text", nullable: true),
                     job_id = table.Column<string>(type: "text", nullable: true),
-                    po_id = table.Column<long?>(type: "bigint", nullable: true),
+                    po_id = table.Column<long>(type: "bigint", nullable: false),
                     ship_to_code = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
@@ -1128,7 +1139,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     orig_order_id = table.Column<long?>(type: "bigint", nullable: true),
                     order_date = table.Column<DateTime?>(type: "date", nullable: true),
                     terms = table.Column<string>(type: "text", nullable: true),
-                    total_invoice = table.Column<decimal?>(type: "numeric", nullable: true),
+                    total_invoice = table.Column<decimal>(type: "numeric", nullable: false),
                     total_cost = table.Column<decimal?>(type: "numeric", nullable: true),
                     back_order_amount_held = table.Column<decimal?>(type: "numeric", nullable: true),
                     due_date = table.Column<DateTime?>(type: "date", nullable: true),
@@ -1198,7 +1209,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     employee_id = table.Column<string>(type: "text", nullable: true),
                     paycheck_amount = table.Column<decimal?>(type: "numeric", nullable: true),
                     bank_statement_id = table.Column<long?>(type: "bigint", nullable: true),
-                    is_internal = table.Column<bool>(type: "boolean", nullable: false)
+                    is_internal = table.Column<bool>(type: "boolean", nullable: false, defaultValue: false)
                 },
                 constraints: table =>
                 {
@@ -1211,7 +1222,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 {
                     id = table.Column<long>(type: "bigint", nullable: false),
                     date = table.Column<DateTime?>(type: "date", nullable: true),
-                    check_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    check_amount = table.Column<decimal>(type: "numeric", nullable: false),
                     employee_id = table.Column<string>(type: "text", nullable: true),
                     period_ending_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
                     type1 = table.Column<string>(type: "text", nullable: true)
@@ -1460,7 +1471,9 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     number_of_copies = table.Column<int>(type: "integer", nullable: false),
                     labor_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
                     material_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
-                    sub_contract_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false)
+                    sub_contract_sale_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    fixed_oty = table.Column<string>(type: "text", nullable: true),
+                    ship_residential_commercial = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -1478,8 +1491,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     work_order_id = table.Column<long>(type: "bigint", nullable: false),
                     work_order_detail_id = table.Column<string>(type: "text", nullable: true),
                     type = table.Column<string>(type: "text", nullable: true),
-                    start_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
-                    end_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    start_date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    end_date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     weight = table.Column<decimal?>(type: "numeric", nullable: true)
                 },
                 constraints: table =>
@@ -1498,8 +1511,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     invoice_id = table.Column<long>(type: "bigint", nullable: false),
                     invoice_detail_id = table.Column<string>(type: "text", nullable: true),
                     type = table.Column<string>(type: "text", nullable: true),
-                    start_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
-                    end_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    start_date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    end_date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     weight = table.Column<decimal?>(type: "numeric", nullable: true)
                 },
                 constraints: table =>
@@ -1915,7 +1928,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 {
                     id = table.Column<Guid>(type: "uuid", nullable: false),
                     num = table.Column<long>(type: "bigint", nullable: false),
-                    date = table.Column<DateTimeOffset?>(type: "timestamp with time zone", nullable: true),
+                    date = table.Column<DateTimeOffset>(type: "timestamp with time zone", nullable: false),
                     web_store_id = table.Column<Guid?>(type: "uuid", nullable: true),
                     web_store_order_number = table.Column<string>(type: "text", nullable: true),
                     delivery_date = table.Column<DateTimeOffset?>(type: "timestamp with time zone", nullable: true),
@@ -2077,6 +2090,1565 @@ FROM sales_orders s
                 constraints: table =>
                 {
                     table.PrimaryKey("pk_zip_code_search_terms", x => x.id);
+                });
+
+            // Tables of the company records that no later migration creates, with the columns and
+            // keys their models map.
+            migrationBuilder.CreateTable(
+                name: "address",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    line1 = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    zip_code_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_address", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "assembly",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    date_first_entered = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    date_last_changed = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    entered_by = table.Column<string>(type: "text", nullable: true),
+                    feeding_rate = table.Column<string>(type: "text", nullable: true),
+                    labor_cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_hours1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_hours2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_hours3 = table.Column<decimal>(type: "numeric", nullable: false),
+                    material_cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    material_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    sell_price = table.Column<decimal>(type: "numeric", nullable: false),
+                    spare1 = table.Column<string>(type: "text", nullable: true),
+                    subcontract_cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    weight = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_assembly", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "assembly_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    spare2 = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_assembly_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "bank_reconciliation",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_bank_reconciliation", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "bank_reconciliation_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_bank_reconciliation_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "bill_modified",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_bill_modified", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "caller_id_cross_reference",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_caller_id_cross_reference", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "credit_card_transaction",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_credit_card_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "dashboard_user_groups",
+                columns: table => new
+                {
+                    dashboard_id = table.Column<string>(type: "text", nullable: false),
+                    user_group_id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_dashboard_user_groups", x => new { x.dashboard_id, x.user_group_id });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "dashboards",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_dashboards", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "dispatcher_pin_colors",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_dispatcher_pin_colors", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "dispatcher_pin_configurations",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    color = table.Column<string>(type: "text", nullable: true),
+                    icon = table.Column<string>(type: "text", nullable: true),
+                    user_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_dispatcher_pin_configurations", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "dispatcher_pin_icons",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    priority = table.Column<int>(type: "integer", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_dispatcher_pin_icons", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "drivers",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    notes = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_drivers", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "email_accounts",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_email_accounts", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "email_attachments",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_email_attachments", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "emails",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_emails", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "employee_additional_info",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_employee_additional_info", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "employee_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<int>(type: "integer", nullable: false),
+                    additional_info_id = table.Column<string>(type: "text", nullable: true),
+                    amount_of_earning_deduction = table.Column<decimal>(type: "numeric", nullable: false),
+                    deduction_earning_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_employee_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "employee_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_employee_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "employer_file",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    auto_fed_deposit_check = table.Column<string>(type: "text", nullable: true),
+                    bonus_commissions = table.Column<string>(type: "text", nullable: true),
+                    check_or_stub = table.Column<string>(type: "text", nullable: true),
+                    deduction1 = table.Column<string>(type: "text", nullable: true),
+                    deduction2 = table.Column<string>(type: "text", nullable: true),
+                    deduction3 = table.Column<string>(type: "text", nullable: true),
+                    deduction4 = table.Column<string>(type: "text", nullable: true),
+                    deduction5 = table.Column<string>(type: "text", nullable: true),
+                    deduction6 = table.Column<string>(type: "text", nullable: true),
+                    deduction7 = table.Column<string>(type: "text", nullable: true),
+                    direct_deposit_account_number = table.Column<string>(type: "text", nullable: true),
+                    direct_deposit_bank_name = table.Column<string>(type: "text", nullable: true),
+                    direct_deposit_bank_number = table.Column<string>(type: "text", nullable: true),
+                    employer_fed_unemployment_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    employer_fed_unemployment_id = table.Column<string>(type: "text", nullable: true),
+                    employer_fica_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    employer_fica_id = table.Column<string>(type: "text", nullable: true),
+                    employer_medicare_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    employer_medicare_id = table.Column<string>(type: "text", nullable: true),
+                    employer_name = table.Column<string>(type: "text", nullable: true),
+                    employer_other_tax_fields_not_taxable1 = table.Column<string>(type: "text", nullable: true),
+                    employer_other_tax_fields_not_taxable2 = table.Column<string>(type: "text", nullable: true),
+                    employer_other_tax_id1 = table.Column<string>(type: "text", nullable: true),
+                    employer_other_tax_id2 = table.Column<string>(type: "text", nullable: true),
+                    employer_state_id = table.Column<string>(type: "text", nullable: true),
+                    employer_state_unemployment_id = table.Column<string>(type: "text", nullable: true),
+                    employer_state_unemployment_sui_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    fed = table.Column<string>(type: "text", nullable: true),
+                    fed_id = table.Column<string>(type: "text", nullable: true),
+                    fed_wh_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    fica = table.Column<string>(type: "text", nullable: true),
+                    fica_limit = table.Column<string>(type: "text", nullable: true),
+                    fica_rate = table.Column<string>(type: "text", nullable: true),
+                    fica_wh_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    futa_limit = table.Column<string>(type: "text", nullable: true),
+                    futa_rate = table.Column<string>(type: "text", nullable: true),
+                    holiday = table.Column<string>(type: "text", nullable: true),
+                    insurance = table.Column<string>(type: "text", nullable: true),
+                    local = table.Column<string>(type: "text", nullable: true),
+                    local_wh_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    medicare = table.Column<string>(type: "text", nullable: true),
+                    medicare_limit = table.Column<string>(type: "text", nullable: true),
+                    medicare_rate = table.Column<string>(type: "text", nullable: true),
+                    medicare_wh_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    new_page_when_printing_dep_labor = table.Column<string>(type: "text", nullable: true),
+                    other1 = table.Column<string>(type: "text", nullable: true),
+                    other2 = table.Column<string>(type: "text", nullable: true),
+                    other3 = table.Column<string>(type: "text", nullable: true),
+                    other4 = table.Column<string>(type: "text", nullable: true),
+                    other5 = table.Column<string>(type: "text", nullable: true),
+                    other_employer_limit1 = table.Column<string>(type: "text", nullable: true),
+                    other_employer_limit2 = table.Column<string>(type: "text", nullable: true),
+                    other_employer_tax1 = table.Column<string>(type: "text", nullable: true),
+                    other_employer_tax2 = table.Column<string>(type: "text", nullable: true),
+                    other_state = table.Column<string>(type: "text", nullable: true),
+                    other_wh_fields_not_taxable1 = table.Column<string>(type: "text", nullable: true),
+                    out_of_state_wh_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    overtime = table.Column<string>(type: "text", nullable: true),
+                    privilege = table.Column<string>(type: "text", nullable: true),
+                    regular_hours = table.Column<string>(type: "text", nullable: true),
+                    spare0 = table.Column<string>(type: "text", nullable: true),
+                    spare1 = table.Column<string>(type: "text", nullable: true),
+                    spare2 = table.Column<string>(type: "text", nullable: true),
+                    spare3 = table.Column<string>(type: "text", nullable: true),
+                    spare4 = table.Column<string>(type: "text", nullable: true),
+                    state = table.Column<string>(type: "text", nullable: true),
+                    state_unemployment = table.Column<string>(type: "text", nullable: true),
+                    state_wh_fields_not_taxable = table.Column<string>(type: "text", nullable: true),
+                    suta_limit = table.Column<string>(type: "text", nullable: true),
+                    suta_rate = table.Column<string>(type: "text", nullable: true),
+                    tips = table.Column<string>(type: "text", nullable: true),
+                    vacation = table.Column<string>(type: "text", nullable: true),
+                    vacation_credit_payroll_category_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_employer_file", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "fixed_asset",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    buy_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    current_depreciation = table.Column<decimal>(type: "numeric", nullable: false),
+                    depreciation_code = table.Column<string>(type: "text", nullable: true),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    new_or_used = table.Column<string>(type: "text", nullable: true),
+                    prior_years_depreciation = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_ytd_depreciation = table.Column<decimal>(type: "numeric", nullable: false),
+                    reduction1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    reduction2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    reduction3 = table.Column<decimal>(type: "numeric", nullable: false),
+                    sell_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_fixed_asset", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "form_templates",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    notes = table.Column<string>(type: "text", nullable: true),
+                    schema = table.Column<string>(type: "jsonb", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    valid_tables = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_form_templates", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "holiday",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_holiday", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "integrations",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_integrations", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "invoice_serial_numbers",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_invoice_serial_numbers", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "invoices_loaded",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_invoices_loaded", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "item_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    alternate_item_id = table.Column<string>(type: "text", nullable: true),
+                    spare34 = table.Column<string>(type: "text", nullable: true),
+                    type0 = table.Column<string>(type: "text", nullable: true),
+                    type1 = table.Column<string>(type: "text", nullable: true),
+                    type2 = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_item_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "item_log_images",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_item_log_images", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "item_prior_quantity_sold",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_item_prior_quantity_sold", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "item_prior_quantity_sold_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    months10prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months11prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months12prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months13prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months14prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months15prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months16prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months17prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months18prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months19prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months1prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months20prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months21prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months22prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months23prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months24prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months25prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months26prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months27prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months28prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months29prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months2prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months30prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months31prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months32prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months33prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months34prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months35prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months36prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months3prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months4prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months5prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months6prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months7prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months8prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    months9prior = table.Column<decimal>(type: "numeric", nullable: false),
+                    mtd_quantity = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_item_prior_quantity_sold_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "job_class",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_job_class", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "job_cost",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_job_cost", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "job_cost_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    est_direct_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_direct_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_labor_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_labor_hours1 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_labor_hours2 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_labor_hours3 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_material_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_material_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    est_sub_contract = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_amount_billed = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_hours1 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_hours2 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_hours3 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_labor_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_material_and_rental_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_material_and_rental_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_special_order_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_special_order_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    jtd_subcontract_or_machine = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_amount_billed = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_hours1 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_hours2 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_hours3 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_labor_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_material_and_rental_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_material_and_rental_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_special_order_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_special_order_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_subcontract_or_machine = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_amount_billed = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_hours1 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_hours2 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_hours3 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_labor_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_material_and_rental_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_material_and_rental_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_special_order_amount = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_special_order_quantity = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_month_subcontract_or_machine = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_job_cost_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "job_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    additives = table.Column<string>(type: "text", nullable: true),
+                    days_need_to_schedule = table.Column<decimal>(type: "numeric", nullable: false),
+                    delivered_dollars = table.Column<decimal>(type: "numeric", nullable: false),
+                    delivered_lbs = table.Column<int>(type: "integer", nullable: false),
+                    in_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    job_class_id = table.Column<string>(type: "text", nullable: true),
+                    labor_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    medications = table.Column<string>(type: "text", nullable: true),
+                    out_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    projected_days = table.Column<int>(type: "integer", nullable: false),
+                    quantity_or_hours = table.Column<decimal>(type: "numeric", nullable: false),
+                    remaining_tons = table.Column<int>(type: "integer", nullable: false),
+                    required_lbs = table.Column<int>(type: "integer", nullable: false),
+                    run = table.Column<string>(type: "text", nullable: true),
+                    spare2 = table.Column<string>(type: "text", nullable: true),
+                    spare3 = table.Column<string>(type: "text", nullable: true),
+                    spare4 = table.Column<string>(type: "text", nullable: true),
+                    spare5 = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_job_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "job_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    ap_ptr = table.Column<string>(type: "text", nullable: true),
+                    ar_ptr = table.Column<string>(type: "text", nullable: true),
+                    custom1ptr = table.Column<string>(type: "text", nullable: true),
+                    custom2ptr = table.Column<string>(type: "text", nullable: true),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    estimate_ptr1 = table.Column<string>(type: "text", nullable: true),
+                    estimate_ptr2 = table.Column<string>(type: "text", nullable: true),
+                    finish_job_ptr = table.Column<string>(type: "text", nullable: true),
+                    material_sheet_ptr = table.Column<string>(type: "text", nullable: true),
+                    open_material_sheet_ptr = table.Column<string>(type: "text", nullable: true),
+                    po_ptr = table.Column<string>(type: "text", nullable: true),
+                    telephone_log_ptr = table.Column<string>(type: "text", nullable: true),
+                    time_card_ptr = table.Column<string>(type: "text", nullable: true),
+                    unknown1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown3 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown4 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown5 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown6 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown7 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown8 = table.Column<decimal>(type: "numeric", nullable: false),
+                    unknown9 = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_job_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "labor_billing_rate",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    rate1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    rate2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    rate3 = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_labor_billing_rate", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_a_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_a_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_b_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_b_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_c_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_c_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_d_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_d_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_e_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_e_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_f_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_f_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_g_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_g_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_transaction",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_transaction", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_transaction_closeout_index",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_transaction_closeout_index", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_transaction_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_transaction_detail", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "ledger_transaction_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_ledger_transaction_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "load_logs",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    load_id = table.Column<string>(type: "text", nullable: true),
+                    status = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_load_logs", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "locations",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    complete_address = table.Column<string>(type: "text", nullable: true),
+                    coordinates = table.Column<Point>(type: "geometry", nullable: true),
+                    customer_id = table.Column<string>(type: "text", nullable: true),
+                    employee_id = table.Column<string>(type: "text", nullable: true),
+                    house_number = table.Column<string>(type: "text", nullable: true),
+                    name_id = table.Column<string>(type: "text", nullable: true),
+                    postal_code_id = table.Column<int>(type: "integer", nullable: false),
+                    street = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    vendor_id = table.Column<string>(type: "text", nullable: true),
+                    verifications = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_locations", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "manifest",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_manifest", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "material",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    ar_invoice = table.Column<long>(type: "bigint", nullable: false),
+                    bill_or_contract = table.Column<string>(type: "text", nullable: true),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    default_job_class_id = table.Column<string>(type: "text", nullable: true),
+                    job_id = table.Column<string>(type: "text", nullable: true),
+                    job_subcode = table.Column<string>(type: "text", nullable: true),
+                    slip = table.Column<string>(type: "text", nullable: true),
+                    total_cost_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_sell_amount = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_material", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "material_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    amount1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    job_class_id = table.Column<string>(type: "text", nullable: true),
+                    price = table.Column<decimal>(type: "numeric", nullable: false),
+                    quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    sell = table.Column<decimal>(type: "numeric", nullable: false),
+                    serial_numbers = table.Column<string>(type: "text", nullable: true),
+                    spare0 = table.Column<string>(type: "text", nullable: true),
+                    tax = table.Column<string>(type: "text", nullable: true),
+                    unit = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_material_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "message_log",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_message_log", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "name_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_name_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "paycheck_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<int>(type: "integer", nullable: false),
+                    amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    hours_units_wage = table.Column<decimal>(type: "numeric", nullable: false),
+                    payroll_category_id = table.Column<string>(type: "text", nullable: true),
+                    rate = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_paycheck_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "paycheck_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_paycheck_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "payroll_category",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    calculation_routine_number = table.Column<string>(type: "text", nullable: true),
+                    check_stub_description = table.Column<string>(type: "text", nullable: true),
+                    dependent_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    estimated_cost_per_unit = table.Column<string>(type: "text", nullable: true),
+                    gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    labor_burden_per_hour = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_burden_percent_of_wage = table.Column<decimal>(type: "numeric", nullable: false),
+                    labor_type = table.Column<string>(type: "text", nullable: true),
+                    post_location_for_amount = table.Column<string>(type: "text", nullable: true),
+                    post_location_for_deduct_hours_unit_wage = table.Column<string>(type: "text", nullable: true),
+                    post_location_for_hours_unit_wage = table.Column<string>(type: "text", nullable: true),
+                    post_locationfor_date_and_amount = table.Column<string>(type: "text", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    state_tax_credit = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_payroll_category", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "payroll_category_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<int>(type: "integer", nullable: false),
+                    over_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    rate_percent = table.Column<decimal>(type: "numeric", nullable: false),
+                    tax_amount = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_payroll_category_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "payroll_category_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_payroll_category_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "phone_log",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_phone_log", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "postal_codes",
+                columns: table => new
+                {
+                    id = table.Column<int>(type: "integer", nullable: false)
+                        .Annotation("Npgsql:ValueGenerationStrategy", NpgsqlValueGenerationStrategy.IdentityByDefaultColumn),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    area = table.Column<string>(type: "text", nullable: true),
+                    city = table.Column<string>(type: "text", nullable: true),
+                    code = table.Column<string>(type: "text", nullable: true),
+                    country = table.Column<string>(type: "text", nullable: true),
+                    state = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    verifications = table.Column<string>(type: "jsonb", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_postal_codes", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "print_index",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_print_index", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "purchase_order_posted",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_purchase_order_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "quoted_price",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    custom1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    custom2 = table.Column<string>(type: "text", nullable: true),
+                    custom3 = table.Column<string>(type: "text", nullable: true),
+                    custom4 = table.Column<string>(type: "text", nullable: true),
+                    customer_preferred_unit = table.Column<string>(type: "text", nullable: true),
+                    discount = table.Column<string>(type: "text", nullable: true),
+                    discount_level = table.Column<string>(type: "text", nullable: true),
+                    discount_outside_date_range = table.Column<string>(type: "text", nullable: true),
+                    end_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    note = table.Column<string>(type: "text", nullable: true),
+                    quoted_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    start_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    taxable = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_quoted_price", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "quoted_price_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    invoice_ptr = table.Column<string>(type: "text", nullable: true),
+                    mtd_cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    mtd_order_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    mtd_quantity_sold = table.Column<decimal>(type: "numeric", nullable: false),
+                    mtd_sales = table.Column<decimal>(type: "numeric", nullable: false),
+                    order_ptr = table.Column<string>(type: "text", nullable: true),
+                    prior_m_cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_quantity_sold = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_rm_order_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_rm_sales = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_yd_order_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_yd_sales = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_ym_cost = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_ytd_quantity_sold = table.Column<decimal>(type: "numeric", nullable: false),
+                    spare0 = table.Column<decimal>(type: "numeric", nullable: false),
+                    spare1 = table.Column<decimal>(type: "numeric", nullable: false),
+                    spare2 = table.Column<decimal>(type: "numeric", nullable: false),
+                    total_sold = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_quoted_price_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_contracts",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    html_layout = table.Column<string>(type: "text", nullable: true),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    notes = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_contracts", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_dates",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    end_date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    rental_id = table.Column<string>(type: "text", nullable: true),
+                    start_date = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    type = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_dates", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_groups",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    notes = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_groups", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_shipments",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    rental_detail_id = table.Column<string>(type: "text", nullable: true),
+                    rental_id = table.Column<string>(type: "text", nullable: true),
+                    shipment_id = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_shipments", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "rental_type_templates",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_rental_type_templates", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "repair_order_details",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_repair_order_details", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "repair_order_states",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_repair_order_states", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "repair_orders",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_repair_orders", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "report_logs",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_report_logs", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "report_snapshots",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_report_snapshots", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "revision_cross_reference",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    activity_grid_a = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_b = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_c = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_d = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_e = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_f = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_g = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_h = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_i = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_j = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_k = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_l = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_m = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_n = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_o = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_p = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_q = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_r = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_s = table.Column<string>(type: "text", nullable: true),
+                    activity_grid_t = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_revision_cross_reference", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "salesperson_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    close_phone_log_ptrs = table.Column<string>(type: "text", nullable: true),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    field7 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    field8 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    field9 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    invoice_ptrs = table.Column<string>(type: "text", nullable: true),
+                    mtd_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    mtd_sales = table.Column<decimal?>(type: "numeric", nullable: true),
+                    open_phone_log_ptrs = table.Column<string>(type: "text", nullable: true),
+                    order_ptrs = table.Column<string>(type: "text", nullable: true),
+                    prior_mon_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_mon_sales = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_ytd_cost = table.Column<decimal?>(type: "numeric", nullable: true),
+                    prior_ytd_sales = table.Column<decimal?>(type: "numeric", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_salesperson_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "serial_number_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    ap_pay_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    ar_pay_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    bill_ptr = table.Column<string>(type: "text", nullable: true),
+                    buy_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    custom23 = table.Column<decimal>(type: "numeric", nullable: false),
+                    customer_order = table.Column<decimal>(type: "numeric", nullable: false),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    freight_adjustment = table.Column<decimal>(type: "numeric", nullable: false),
+                    gl_account_id = table.Column<long>(type: "bigint", nullable: false),
+                    invoice_ptr = table.Column<string>(type: "text", nullable: true),
+                    material_ptr = table.Column<string>(type: "text", nullable: true),
+                    order_ptr = table.Column<string>(type: "text", nullable: true),
+                    po_ptr = table.Column<string>(type: "text", nullable: true),
+                    prior_buy = table.Column<decimal>(type: "numeric", nullable: false),
+                    prior_sell = table.Column<decimal>(type: "numeric", nullable: false),
+                    quantity_on_hand = table.Column<decimal>(type: "numeric", nullable: false),
+                    rebate_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    sale_date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    sell_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    sell_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    service_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    service_invoice_ptr = table.Column<string>(type: "text", nullable: true),
+                    setup_amount = table.Column<decimal>(type: "numeric", nullable: false),
+                    vendor_order = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_serial_number_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "shipping_charges",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    calculation_routine = table.Column<string>(type: "text", nullable: true),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    letter_rate = table.Column<decimal>(type: "numeric", nullable: false),
+                    track_number = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_shipping_charges", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "shipping_charges_detail",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    charge = table.Column<decimal>(type: "numeric", nullable: false),
+                    field7 = table.Column<string>(type: "text", nullable: true),
+                    weight = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_shipping_charges_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "shipping_zone",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_shipping_zone", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "single_name_code",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_single_name_code", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "single_name_code_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_single_name_code_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "sms_configs",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_sms_configs", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "stock_adjustment",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    date = table.Column<DateTime?>(type: "timestamp without time zone", nullable: true),
+                    item_load_option = table.Column<string>(type: "text", nullable: true),
+                    remark = table.Column<string>(type: "text", nullable: true),
+                    total_count = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_stock_adjustment", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "stock_adjustment_detail",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false),
+                    line_num = table.Column<long>(type: "bigint", nullable: false),
+                    counted_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    field9 = table.Column<string>(type: "text", nullable: true),
+                    item_id = table.Column<string>(type: "text", nullable: true),
+                    prior_quantity = table.Column<decimal>(type: "numeric", nullable: false),
+                    variance = table.Column<decimal>(type: "numeric", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_stock_adjustment_detail", x => new { x.id, x.line_num });
+                });
+
+            migrationBuilder.CreateTable(
+                name: "system_setup_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_system_setup_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "time_card",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_time_card", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "tools",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_tools", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "transaction_notes",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    group = table.Column<string>(type: "text", nullable: true),
+                    table_name = table.Column<string>(type: "text", nullable: true),
+                    transaction_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_transaction_notes", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "user_credential",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    allowed_company_numbers = table.Column<string>(type: "text", nullable: true),
+                    password = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_user_credential", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "user_groups",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false),
+                    members = table.Column<string[]>(type: "text[]", nullable: true),
+                    policies = table.Column<string[]>(type: "text[]", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_user_groups", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "validators",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    configuration = table.Column<string>(type: "text", nullable: true),
+                    description = table.Column<string>(type: "text", nullable: true),
+                    disabled = table.Column<bool>(type: "boolean", nullable: false),
+                    entity = table.Column<string>(type: "text", nullable: true),
+                    field = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    validator_id = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_validators", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "vehicle",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_vehicle", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "vendor_posted",
+                columns: table => new
+                {
+                    id = table.Column<string>(type: "text", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_vendor_posted", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "web_stores",
+                columns: table => new
+                {
+                    id = table.Column<Guid>(type: "uuid", nullable: false),
+                    added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    name = table.Column<string>(type: "text", nullable: true),
+                    notes = table.Column<string>(type: "text", nullable: true),
+                    updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_web_stores", x => x.id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "work_order_serial_numbers",
+                columns: table => new
+                {
+                    id = table.Column<long>(type: "bigint", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("pk_work_order_serial_numbers", x => x.id);
                 });
 
             migrationBuilder.Sql(@"CREATE FUNCTION compile_zip_code_search_terms(z zip_code) RETURNS text AS $$
@@ -2301,6 +3873,300 @@ CREATE TRIGGER zip_code_search_update_trigger
 
         protected override void Down(MigrationBuilder migrationBuilder)
         {
+            migrationBuilder.DropTable(
+                name: "address");
+
+            migrationBuilder.DropTable(
+                name: "assembly");
+
+            migrationBuilder.DropTable(
+                name: "assembly_detail");
+
+            migrationBuilder.DropTable(
+                name: "bank_reconciliation");
+
+            migrationBuilder.DropTable(
+                name: "bank_reconciliation_posted");
+
+            migrationBuilder.DropTable(
+                name: "bill_modified");
+
+            migrationBuilder.DropTable(
+                name: "caller_id_cross_reference");
+
+            migrationBuilder.DropTable(
+                name: "credit_card_transaction");
+
+            migrationBuilder.DropTable(
+                name: "dashboard_user_groups");
+
+            migrationBuilder.DropTable(
+                name: "dashboards");
+
+            migrationBuilder.DropTable(
+                name: "dispatcher_pin_colors");
+
+            migrationBuilder.DropTable(
+                name: "dispatcher_pin_configurations");
+
+            migrationBuilder.DropTable(
+                name: "dispatcher_pin_icons");
+
+            migrationBuilder.DropTable(
+                name: "drivers");
+
+            migrationBuilder.DropTable(
+                name: "email_accounts");
+
+            migrationBuilder.DropTable(
+                name: "email_attachments");
+
+            migrationBuilder.DropTable(
+                name: "emails");
+
+            migrationBuilder.DropTable(
+                name: "employee_additional_info");
+
+            migrationBuilder.DropTable(
+                name: "employee_detail");
+
+            migrationBuilder.DropTable(
+                name: "employee_posted");
+
+            migrationBuilder.DropTable(
+                name: "employer_file");
+
+            migrationBuilder.DropTable(
+                name: "fixed_asset");
+
+            migrationBuilder.DropTable(
+                name: "form_templates");
+
+            migrationBuilder.DropTable(
+                name: "holiday");
+
+            migrationBuilder.DropTable(
+                name: "integrations");
+
+            migrationBuilder.DropTable(
+                name: "invoice_serial_numbers");
+
+            migrationBuilder.DropTable(
+                name: "invoices_loaded");
+
+            migrationBuilder.DropTable(
+                name: "item_detail");
+
+            migrationBuilder.DropTable(
+                name: "item_log_images");
+
+            migrationBuilder.DropTable(
+                name: "item_prior_quantity_sold");
+
+            migrationBuilder.DropTable(
+                name: "item_prior_quantity_sold_posted");
+
+            migrationBuilder.DropTable(
+                name: "job_class");
+
+            migrationBuilder.DropTable(
+                name: "job_cost");
+
+            migrationBuilder.DropTable(
+                name: "job_cost_posted");
+
+            migrationBuilder.DropTable(
+                name: "job_detail");
+
+            migrationBuilder.DropTable(
+                name: "job_posted");
+
+            migrationBuilder.DropTable(
+                name: "labor_billing_rate");
+
+            migrationBuilder.DropTable(
+                name: "ledger_a_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "ledger_b_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "ledger_c_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "ledger_d_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "ledger_e_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "ledger_f_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "ledger_g_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "ledger_transaction");
+
+            migrationBuilder.DropTable(
+                name: "ledger_transaction_closeout_index");
+
+            migrationBuilder.DropTable(
+                name: "ledger_transaction_detail");
+
+            migrationBuilder.DropTable(
+                name: "ledger_transaction_posted");
+
+            migrationBuilder.DropTable(
+                name: "load_logs");
+
+            migrationBuilder.DropTable(
+                name: "locations");
+
+            migrationBuilder.DropTable(
+                name: "manifest");
+
+            migrationBuilder.DropTable(
+                name: "material");
+
+            migrationBuilder.DropTable(
+                name: "material_detail");
+
+            migrationBuilder.DropTable(
+                name: "message_log");
+
+            migrationBuilder.DropTable(
+                name: "name_posted");
+
+            migrationBuilder.DropTable(
+                name: "paycheck_detail");
+
+            migrationBuilder.DropTable(
+                name: "paycheck_posted");
+
+            migrationBuilder.DropTable(
+                name: "payroll_category");
+
+            migrationBuilder.DropTable(
+                name: "payroll_category_detail");
+
+            migrationBuilder.DropTable(
+                name: "payroll_category_posted");
+
+            migrationBuilder.DropTable(
+                name: "phone_log");
+
+            migrationBuilder.DropTable(
+                name: "postal_codes");
+
+            migrationBuilder.DropTable(
+                name: "print_index");
+
+            migrationBuilder.DropTable(
+                name: "purchase_order_posted");
+
+            migrationBuilder.DropTable(
+                name: "quoted_price");
+
+            migrationBuilder.DropTable(
+                name: "quoted_price_posted");
+
+            migrationBuilder.DropTable(
+                name: "rental_contracts");
+
+            migrationBuilder.DropTable(
+                name: "rental_dates");
+
+            migrationBuilder.DropTable(
+                name: "rental_groups");
+
+            migrationBuilder.DropTable(
+                name: "rental_shipments");
+
+            migrationBuilder.DropTable(
+                name: "rental_type_templates");
+
+            migrationBuilder.DropTable(
+                name: "repair_order_details");
+
+            migrationBuilder.DropTable(
+                name: "repair_order_states");
+
+            migrationBuilder.DropTable(
+                name: "repair_orders");
+
+            migrationBuilder.DropTable(
+                name: "report_logs");
+
+            migrationBuilder.DropTable(
+                name: "report_snapshots");
+
+            migrationBuilder.DropTable(
+                name: "revision_cross_reference");
+
+            migrationBuilder.DropTable(
+                name: "salesperson_posted");
+
+            migrationBuilder.DropTable(
+                name: "serial_number_posted");
+
+            migrationBuilder.DropTable(
+                name: "shipping_charges");
+
+            migrationBuilder.DropTable(
+                name: "shipping_charges_detail");
+
+            migrationBuilder.DropTable(
+                name: "shipping_zone");
+
+            migrationBuilder.DropTable(
+                name: "single_name_code");
+
+            migrationBuilder.DropTable(
+                name: "single_name_code_posted");
+
+            migrationBuilder.DropTable(
+                name: "sms_configs");
+
+            migrationBuilder.DropTable(
+                name: "stock_adjustment");
+
+            migrationBuilder.DropTable(
+                name: "stock_adjustment_detail");
+
+            migrationBuilder.DropTable(
+                name: "system_setup_posted");
+
+            migrationBuilder.DropTable(
+                name: "time_card");
+
+            migrationBuilder.DropTable(
+                name: "tools");
+
+            migrationBuilder.DropTable(
+                name: "transaction_notes");
+
+            migrationBuilder.DropTable(
+                name: "user_credential");
+
+            migrationBuilder.DropTable(
+                name: "user_groups");
+
+            migrationBuilder.DropTable(
+                name: "validators");
+
+            migrationBuilder.DropTable(
+                name: "vehicle");
+
+            migrationBuilder.DropTable(
+                name: "vendor_posted");
+
+            migrationBuilder.DropTable(
+                name: "web_stores");
+
+            migrationBuilder.DropTable(
+                name: "work_order_serial_numbers");
+
             migrationBuilder.Sql(@"DROP TRIGGER zip_code_search_update_trigger ON zip_code;");
 
             migrationBuilder.Sql(@"DROP TRIGGER name_search_update_trigger ON name;");
