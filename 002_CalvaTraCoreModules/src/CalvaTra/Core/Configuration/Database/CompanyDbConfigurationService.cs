@@ -1,5 +1,7 @@
 using System;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
+using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.Extensions.Configuration;
 using Npgsql.EntityFrameworkCore.PostgreSQL;
 
@@ -42,6 +44,11 @@ public class CompanyDbConfigurationService
                 .EnableSensitiveDataLogging()
                 .EnableDetailedErrors();
         }
+
+        // The project's differ adds the history-table triggers to migrations of this context. The
+        // snapshot is not kept up to date, so a model that differs from it is logged, not thrown.
+        options.ReplaceService<IMigrationsModelDiffer, Migrations.MigrationsModelDiffer>()
+            .ConfigureWarnings(w => w.Log(RelationalEventId.PendingModelChangesWarning));
     }
 
     public void Configure(DbContextOptionsBuilder options, Session.IABCSession session = null)

@@ -135,6 +135,8 @@ namespace CalvaTra.Core.Configuration.Database
 
         public virtual DbSet<BillPosted> BillPosted { get { return Set<BillPosted>(); } }
 
+        public virtual DbSet<CalvaTra.DataModels.Lumber.Board> Board { get { return Set<CalvaTra.DataModels.Lumber.Board>(); } }
+
         public virtual DbSet<Cabinet> Cabinet { get { return Set<Cabinet>(); } }
 
         public virtual DbSet<CabinetFormula> CabinetFormula { get { return Set<CabinetFormula>(); } }
@@ -229,6 +231,8 @@ namespace CalvaTra.Core.Configuration.Database
 
         public virtual DbSet<GlAccountPosted> GlAccountPosted { get { return Set<GlAccountPosted>(); } }
 
+        public virtual DbSet<GlAccountView> GlAccountView { get { return Set<GlAccountView>(); } }
+
         public virtual DbSet<Holiday> Holiday { get { return Set<Holiday>(); } }
 
         public virtual DbSet<Integration> Integrations { get { return Set<Integration>(); } }
@@ -260,6 +264,8 @@ namespace CalvaTra.Core.Configuration.Database
         public virtual DbSet<ItemPriorQuantitySold> ItemPriorQuantitySold { get { return Set<ItemPriorQuantitySold>(); } }
 
         public virtual DbSet<ItemPriorQuantitySoldPosted> ItemPriorQuantitySoldPosted { get { return Set<ItemPriorQuantitySoldPosted>(); } }
+
+        public virtual DbSet<ItemScan> ItemScan { get { return Set<ItemScan>(); } }
 
         public virtual DbSet<Job> Job { get { return Set<Job>(); } }
 
@@ -304,6 +310,10 @@ namespace CalvaTra.Core.Configuration.Database
         public virtual DbSet<LedgerDTransactionDetail> LedgerDTransactionDetail { get { return Set<LedgerDTransactionDetail>(); } }
 
         public virtual DbSet<LedgerDTransactionPosted> LedgerDTransactionPosted { get { return Set<LedgerDTransactionPosted>(); } }
+
+        public virtual DbSet<LedgerEntry> LedgerEntries { get { return Set<LedgerEntry>(); } }
+
+        public virtual DbSet<LedgerEntryDetail> LedgerEntryDetails { get { return Set<LedgerEntryDetail>(); } }
 
         public virtual DbSet<LedgerETransaction> LedgerETransaction { get { return Set<LedgerETransaction>(); } }
 
