@@ -4,9 +4,9 @@ using Microsoft.AspNetCore.Http;
 namespace CalvaTra.Core.Configuration.Session;
 
 /// <summary>
-/// Reads the session from the current request: the company from the company-id cookie, the legacy
-/// numbers from the LegacyServerNumber and CompanyNumber headers. A company set through
-/// IABCConfigurableSession wins over the request's.
+/// Reads the session from the current request: the company from the company-id cookie, or else
+/// from the user's token, the legacy numbers from the LegacyServerNumber and CompanyNumber headers.
+/// A company set through IABCConfigurableSession wins over the request's.
 /// </summary>
 public class ABCSession : IABCConfigurableSession
 {
@@ -26,7 +26,7 @@ public class ABCSession : IABCConfigurableSession
 
     public string CompanyId
     {
-        get => companyId ?? Request?.Cookies[CompanyIdCookie];
+        get => companyId ?? Request?.Cookies[CompanyIdCookie] ?? User?.FindFirst(CompanyIdCookie)?.Value;
         set => companyId = value;
     }
 
