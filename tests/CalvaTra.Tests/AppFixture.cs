@@ -2,6 +2,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Security.Claims;
 using System.Text.Json;
+using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
 using CalvaTra.Core.Modules.Configuration.Companies.Models;
 using CalvaTra.Core.Modules.Configuration.Companies.Services;
@@ -22,6 +23,7 @@ public class AppFixture : WebApplicationFactory<Program>
 
     private readonly SemaphoreSlim companyGate = new(1, 1);
     private string companyId;
+    private string companyDatabase;
 
     /// <summary>
     /// A user with the given stored claims; the name is unique per call.
@@ -69,12 +71,13 @@ public class AppFixture : WebApplicationFactory<Program>
                 var configuration = scope.ServiceProvider.GetRequiredService<IConfiguration>();
                 var connection = new PostgresConnectionInfo(configuration.GetConnectionString("DefaultConnection"))
                 {
-                    Database = $"calvatra_test_{DateTime.UtcNow:yyyyMMddHHmmss}"
+                    Database = $"calvatra_test_{Guid.NewGuid():N}"
                 };
                 var id = Guid.NewGuid().ToString();
                 await scope.ServiceProvider.GetRequiredService<CompaniesService>()
                     .AddExecute(id, new CompanyNames { Name = "Test Company", ShortName = "Test", Initials = "TC" }, null, connection, null, 1);
                 companyId = id;
+                companyDatabase = connection.Database;
             }
             return companyId;
         }
@@ -82,6 +85,28 @@ public class AppFixture : WebApplicationFactory<Program>
         {
             companyGate.Release();
         }
+    }
+
+    /// <summary>
+    /// Removes the test company and drops its database when the run ends.
+    /// </summary>
+    public override async ValueTask DisposeAsync()
+    {
+        if (companyDatabase != null)
+        {
+            using (var scope = Services.CreateScope())
+            {
+                var context = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>();
+                context.Companies.RemoveRange(context.Companies.Where(c => c.Id == companyId));
+                await context.SaveChangesAsync();
+            }
+            var configuration = Services.GetRequiredService<IConfiguration>();
+            await using var connection = new Npgsql.NpgsqlConnection(configuration.GetConnectionString("DefaultConnection"));
+            await connection.OpenAsync();
+            await using var command = new Npgsql.NpgsqlCommand($"DROP DATABASE IF EXISTS \"{companyDatabase}\" WITH (FORCE)", connection);
+            await command.ExecuteNonQueryAsync();
+        }
+        await base.DisposeAsync();
     }
 
     /// <summary>
