@@ -46,6 +46,7 @@ namespace CalvaTra.Core.Modules.Configuration.Companies.Services
             this.configuration = configuration;
             this.eventBus = eventBus;
             this.host = host;
+            DataExportFolder = configuration["DatabaseExport:Path"] ?? DataExportFolder;
         }
 
         #region create database

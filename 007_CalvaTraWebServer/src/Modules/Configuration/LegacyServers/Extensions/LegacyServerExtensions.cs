@@ -18,6 +18,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using AuthorizeAttribute = HotChocolate.AspNetCore.Authorization.AuthorizeAttribute;
+using Path = System.IO.Path;
 
 namespace CalvaTra.WebServer.Modules.Configuration.LegacyServers.Extensions
 {
