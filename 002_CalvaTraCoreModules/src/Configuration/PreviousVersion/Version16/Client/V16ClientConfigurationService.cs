@@ -32,6 +32,11 @@ internal partial class V16ClientConfigurationService
     /// </summary>
     public void ConfigureClient(HttpClient client)
     {
+        // The configuration areas are registered twice at start, so a client comes here twice; the
+        // second time it is set up already.
+        if (client.BaseAddress != null)
+            return;
+
         client.BaseAddress = new Uri(serverAddress, "graphql");
         // The short timeout keeps startup from stalling when no previous-release server is
         // listening.
