@@ -77,6 +77,16 @@ namespace CalvaTra.Core.Configuration.Database
             modelBuilder.Entity<GlAccountView>().ToView("gl_account");
             modelBuilder.Entity<SalesOrderView>().HasBaseType((Type)null).ToView("sales_orders_view");
             modelBuilder.Entity<SalesOrderLineItemView>().HasBaseType((Type)null).ToView("sales_order_line_items_view");
+            modelBuilder.Entity<PurchaseOrderView>(e =>
+            {
+                e.HasBaseType((Type)null).ToView("purchase_orders_view");
+                e.HasMany(o => o.Details).WithOne(d => d.PurchaseOrder).HasForeignKey(d => d.Id);
+            });
+            modelBuilder.Entity<PurchaseOrderDetailView>(e =>
+            {
+                e.HasBaseType((Type)null).ToView("purchase_order_details_view");
+                e.HasKey(d => new { d.Id, d.LineNum });
+            });
             modelBuilder.Entity<LedgerEntryDetailBalance>(e =>
             {
                 e.ToView("ledger_entry_detail_balances", SchemaNames.Core);
@@ -196,6 +206,9 @@ namespace CalvaTra.Core.Configuration.Database
 
             modelBuilder.Entity<SerialNumber>()
                 .HasOne(s => s.SerialNumberPosted).WithOne(p => p.SerialNumber).HasForeignKey<SerialNumberPosted>(p => p.Id);
+            // The item and serial of a serial number are computed by the database from its id.
+            modelBuilder.Entity<SerialNumber>().Property(s => s.ItemId).HasComputedColumnSql("split_part(id, '/', 1)", stored: true);
+            modelBuilder.Entity<SerialNumber>().Property(s => s.SerialNum).HasComputedColumnSql("split_part(id, '/', 2)", stored: true);
             modelBuilder.Entity<ItemScan>(e =>
             {
                 e.ToTable("item_scans");
@@ -238,6 +251,7 @@ namespace CalvaTra.Core.Configuration.Database
                 e.Property(l => l.DateDelivered).HasColumnType("timestamp with time zone");
             });
             modelBuilder.Entity<Item>().Property(i => i.LeadTime).HasColumnType("integer");
+            modelBuilder.Entity<Item>().Property(i => i.UPC).HasColumnType("jsonb");
             modelBuilder.Entity<Employee>().Property(e => e.FedDependents).HasColumnType("integer");
             modelBuilder.Entity<SalesOrderLineItem>().Property(i => i.LineNum).HasColumnType("integer");
             modelBuilder.Entity<SalesOrderLineItemView>().Property(i => i.LineNum).HasColumnType("integer");
