@@ -71,7 +71,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     manufacturer_and_code1 = table.Column<string>(type: "text", nullable: true),
                     manufacturer_and_code2 = table.Column<string>(type: "text", nullable: true),
                     manufacturer_and_code3 = table.Column<string>(type: "text", nullable: true),
-                    upc = table.Column<string>(type: "text", nullable: true),
+                    upc = table.Column<string>(type: "jsonb", nullable: true),
                     new_item_id = table.Column<string>(type: "text", nullable: true),
                     weight = table.Column<string>(type: "text", nullable: true),
                     track_serial_number = table.Column<string>(type: "text", nullable: true),
@@ -433,6 +433,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                 columns: table => new
                 {
                     id = table.Column<string>(type: "text", nullable: false),
+                    report_stylesheet_id = table.Column<string>(type: "text", nullable: true),
                     year_end_month = table.Column<long>(type: "bigint", nullable: false),
                     year_beginning_field_number = table.Column<long>(type: "bigint", nullable: false),
                     subcontract_adder = table.Column<long>(type: "bigint", nullable: false),

@@ -1,6 +1,7 @@
 using CalvaTra.Core.Configuration.IdGen;
 using CalvaTra.Core.Modules.Barcodes;
 using CalvaTra.Core.Modules.Configuration.Search.Api;
+using CalvaTra.Core.Modules.Contacts.Employees.Services;
 using CalvaTra.Core.Modules.Inventory.Items.Repositories;
 using CalvaTra.Core.Modules.Inventory.Items.Services;
 using CalvaTra.Core.Modules.Inventory.ItemScans.Repositories;
@@ -18,8 +19,8 @@ namespace CalvaTra.Core.Modules.Inventory
     {
         /// <summary>
         /// Registers the inventory module: items, item scans with the id generator their ids come
-        /// from, serial numbers, and the barcode resolver with the matchers for items and work
-        /// orders. Scoped lifetimes keep repositories and services on the request's database
+        /// from, serial numbers, and the barcode resolver with the matchers for items, work
+        /// orders and employees. Scoped lifetimes keep repositories and services on the request's database
         /// context.
         /// </summary>
         internal static void AddInventoryServices(this IServiceCollection services)
@@ -42,6 +43,7 @@ namespace CalvaTra.Core.Modules.Inventory
             services.AddBarcodeServices();
             services.AddScoped<IBarcodeMatcher, ItemBarcodeMatcher>();
             services.AddScoped<IBarcodeMatcher, WorkOrderBarcodeMatcher>();
+            services.AddScoped<IBarcodeMatcher, EmployeeBarcodeMatcher>();
         }
     }
 }
