@@ -11,6 +11,7 @@ namespace CalvaTra.Integrations
             // Registers every mapper found in this assembly, so mappers such as TaskInputMapper
             // need no separate registration.
             services.AddSolidMapper(typeof(ContainerExtension).Assembly);
+            services.AddHostedService<IntegrationsStartup>();
         }
 
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CalvaTra.API;
 using CalvaTra.Core.Modules.Configuration.Integrations.Services;
@@ -36,6 +37,12 @@ namespace CalvaTra.Core.Modules.Configuration.Integrations
                     integration.Startup?.Invoke(services);
                     services.AddScoped(integration.Type);
 
+                    // An integration without settings names string or object as its configuration
+                    // type: such a type is no configuration to register, and as a service it would
+                    // turn every argument of that type into an injected one.
+                    if (integration.ConfigurationType.Assembly == typeof(object).Assembly)
+                        continue;
+
                     var configurationKey = new Integration(integration, feature.Feature.Id).ConfigurationKey;
                     services.AddScoped(integration.ConfigurationType, c =>
                     {
@@ -66,6 +73,25 @@ namespace CalvaTra.Core.Modules.Configuration.Integrations
                                       feature.DefaultIntegrations.FirstOrDefault();
 
                     return integration == null ? null : c.GetRequiredService(integration.Type);
+                });
+
+                // A feature that allows several integrations gives all of its enabled ones (or its
+                // defaults) to callers that ask for an enumerable of its service type.
+                if (!feature.Feature.AllowMultiple)
+                    continue;
+
+                services.AddScoped(typeof(IEnumerable<>).MakeGenericType(feature.Type), c =>
+                {
+                    var enabledIds = c.GetRequiredService<FeatureConfigurationService>()
+                        .GetConfigurationValue(feature.ConfigurationKey)?.IntegrationIds;
+                    var integrations = enabledIds?.Select(feature.GetIntegration).Where(i => i != null).ToList();
+                    var instances = (integrations?.Any() == true ? integrations : feature.DefaultIntegrations)
+                        .Select(i => c.GetRequiredService(i.Type))
+                        .ToArray();
+
+                    var array = Array.CreateInstance(feature.Type, instances.Length);
+                    instances.CopyTo(array, 0);
+                    return array;
                 });
             }
         }

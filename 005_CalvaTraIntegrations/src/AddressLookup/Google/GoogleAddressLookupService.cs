@@ -41,7 +41,7 @@ namespace CalvaTra.Integrations.AddressLookup.Google
         {
             // The resolved address text is placed into the query string exactly as
             // Helpers.ResolveAddress returns it, alongside the configured API key.
-            var req = (HttpWebRequest)WebRequest.Create($"https://maps.googleapis.com/maps/api/geocode/json?address={Helpers.ResolveAddress(address, parsed)}&key={Configuration.ApiKey}");
+            var req = (HttpWebRequest)WebRequest.Create(IntegrationServers.Url($"https://maps.googleapis.com/maps/api/geocode/json?address={Helpers.ResolveAddress(address, parsed)}&key={Configuration.ApiKey}"));
 
             using var res = (HttpWebResponse)await req.GetResponseAsync();
             using (var s = res.GetResponseStream())

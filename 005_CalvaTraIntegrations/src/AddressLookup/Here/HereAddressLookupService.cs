@@ -50,7 +50,7 @@ namespace CalvaTra.Integrations.AddressLookup.Here
         public async Task<Address> GetLocationAsync(string address = null, DataModels.Addresses.Address parsed = null)
         {
             var requestUrl = "https://discover.search.hereapi.com/v1/geocode?q=" + HttpUtility.UrlEncode(Helpers.ResolveAddress(address, parsed)) + "&apiKey=" + Configuration.ApiKey;
-            var request = (HttpWebRequest)WebRequest.Create(requestUrl);
+            var request = (HttpWebRequest)WebRequest.Create(IntegrationServers.Url(requestUrl));
 
             using var response = (HttpWebResponse)await request.GetResponseAsync();
             using var stream = response.GetResponseStream();
@@ -175,7 +175,7 @@ namespace CalvaTra.Integrations.AddressLookup.Here
             {
                 httpMessageHandler.DefaultRequestHeaders.Add("Authorization", header);
 
-                var responseAuthorization = await httpMessageHandler.PostAsync(url, new StringContent(("grant_type" + "=") + Uri.EscapeDataString(grantType), Encoding.UTF8, "application/x-www-form-urlencoded"));
+                var responseAuthorization = await httpMessageHandler.PostAsync(IntegrationServers.Url(url), new StringContent(("grant_type" + "=") + Uri.EscapeDataString(grantType), Encoding.UTF8, "application/x-www-form-urlencoded"));
                 var resultAuthorization = await responseAuthorization.Content.ReadAsStringAsync();
 
                 var authorization = JsonConvert.DeserializeObject<Integrations.Here.Models.HereMapsAuthorization>(resultAuthorization);
@@ -193,7 +193,7 @@ namespace CalvaTra.Integrations.AddressLookup.Here
                 // The window is the past month in server local time, and the dates are formatted
                 // by the current culture and inserted into the URL unescaped.
                 var startDate = DateTime.Now.AddMonths(-1);
-                var response = await client.GetAsync($"https://usage.bam.api.here.com/v2/usage/realms/{realm}?startDate={startDate}&endDate={endDate}");
+                var response = await client.GetAsync(IntegrationServers.Url($"https://usage.bam.api.here.com/v2/usage/realms/{realm}?startDate={startDate}&endDate={endDate}"));
                 var result = await response.Content.ReadAsStringAsync();
 
                 var bill = JsonConvert.DeserializeObject<Integrations.Here.Models.HereMapsUsage>(result);

@@ -45,7 +45,7 @@ namespace CalvaTra.Integrations.AddressLookup.Melissa
             // The resolved address is URL-encoded because it is free text, while the API key is
             // appended as it stands.
             var requestUrl = "https://www.melissa.com/v2/lookups/addresscheck/address/?freeForm=" + HttpUtility.UrlEncode(Helpers.ResolveAddress(address, parsed)) + "&fmt=json&id=" + Configuration.ApiKey;
-            var request = (HttpWebRequest)WebRequest.Create(requestUrl);
+            var request = (HttpWebRequest)WebRequest.Create(IntegrationServers.Url(requestUrl));
 
             using var response = (HttpWebResponse)await request.GetResponseAsync();
             using var stream = response.GetResponseStream();

@@ -26,7 +26,7 @@ namespace CalvaTra.Integrations.SMS.Twilio
                 _ => MessageProviderStatus.Undefined,
             };
 
-            TwilioInstance.UpdateCallback(new SMSStatusUpdate(id, status), companyId);
+            TwilioInstance.UpdateCallback?.Invoke(new SMSStatusUpdate(id, status), companyId);
             return Ok();
         }
 

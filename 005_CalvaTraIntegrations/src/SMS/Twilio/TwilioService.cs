@@ -37,6 +37,7 @@ namespace CalvaTra.Integrations.SMS.Twilio
                 throw new Exception("Could not send message. Invalid account id or phone number.");
 
             TwilioClient.Init(config.AccountId, config.AuthToken);
+            TwilioClient.SetRestClient(new global::Twilio.Clients.TwilioRestClient(config.AccountId, config.AuthToken, httpClient: new global::Twilio.Http.SystemNetHttpClient(IntegrationServers.HttpClient)));
             var res = await global::Twilio.Rest.Api.V2010.Account.MessageResource.CreateAsync(
                 to: new global::Twilio.Types.PhoneNumber(phoneNumber),
                 from: new global::Twilio.Types.PhoneNumber(sourcePhoneNumber ?? config.DefaultPhoneNumber),

@@ -7,6 +7,14 @@ namespace CalvaTra.API.ECommerce
     /// </summary>
     public interface IECommerceService
     {
+        static IFeatureDescriptor FeatureDescriptor => new FeatureDescriptor(
+            "ecommerce",
+            "E-Commerce",
+            "Keep web stores up to date with items as they change.",
+            "E-Commerce",
+            true
+        );
+
         Task PushItemUpdateToWebStore(string id, string companyId);
     }
 }

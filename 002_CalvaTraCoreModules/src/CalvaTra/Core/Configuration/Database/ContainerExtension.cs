@@ -19,6 +19,7 @@ internal static class ContainerExtension
         services.AddScoped<ICompanyDbContextFactory>(s => s.GetRequiredService<CompanyDbContextFactory>());
         services.AddScoped<IDbContextFactory<CompanyDbContext>>(s => s.GetRequiredService<CompanyDbContextFactory>());
         services.AddScoped(s => s.GetRequiredService<ICompanyDbContextFactory>().CreateDbContext());
+        services.AddHostedService<PostgresNotifications.PostgresNotificationService>();
         return services;
     }
 }
