@@ -77,7 +77,8 @@ namespace StandIns
                     !DateTime.TryParse(endDate, CultureInfo.CurrentCulture, DateTimeStyles.None, out var end))
                     return Results.Json(new { error = "Bad Request", error_description = "startDate and endDate are required" }, statusCode: 400);
 
-                var count = geocodes.Count(d => d >= start && d <= end);
+                // The dates come to the second, so the period runs to the end of its last second.
+                var count = geocodes.Count(d => d >= start && d < end.AddSeconds(1));
                 return Results.Json(new
                 {
                     total = 1,

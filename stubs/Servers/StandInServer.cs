@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace StandIns
@@ -27,6 +28,8 @@ namespace StandIns
             var builder = WebApplication.CreateSlimBuilder();
             builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
             builder.Logging.ClearProviders();
+            // The stand-in is stopped by its owner; it does not hold the process open on exit.
+            builder.Services.AddSingleton<IHostLifetime, OwnerLifetime>();
             var app = builder.Build();
             map(app);
             await app.StartAsync();
@@ -39,6 +42,13 @@ namespace StandIns
         {
             await app.StopAsync();
             await app.DisposeAsync();
+        }
+
+        private sealed class OwnerLifetime : IHostLifetime
+        {
+            public Task WaitForStartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+
+            public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
         }
     }
 }
