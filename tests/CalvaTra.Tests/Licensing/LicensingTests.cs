@@ -10,7 +10,7 @@ using CalvaTra.Core.Modules.Configuration.Licensing.Services;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.IdentityModel.Tokens;
-using Stubs.Galaxy;
+using StandIns.Galaxy;
 using LicenseKey = CalvaTra.Core.Configuration.Database.ApplicationModels.LicenseKey;
 
 namespace CalvaTra.Tests.Licensing;
@@ -21,7 +21,7 @@ public class LicensingTests(AppFixture app)
     [Fact]
     public async Task GalaxyRefusesTheServerSoNoKeyArrivesAndFeaturesStayOff()
     {
-        await using var galaxy = await GalaxyServer.StartAsync("http://127.0.0.1:0");
+        await using var galaxy = await GalaxyStandIn.StartAsync("http://127.0.0.1:0");
         await using var host = app.WithWebHostBuilder(b => b.UseSetting("Galaxy:Url", galaxy.Urls.Single() + "/graphql"));
         var companyId = await app.CompanyIdAsync();
         using var scope = host.Services.CreateScope();

@@ -7,7 +7,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Npgsql;
-using Stubs.Version16;
+using StandIns.Version16;
 
 namespace CalvaTra.Tests.PreviousVersion;
 
@@ -49,7 +49,7 @@ public class PreviousVersionTests(AppFixture app)
         var companyConnection = app.Services.GetRequiredService<IConfiguration>().GetConnectionString(await app.CompanyIdAsync());
         var v16 = await CreateV16DatabaseAsync();
         var state = new Version16ServerState();
-        await using var server = await Version16Server.StartAsync("http://127.0.0.1:0", state);
+        await using var server = await Version16StandIn.StartAsync("http://127.0.0.1:0", state);
         await using var host = app.WithWebHostBuilder(b => b.UseSetting("Version16:Url", server.Urls.Single()).UseSetting("ConnectionStrings:v16", v16));
         var (serverId, companyId, applicationId, number) = (Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Random.Shared.Next(1000, 100000));
         try

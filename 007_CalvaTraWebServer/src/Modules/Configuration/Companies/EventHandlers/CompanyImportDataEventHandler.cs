@@ -19,7 +19,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies.EventHandlers
 
         public async Task Handle(CompanyImportDataEvent ev)
         {
-            await eventSender.SendAsync("companyImportDataStatuses", ev.Status);
+            await eventSender.SendAsync("CompanyImportDataStatuses", ev.Status);
         }
     }
 }

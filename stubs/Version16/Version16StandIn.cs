@@ -13,7 +13,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
-namespace Stubs.Version16
+namespace StandIns.Version16
 {
     /// <summary>
     /// What the stand-in keeps: the legacy servers (id and whether the server runs), the companies,
@@ -32,7 +32,7 @@ namespace Stubs.Version16
             => context.Request.Cookies.TryGetValue(SessionCookie, out var session) && Sessions.ContainsKey(session);
     }
 
-    public static class Version16Server
+    public static class Version16StandIn
     {
         /// <summary>
         /// Starts the stand-in on the address given (e.g. "http://127.0.0.1:5016"): GraphQL at

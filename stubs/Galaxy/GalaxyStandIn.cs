@@ -10,9 +10,9 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
-namespace Stubs.Galaxy
+namespace StandIns.Galaxy
 {
-    public static class GalaxyServer
+    public static class GalaxyStandIn
     {
         /// <summary>
         /// Starts the stand-in on the address given (e.g. "http://127.0.0.1:5091"); GraphQL is

@@ -1,0 +1,128 @@
+using System.Security.Claims;
+using CalvaTra.Core.Configuration.Database;
+using CalvaTra.Core.Configuration.Database.ApplicationModels;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Npgsql;
+
+namespace CalvaTra.Tests.BulkImport;
+
+[Collection("app")]
+public class BulkImportTests(AppFixture app)
+{
+    [Fact]
+    public async Task ExportFolderBecomesACompanyWithItsDataAndUsersAndIsMigrated()
+    {
+        var token = await app.SignInAsync("import", new Claim("SystemAdmin", "true"));
+        await using var export = ExportFolder.Create(app, withData: true);
+        var variables = new { n = export.Name, f = export.FolderName };
+        try
+        {
+            var create = await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportDatabaseCreate(name: $n, folderName: $f) { companyId status } }", variables, token);
+            Assert.Equal("PROGRESS", create.GetProperty("data").GetProperty("companyImportDatabaseCreate").GetProperty("status").GetString());
+            await WaitForAsync(() => File.Exists(Path.Combine(export.Folder, "Create Database.sql.completed")));
+
+            await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", variables, token);
+            await WaitForAsync(() => !File.Exists(Path.Combine(export.Folder, "Data Import.sql")) && UserAsync(export.UserName).Result != null);
+            Assert.Equal("Springfield", await export.QueryAsync("select city from zip_code where id = '62701'"));
+
+            await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportMigrate(name: $n, folderName: $f) { status } }", variables, token);
+            await WaitForAsync(() => PendingMigrations(export.Name) == 0);
+        }
+        finally
+        {
+            await export.RemoveCompanyAsync();
+        }
+    }
+
+    private async Task<User> UserAsync(string name)
+    {
+        using var scope = app.Services.CreateScope();
+        return await scope.ServiceProvider.GetRequiredService<UserManager<User>>().FindByNameAsync(name);
+    }
+
+    private int PendingMigrations(string name)
+    {
+        using var scope = app.Services.CreateScope();
+        var company = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>().Companies.Single(c => c.Name == name);
+        return scope.ServiceProvider.GetRequiredService<ICompanyDbContextFactory>().CreateDbContextFromCompanyId(company.Id).Database.GetPendingMigrations().Count();
+    }
+
+    private static async Task WaitForAsync(Func<bool> done)
+    {
+        for (var attempt = 0; !done(); attempt++)
+        {
+            Assert.True(attempt < 300, "timed out");
+            await Task.Delay(500);
+        }
+    }
+
+    /// <summary>
+    /// A legacy export in the folder the DatabaseExport:Path setting names: the database creation
+    /// script, the data import script (one statement a line) and its data files.
+    /// </summary>
+    private sealed class ExportFolder : IAsyncDisposable
+    {
+        private AppFixture app;
+
+        public string Name { get; } = $"calvatra_test_import_{Guid.NewGuid():N}";
+        public string FolderName { get; } = $"Export-{Guid.NewGuid():N}-042";
+        public string UserName { get; } = $"importer-{Guid.NewGuid():N}";
+        public string Folder { get; private set; }
+
+        public static ExportFolder Create(AppFixture app, bool withData)
+        {
+            var export = new ExportFolder { app = app };
+            export.Folder = Path.Combine(app.Services.GetRequiredService<IConfiguration>()["DatabaseExport:Path"], export.FolderName);
+            var data = Directory.CreateDirectory(Path.Combine(export.Folder, "Data")).FullName;
+            File.WriteAllText(Path.Combine(export.Folder, "Create Database.sql"), $"CREATE DATABASE \"{export.Name}\";\n");
+            if (withData)
+            {
+                File.WriteAllText(Path.Combine(data, "zip_code.csv"), "62701,Springfield,IL\n");
+                File.WriteAllText(Path.Combine(data, "user_credential.csv"), $"{export.UserName},,Imported-passw0rd\n");
+                File.WriteAllLines(Path.Combine(export.Folder, "Data Import.sql"), new[]
+                {
+                    $"COPY zip_code (id, city, state) FROM '{data}/zip_code.csv' WITH (FORMAT csv);",
+                    $"COPY user_credential (id, allowed_company_numbers, password) FROM '{data}/user_credential.csv' WITH (FORMAT csv);"
+                });
+            }
+            return export;
+        }
+
+        public async Task<string> QueryAsync(string sql)
+        {
+            await using var db = new NpgsqlConnection(Connection(Name));
+            await db.OpenAsync();
+            return (string)await new NpgsqlCommand(sql, db).ExecuteScalarAsync();
+        }
+
+        public async Task RemoveCompanyAsync()
+        {
+            using (var scope = app.Services.CreateScope())
+            {
+                await scope.ServiceProvider.GetRequiredService<ApplicationDbContext>().Companies.Where(c => c.Name == Name).ExecuteDeleteAsync();
+                var users = scope.ServiceProvider.GetRequiredService<UserManager<User>>();
+                if (await users.FindByNameAsync(UserName) is { } user)
+                {
+                    await users.DeleteAsync(user);
+                }
+            }
+            ((IConfigurationRoot)app.Services.GetRequiredService<IConfiguration>()).Reload();
+            NpgsqlConnection.ClearAllPools();
+            await using var db = new NpgsqlConnection(Connection("postgres"));
+            await db.OpenAsync();
+            await new NpgsqlCommand($"drop database if exists \"{Name}\" with (force)", db).ExecuteNonQueryAsync();
+        }
+
+        public ValueTask DisposeAsync()
+        {
+            Directory.Delete(Folder, true);
+            return ValueTask.CompletedTask;
+        }
+
+        private string Connection(string database)
+            => new NpgsqlConnectionStringBuilder(app.Services.GetRequiredService<IConfiguration>().GetConnectionString("DefaultConnection")) { Database = database }.ConnectionString;
+    }
+}
