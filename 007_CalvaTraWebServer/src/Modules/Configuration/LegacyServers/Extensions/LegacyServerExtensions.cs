@@ -15,10 +15,10 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Identity;
 using System.Collections.Generic;
 using System.IO;
+using Path = System.IO.Path;
 using System.Linq;
 using System.Threading.Tasks;
 using AuthorizeAttribute = HotChocolate.AspNetCore.Authorization.AuthorizeAttribute;
-using Path = System.IO.Path;
 
 namespace CalvaTra.WebServer.Modules.Configuration.LegacyServers.Extensions
 {
