@@ -1,4 +1,5 @@
 using System.Security.Claims;
+using System.Text.Json;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
 using Microsoft.AspNetCore.Identity;
@@ -16,7 +17,7 @@ public class BulkImportTests(AppFixture app)
     public async Task ExportFolderBecomesACompanyWithItsDataAndUsersAndIsMigrated()
     {
         var token = await app.SignInAsync("import", new Claim("SystemAdmin", "true"));
-        await using var export = ExportFolder.Create(app, withData: true);
+        await using var export = ExportFolder.Create(app, created: false, imported: false);
         var variables = new { n = export.Name, f = export.FolderName };
         try
         {
@@ -36,6 +37,29 @@ public class BulkImportTests(AppFixture app)
             await export.RemoveCompanyAsync();
         }
     }
+
+    [Theory]
+    [InlineData(false, false, null, null)]
+    [InlineData(true, false, "FINISHED", null)]
+    [InlineData(true, true, "FINISHED", "FINISHED")]
+    public async Task ImportOptionsShowTheStepsDoneAndMigrationOnlyAfterBoth(bool created, bool imported, string creation, string data)
+    {
+        var token = await app.SignInAsync("import", new Claim("SystemAdmin", "true"));
+        await using var export = ExportFolder.Create(app, created, imported);
+
+        var option = await OptionAsync(export, token);
+
+        Assert.Equal((creation, data, null), (Status(option, "databaseCreationStatus"), Status(option, "dataImportStatus"), Status(option, "migrationStatus")));
+        Assert.Equal(export.Name, option.GetProperty("name").GetString());
+    }
+
+    private async Task<JsonElement> OptionAsync(ExportFolder export, string token)
+    {
+        var options = await app.GraphQLAsync("{ companyImportOptions { name folderName size databaseCreationStatus dataImportStatus migrationStatus } }", null, token);
+        return options.GetProperty("data").GetProperty("companyImportOptions").EnumerateArray().Single(o => o.GetProperty("folderName").GetString() == export.FolderName);
+    }
+
+    private static string Status(JsonElement option, string step) => option.GetProperty(step).GetString();
 
     private async Task<User> UserAsync(string name)
     {
@@ -72,22 +96,19 @@ public class BulkImportTests(AppFixture app)
         public string UserName { get; } = $"importer-{Guid.NewGuid():N}";
         public string Folder { get; private set; }
 
-        public static ExportFolder Create(AppFixture app, bool withData)
+        public static ExportFolder Create(AppFixture app, bool created, bool imported)
         {
             var export = new ExportFolder { app = app };
             export.Folder = Path.Combine(app.Services.GetRequiredService<IConfiguration>()["DatabaseExport:Path"], export.FolderName);
             var data = Directory.CreateDirectory(Path.Combine(export.Folder, "Data")).FullName;
-            File.WriteAllText(Path.Combine(export.Folder, "Create Database.sql"), $"CREATE DATABASE \"{export.Name}\";\n");
-            if (withData)
+            File.WriteAllText(Path.Combine(export.Folder, created ? "Create Database.sql.completed" : "Create Database.sql"), $"CREATE DATABASE \"{export.Name}\";\n");
+            File.WriteAllText(Path.Combine(data, "zip_code.csv"), "62701,Springfield,IL\n");
+            File.WriteAllText(Path.Combine(data, "user_credential.csv"), $"{export.UserName},,Imported-passw0rd\n");
+            File.WriteAllLines(Path.Combine(export.Folder, imported ? "Data Import.sql.completed" : "Data Import.sql"), new[]
             {
-                File.WriteAllText(Path.Combine(data, "zip_code.csv"), "62701,Springfield,IL\n");
-                File.WriteAllText(Path.Combine(data, "user_credential.csv"), $"{export.UserName},,Imported-passw0rd\n");
-                File.WriteAllLines(Path.Combine(export.Folder, "Data Import.sql"), new[]
-                {
-                    $"COPY zip_code (id, city, state) FROM '{data}/zip_code.csv' WITH (FORMAT csv);",
-                    $"COPY user_credential (id, allowed_company_numbers, password) FROM '{data}/user_credential.csv' WITH (FORMAT csv);"
-                });
-            }
+                $"COPY zip_code (id, city, state) FROM '{data}/zip_code.csv' WITH (FORMAT csv);",
+                $"COPY user_credential (id, allowed_company_numbers, password) FROM '{data}/user_credential.csv' WITH (FORMAT csv);"
+            });
             return export;
         }
 
