@@ -545,7 +545,9 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     special_deposit_gl_account_id = table.Column<long>(type: "bigint", nullable: false),
                     multi_location_id = table.Column<string>(type: "text", nullable: true),
                     field202 = table.Column<decimal?>(type: "numeric", nullable: true),
-                    field203 = table.Column<decimal?>(type: "numeric", nullable: true)
+                    field203 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    logo = table.Column<byte[]>(type: "bytea", nullable: true),
+                    icon = table.Column<byte[]>(type: "bytea", nullable: true)
                 },
                 constraints: table =>
                 {

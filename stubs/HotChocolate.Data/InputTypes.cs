@@ -7,6 +7,13 @@ namespace HotChocolate.Data.Filters
     public interface IFilterInputTypeDescriptor<T>
     {
         IFilterInputTypeDescriptor<T> Ignore(Expression<Func<T, object>> property);
+
+        IFilterFieldDescriptor Field<TField>(Expression<Func<T, TField>> property);
+    }
+
+    public interface IFilterFieldDescriptor
+    {
+        IFilterFieldDescriptor Ignore(bool ignore = true);
     }
 
     public class FilterInputType<T>

@@ -47,6 +47,7 @@ namespace CalvaTra.Core.Modules.Configuration
             CalvaTra.Core.Modules.Configuration.PrintChannels.ContainerExtension.AddPrintChannelServices(services);
             CalvaTra.Core.Modules.Configuration.Search.ContainerExtension.AddSearchServices(services);
             CalvaTra.Core.Modules.Configuration.ShortLinks.ContainerExtension.AddShortLinksServices(services);
+            services.AddTransient<CalvaTra.Core.Modules.Configuration.SystemConfig.SystemConfigService>();
             CalvaTra.Core.Modules.Configuration.Users.ContainerExtension.AddUserServices(services);
             CalvaTra.Core.Modules.Configuration.Validation.ContainerExtension.AddValidationServices(services);
         }

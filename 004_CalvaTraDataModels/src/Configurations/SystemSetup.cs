@@ -114,6 +114,8 @@ namespace CalvaTra.DataModels.Configurations
         public int AutoBackupUserNumber { get; set; }
         public decimal? Field202 { get; set; }
         public decimal? Field203 { get; set; }
+        public byte[]? Logo { get; set; }
+        public byte[]? Icon { get; set; }
     }
 
     public class SystemSetupPosted

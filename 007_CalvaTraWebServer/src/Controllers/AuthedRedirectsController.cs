@@ -1,5 +1,4 @@
 using CalvaTra.Authorization.Contexts;
-using CalvaTra.Authorization.PolicyRequirements;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
 using CalvaTra.Core.Configuration.Session;
@@ -17,6 +16,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Telerik.Reporting;
+using Report = CalvaTra.DataModels.Reports.Report;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Http.Extensions;
 

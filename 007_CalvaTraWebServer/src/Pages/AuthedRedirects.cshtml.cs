@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
 using CalvaTra.Core.Modules.Configuration.Companies.Services;
 using CalvaTra.DataModels;
-using CalvaTra.DataModels.Configuration;
 using CalvaTra.WebServer.Data.Models.AuthedRequests;
 using CalvaTra.WebServer.Lib.Extensions;
 using CalvaTra.WebServer.Modules.Configuration.LegacyServers.Services;

@@ -12,6 +12,7 @@ using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Data;
 using HotChocolate.Types;
 using Microsoft.AspNetCore.Authorization;
+using AuthorizeAttribute = HotChocolate.AspNetCore.Authorization.AuthorizeAttribute;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
@@ -19,10 +20,10 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Path = System.IO.Path;
 using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.Authorization.Contexts;
-using CalvaTra.Core.Modules.Configuration.Companies.Enums;
 
 namespace CalvaTra.WebServer.Modules.Configuration.Companies
 {

@@ -1,8 +1,6 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Lib;
 using CalvaTra.WebServer.Modules.Configuration.Companies.Models;
-using CalvaTra.WebServer.Modules.OpenId.Services;
-using CalvaTra.WebServer.Modules.SystemAdmin.Models;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Subscriptions;

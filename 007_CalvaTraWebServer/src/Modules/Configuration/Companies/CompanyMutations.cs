@@ -284,7 +284,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
                 catch (PostgresException dex)
                 {
                     #pragma warning disable S2139
-                    var ex = new Exception($"Statement: {dex.Statement} \nThrew error: {dex.Message}", dex);
+                    var ex = new Exception($"Statement: {dex.BatchCommand?.CommandText} \nThrew error: {dex.Message}", dex);
                     #pragma warning restore
                     logger.LogError(ex, "An error occured while deleting the database.");
                     throw ex;

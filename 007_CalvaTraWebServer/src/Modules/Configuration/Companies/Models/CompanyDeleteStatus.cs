@@ -1,6 +1,5 @@
 using CalvaTra.Core.Modules.Configuration.Companies.Events;
 using CalvaTra.Core.Modules.Configuration.Companies.Models;
-using CalvaTra.DataModels.Modules.Configuration.Companies;
 
 namespace CalvaTra.WebServer.Modules.Configuration.Companies.Models
 {

@@ -1,5 +1,4 @@
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Modules.Configuration.Groups.Models;
 using CalvaTra.WebServer.Lib.GraphQL;
 using GreenDonut;
 using Microsoft.EntityFrameworkCore;
