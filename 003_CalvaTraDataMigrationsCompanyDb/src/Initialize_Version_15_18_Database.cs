@@ -546,6 +546,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     multi_location_id = table.Column<string>(type: "text", nullable: true),
                     field202 = table.Column<decimal?>(type: "numeric", nullable: true),
                     field203 = table.Column<decimal?>(type: "numeric", nullable: true),
+                    report_stylesheet_id = table.Column<string>(type: "text", nullable: true),
                     logo = table.Column<byte[]>(type: "bytea", nullable: true),
                     icon = table.Column<byte[]>(type: "bytea", nullable: true)
                 },

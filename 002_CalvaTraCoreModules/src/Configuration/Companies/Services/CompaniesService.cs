@@ -106,6 +106,8 @@ namespace CalvaTra.Core.Modules.Configuration.Companies.Services
             var changes = context.ChangedFields(company);
             company.Updated = DateTime.Now;
             await context.SaveChangesAsync();
+            // The company's numbers name its connection string for legacy-server requests.
+            ((IConfigurationRoot)configuration).Reload();
 
             await using (var companyDb = companyDbFactory.CreateDbContextFromCompanyId(company.Id))
             {

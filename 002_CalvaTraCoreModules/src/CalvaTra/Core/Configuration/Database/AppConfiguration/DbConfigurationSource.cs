@@ -5,7 +5,8 @@ namespace CalvaTra.Core.Configuration.Database.AppConfiguration;
 
 /// <summary>
 /// Adds each company's connection string from the application database as
-/// "ConnectionStrings:{companyId}".
+/// "ConnectionStrings:{companyId}", and as "ConnectionStrings:Company{legacyServerNumber}-{number}"
+/// for requests of a legacy server, which name the company by its numbers.
 /// </summary>
 internal class DbConfigurationSource : IConfigurationSource
 {
@@ -41,6 +42,7 @@ internal class DbConfigurationProvider : ConfigurationProvider
             foreach (var company in context.Companies.AsNoTracking().Where(c => c.ConnectionString != null).ToList())
             {
                 data[$"ConnectionStrings:{company.Id}"] = company.ConnectionString;
+                data[$"ConnectionStrings:Company{company.LegacyServerNumber}-{company.Number}"] = company.ConnectionString;
             }
         }
         catch (Exception e) when (e is Npgsql.NpgsqlException or InvalidOperationException)
