@@ -182,7 +182,7 @@ public class CompanyTests(AppFixture app)
 
     [Theory]
     [InlineData("companyAdd", "mutation($c: PostgresConnectionInfoInput!) { companyAdd(names: {name: \"Big Co\"}, seedData: [], connection: $c, legacyServerId: \"\", number: 65) { companyId } }")]
-    [InlineData("companyUpdate", "mutation($id: String!) { companyUpdate(input: {id: $id, name: \"Big Co\", legacyServerNumber: 0, number: 65}) { id } }")]
+    [InlineData("companyUpdate", "mutation($id: String!) { companyUpdate(input: {id: $id, name: \"Big Co\", legacyServerNumber: 0, number: 65, themeMode: LIGHT}) { id } }")]
     public async Task CompanyNumberAbove64IsRefused(string field, string mutation)
     {
         var companyId = await app.CompanyIdAsync();

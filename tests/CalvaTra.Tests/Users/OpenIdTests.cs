@@ -52,9 +52,11 @@ public class OpenIdTests(AppFixture app)
         var token = await app.SignInAsync("sysadmin", new Claim("SystemAdmin", "true"));
         var publicUrl = $"https://{Guid.NewGuid():N}.example.com";
 
-        await app.GraphQLAsync("mutation($i: CompanyUpdateInput!) { companyUpdate(input: $i) { id } }",
-            new { i = new { id = legacy.Company.Id, name = "Legacy Co", legacyServerNumber = legacy.Server.Number, number = 1, publicUrl } }, token);
+        var updated = await app.GraphQLAsync("mutation($i: CompanyUpdateInput!) { companyUpdate(input: $i) { publicUrl } }",
+            new { i = new { id = legacy.Company.Id, name = "Test Company", legacyServerNumber = legacy.Server.Number, number = 1, publicUrl, themeMode = "LIGHT" } }, token);
 
+        Assert.False(updated.TryGetProperty("errors", out var errors), errors.ToString());
+        Assert.Equal(publicUrl, updated.GetProperty("data").GetProperty("companyUpdate").GetProperty("publicUrl").GetString());
         using var scope = app.Services.CreateScope();
         var applications = scope.ServiceProvider.GetRequiredService<IOpenIddictApplicationManager>();
         var client = await applications.FindByClientIdAsync(legacy.Server.Id);

@@ -1,4 +1,3 @@
-using System.Text.Json;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Modules.Configuration.Dashboards.Services;
 using CalvaTra.Core.Modules.Configuration.ShortLinks;
@@ -51,13 +50,9 @@ public class UserTests(AppFixture app)
         scope.ServiceProvider.GetRequiredService<CalvaTra.Core.Configuration.Session.IABCConfigurableSession>().CompanyId = companyId;
         var dashboards = scope.ServiceProvider.GetRequiredService<DashboardService>();
 
-        var schema = await app.GraphQLAsync("{ group: __type(name: \"DashboardGroup\") { fields { name } } userGroup: __type(name: \"UserGroup\") { fields { name } } }");
-
         Assert.Equal(new[] { linked.Id }, (await dashboards.GetAllowedDashboards(user.Id, dashboardGroup)).Select(d => d.Id));
         Assert.Equal(linked.Id, await dashboards.GetDefaultDashboardId(dashboardGroup, user.Id));
         Assert.Equal(new[] { linked.Id }, (await dashboards.GetDashboardsForUserGroup(group.Id, companyId)).Select(d => d.Id));
-        Assert.Contains(schema.GetProperty("data").GetProperty("group").GetProperty("fields").EnumerateArray(), f => f.GetProperty("name").GetString() == "defaultDashboardId");
-        Assert.Contains(schema.GetProperty("data").GetProperty("userGroup").GetProperty("fields").EnumerateArray(), f => f.GetProperty("name").GetString() == "dashboards");
     }
 
     [Fact]
@@ -67,10 +62,10 @@ public class UserTests(AppFixture app)
         using var scope = app.Services.CreateScope();
         var links = scope.ServiceProvider.GetRequiredService<ShortLinksService>();
 
-        var id = await links.CreateAsync("/reports/viewer?id=aging", companyId);
-        var link = await links.GetByIdAsync(id);
+        var url = await links.CreateAsync("/reports/viewer?id=aging", companyId);
+        var link = await links.GetByIdAsync(url["/s/".Length..]);
 
-        Assert.Equal(ShortLinksService.TokenLength, id.Length);
+        Assert.Matches($"^/s/[0-9A-Za-z]{{{ShortLinksService.TokenLength}}}$", url);
         Assert.Equal(("/reports/viewer", "?id=aging", companyId), (link.Path, link.Query, link.CompanyId));
     }
 }

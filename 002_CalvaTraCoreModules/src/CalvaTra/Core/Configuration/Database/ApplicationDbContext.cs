@@ -61,5 +61,7 @@ public class ApplicationDbContext : IdentityDbContext<User, IdentityRole, string
         builder.Ignore<Version16.Models.User>();
         builder.Ignore<Modules.Configuration.Companies.Models.PostgresConnectionInfo>();
         builder.Entity<Company>().HasIndex(c => c.GalaxyCompanyId).IsUnique();
+        // Short links expire at a UTC time and are compared with the database's clock.
+        builder.Entity<ShortLink>().Property(s => s.Expiration).HasColumnType("timestamp with time zone");
     }
 }

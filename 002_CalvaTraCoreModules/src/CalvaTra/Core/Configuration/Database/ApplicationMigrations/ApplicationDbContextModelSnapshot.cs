@@ -227,7 +227,7 @@ namespace CalvaTra.Core.Configuration.Database.ApplicationMigrations
                         .HasColumnName("company_id");
 
                     b.Property<DateTime?>("Expiration")
-                        .HasColumnType("timestamp without time zone")
+                        .HasColumnType("timestamp with time zone")
                         .HasColumnName("expiration");
 
                     b.Property<string>("Path")
