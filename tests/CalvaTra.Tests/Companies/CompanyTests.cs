@@ -2,6 +2,7 @@ using System.Net.Http.Headers;
 using System.Security.Claims;
 using System.Text.Json;
 using CalvaTra.Core.Configuration.Database;
+using CalvaTra.Core.Modules.Configuration.Backups.Services;
 using CalvaTra.Core.Modules.Configuration.Companies.Models;
 using CalvaTra.Core.Modules.Configuration.Users.Services;
 using Microsoft.EntityFrameworkCore;
@@ -77,6 +78,34 @@ public class CompanyTests(AppFixture app)
         Assert.Equal("FINISHED", last.GetProperty("companyDuplicateStatus").GetProperty("eventId").GetString());
         var info = await app.GraphQLAsync("{ companyInfo { name } }", token: token, company: companyId);
         Assert.Equal("Copy Co", info.GetProperty("data").GetProperty("companyInfo").GetProperty("name").GetString());
+
+        await app.GraphQLAsync("mutation($id: String!) { companyDelete(id: $id, deleteDatabase: true) { companyId } }", new { id = companyId }, token);
+        Assert.False(await DatabaseExistsAsync(database));
+    }
+
+    [Fact]
+    public async Task CompanyAddedFromABackupHoldsTheBackedUpData()
+    {
+        var source = await app.CompanyIdAsync();
+        var token = await app.SignInAsync("sysadmin", SystemAdmin);
+        using (var scope = app.Services.CreateScope())
+        {
+            await scope.ServiceProvider.GetRequiredService<CompanyBackupsService>().RunBackupNowAsync(source);
+        }
+        var backups = await app.GraphQLAsync("query($id: String) { companyBackups(companyId: $id) { name companyId } }", new { id = source }, token);
+        var backupName = backups.GetProperty("data").GetProperty("companyBackups")[0].GetProperty("name").GetString();
+        await using var statuses = await GraphQLSubscription.StartAsync(app, "subscription { companyRestoreStatuses { companyId eventId log } }", token);
+        var database = $"calvatra_test_{Guid.NewGuid():N}";
+
+        var queued = await app.GraphQLAsync("mutation($c: PostgresConnectionInfoInput!, $b: String!, $s: String) { companyAddWithBackup(names: {name: \"Restored Co\", shortName: \"Restored\", initials: \"RC\"}, connection: $c, legacyServerId: \"\", number: 9, backupName: $b, companyBackupId: $s) { companyId } }",
+            new { c = Connection(database), b = backupName, s = source }, token);
+        var companyId = queued.GetProperty("data").GetProperty("companyAddWithBackup").GetProperty("companyId").GetString();
+
+        var last = await statuses.NextAsync(d => d.GetProperty("companyRestoreStatuses")[0] is var s && s.GetProperty("companyId").GetString() == companyId
+            && s.GetProperty("eventId").GetString() is "FINISHED" or "ERROR", JobTimeout);
+        Assert.Equal("FINISHED", last.GetProperty("companyRestoreStatuses")[0].GetProperty("eventId").GetString());
+        var info = await app.GraphQLAsync("{ companyInfo { name } }", token: token, company: companyId);
+        Assert.Equal("Restored Co", info.GetProperty("data").GetProperty("companyInfo").GetProperty("name").GetString());
 
         await app.GraphQLAsync("mutation($id: String!) { companyDelete(id: $id, deleteDatabase: true) { companyId } }", new { id = companyId }, token);
         Assert.False(await DatabaseExistsAsync(database));
