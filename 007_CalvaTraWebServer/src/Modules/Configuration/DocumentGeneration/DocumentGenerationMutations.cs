@@ -4,7 +4,6 @@ using System.Linq;
 using HotChocolate;
 using HotChocolate.Types;
 using CalvaTra.Core.Lib.Exceptions;
-using CalvaTra.Core.Lib.Authorise;
 using HotChocolate.AspNetCore.Authorization;
 using CalvaTra.Core.Modules.Configuration.DocumentGeneration.Services;
 using CalvaTra.WebServer.Modules.Configuration.DocumentGeneration.Inputs;

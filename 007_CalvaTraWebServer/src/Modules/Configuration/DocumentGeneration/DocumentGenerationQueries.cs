@@ -4,7 +4,6 @@ using System.Linq;
 using HotChocolate;
 using HotChocolate.Types;
 using CalvaTra.Core.Modules.Configuration.DocumentGeneration.Services;
-using CalvaTra.Core.Lib.Authorise;
 using HotChocolate.AspNetCore.Authorization;
 using CalvaTra.Core.Modules.Configuration.DocumentGeneration.Services.Models;
 using CalvaTra.WebServer.Modules.Configuration.DocumentGeneration.Models;

@@ -9,7 +9,6 @@ using HotChocolate.AspNetCore.Authorization;
 using Microsoft.EntityFrameworkCore;
 using CalvaTra.DataModels.FormTemplates;
 using CalvaTra.WebServer.Lib.GraphQL;
-using CalvaTra.Core.Lib.Authorise;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.WebServer.Modules.Configuration.FormTemplates.Inputs;
 

@@ -8,7 +8,6 @@ using HotChocolate.Types;
 using CalvaTra.DataModels.FormTemplates;
 using CalvaTra.WebServer.Lib.GraphQL;
 using HotChocolate.AspNetCore.Authorization;
-using CalvaTra.Core.Lib.Authorise;
 using CalvaTra.Core.Configuration.Database;
 
 namespace CalvaTra.WebServer.Modules.Configuration.FormTemplates

@@ -5,7 +5,6 @@ using CalvaTra.Core.Modules.Configuration.Integrations.Services.Models;
 using CalvaTra.WebServer.Lib.GraphQL;
 using CalvaTra.Core.Modules.Configuration.Integrations.Services;
 using CalvaTra.WebServer.Modules.Configuration.Integrations.Models;
-using CalvaTra.WebServer.Modules.Configuration.Features;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Types;

@@ -1,18 +1,15 @@
 using CalvaTra.API;
 using CalvaTra.Core.Modules.Configuration.Integrations.Models;
 using CalvaTra.Core.Modules.Configuration.Integrations.Services;
-using CalvaTra.WebServer.Lib.DataLoader;
 using CalvaTra.WebServer.Lib.GraphQL;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Types;
 using CalvaTra.Core.Modules.Configuration.Integrations.Services.Models;
-using CalvaTra.Core.Modules.Configuration.Integrations.Services.Options;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CalvaTra.WebServer.Modules.Configuration.Integrations.Models;
-using CalvaTra.WebServer.Modules.Configuration.Features;
 using System.Threading.Tasks;
 
 namespace CalvaTra.WebServer.Modules.Configuration.Integrations {
