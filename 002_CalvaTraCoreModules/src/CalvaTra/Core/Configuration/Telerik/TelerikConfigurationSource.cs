@@ -8,6 +8,6 @@ namespace CalvaTra.Core.Configuration.Telerik
         /// <summary>
         /// Every Build call returns a new provider, which holds the report configuration.
         /// </summary>
-        public IConfigurationProvider Build(IConfigurationBuilder builder) => new TelerikConfigurationProvider();
+        public IConfigurationProvider Build(IConfigurationBuilder builder) => new TelerikConfigurationProvider(builder);
     }
 }
