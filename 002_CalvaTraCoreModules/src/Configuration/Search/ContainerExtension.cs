@@ -10,6 +10,7 @@ internal static class ContainerExtension {
 		services.AddSingleton<SearchIndexRefresher>();
 		services.AddSingleton<SearchIndexConfigurationService>();
 		services.AddSingleton<SearchIndexInfoService>();
+		services.AddTransient<SearchIndexClearService>();
 
 		// Only starts the catch-up; its work runs later as a background job.
 		services.AddHostedService<SearchIndexCatchupService>();
