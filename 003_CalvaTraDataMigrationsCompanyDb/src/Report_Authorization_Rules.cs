@@ -35,8 +35,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     report_id1 = table.Column<string>(type: "text", nullable: true),
                     category_id = table.Column<string>(type: "text", nullable: true),
                     user_group_id = table.Column<string>(type: "text", nullable: true),
-                    user_id = table.Column<string>(type: "text", nullable: true),
-                    allow_all = table.Column<bool>(type: "boolean", nullable: false, defaultValue: false)
+                    user_id = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
                 {

@@ -42,6 +42,10 @@ namespace CalvaTra.DataModels.Reports
         public Category? Category { get; set; }
         public string? UserId { get; set; }
         public string? UserGroupId { get; set; }
+        /// <summary>
+        /// Compared when legacy report permissions are brought over; the table has no column for it.
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
         public bool AllowAll { get; set; }
         public bool IsDeleted { get; set; }
         public byte[]? RowVersion { get; set; }
