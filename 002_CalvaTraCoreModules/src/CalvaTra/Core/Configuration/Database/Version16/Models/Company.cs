@@ -25,6 +25,7 @@ public class Company : BaseNamedModel
 
     public string GalaxyCompanyId { get; set; }
 
+    [HotChocolate.GraphQLIgnore]
     public List<User> DefaultUsers { get; set; }
 
     [NotMapped]
