@@ -12,6 +12,8 @@ public class OpenIdTests(AppFixture app)
     [Fact]
     public async Task CompanyAdministratorManagesApiClients()
     {
+        // A legacy server's client, which belongs to no company, stands beside the company's.
+        await using var legacy = await LegacyServerSetup.CreateAsync(app);
         var companyId = await app.CompanyIdAsync();
         var token = await app.SignInAsync("admin", new Claim("CompanyAdmin", companyId));
         var clientId = $"shop-{Guid.NewGuid():N}";
@@ -27,6 +29,7 @@ public class OpenIdTests(AppFixture app)
 
         Assert.NotEmpty(added.GetProperty("clientSecret").GetString());
         Assert.Contains("scp:shopping-cart", added.GetProperty("permissions").EnumerateArray().Select(p => p.GetString()));
+        Assert.False(listed.TryGetProperty("errors", out var errors), errors.ToString());
         var application = listed.GetProperty("data").GetProperty("openIdApplications").EnumerateArray().Single(a => a.GetProperty("id").GetString() == id);
         Assert.Equal("Web shop", application.GetProperty("displayName").GetString());
         Assert.Equal("8", application.GetProperty("grants")[0].GetProperty("value").GetString());

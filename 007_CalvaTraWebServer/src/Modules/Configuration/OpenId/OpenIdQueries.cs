@@ -24,10 +24,10 @@ namespace CalvaTra.WebServer.Modules.Configuration.OpenId
                 .Where(
                     a =>
                     {
-                        if (a.Properties != null)
+                        if (a.Properties != null && JsonDocument.Parse(a.Properties)
+                                .RootElement.TryGetProperty("company", out JsonElement company))
                         {
-                            return JsonDocument.Parse(a.Properties)
-                                .RootElement.GetProperty("company")
+                            return company
                                 .GetProperty("id")
                                 .GetString() == companyId;
                         }
