@@ -31,6 +31,11 @@ public class BackupsTests(AppFixture app)
             ? Directory.GetFiles(company.BackupsFolder).SingleOrDefault(f => File.ReadAllText(f).Contains("PostgreSQL database dump complete"))
             : null);
 
+        var listed = await app.GraphQLAsync("query($c: String) { companyBackups(companyId: $c) { name companyId companyName } }", new { c = company.Id }, token);
+        var entry = listed.GetProperty("data").GetProperty("companyBackups").EnumerateArray().Single();
+        Assert.Equal((Path.GetFileName(backup), company.Id, "Backup test company"),
+            (entry.GetProperty("name").GetString(), entry.GetProperty("companyId").GetString(), entry.GetProperty("companyName").GetString()));
+
         var response = await SendAsync(HttpMethod.Get, $"/api/Backups/download?backupName={Path.GetFileName(backup)}&companyId={company.Id}", token, company.Id);
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         var lines = (await response.Content.ReadAsStringAsync()).Split('\n');
@@ -48,6 +53,8 @@ public class BackupsTests(AppFixture app)
         var upload = await UploadAsync("mutation($file: Upload!, $c: String) { companyBackupUpload(file: $file, companyId: $c) { name companyName } }",
             new { file = (object)null, c = company.Id }, "uploaded.sql", UploadedBackup, token);
         Assert.Equal("Uploaded Company", upload.GetProperty("data").GetProperty("companyBackupUpload").GetProperty("companyName").GetString());
+        var name = await app.GraphQLAsync("query($c: String) { companyBackupName(backupName: \"uploaded.sql\", companyId: $c) }", new { c = company.Id }, token);
+        Assert.Equal("Uploaded Company", name.GetProperty("data").GetProperty("companyBackupName").GetString());
 
         await app.GraphQLAsync("mutation($c: String, $b: String) { companyBackupRestore(backupName: $b, companyId: $c) { success } }", new { c = company.Id, b = "uploaded.sql" }, token);
         Assert.Equal("from the backup", await WaitForAsync(() => company.QueryAsync("select name from restored")));
@@ -88,12 +95,14 @@ public class BackupsTests(AppFixture app)
         var outside = Path.Combine(BackupsFolder, $"{company.Id}-outside.sql");
         var name = $"../{Path.GetFileName(outside)}";
         Directory.CreateDirectory(BackupsFolder);
-        await File.WriteAllTextAsync(outside, "-- not a backup of this company");
+        await File.WriteAllTextAsync(outside, UploadedBackup);
         try
         {
             var delete = await app.GraphQLAsync("mutation($c: String, $b: String) { companyBackupDelete(companyId: $c, backupName: $b) { success } }", new { c = company.Id, b = name }, token);
+            var backupName = await app.GraphQLAsync("query($c: String, $b: String!) { companyBackupName(backupName: $b, companyId: $c) }", new { c = company.Id, b = name }, token);
             var download = await SendAsync(HttpMethod.Get, $"/api/Backups/download?backupName={Uri.EscapeDataString(name)}&companyId={company.Id}", token, company.Id);
 
+            Assert.Equal(JsonValueKind.Null, backupName.GetProperty("data").GetProperty("companyBackupName").ValueKind);
             Assert.True(delete.TryGetProperty("errors", out _));
             Assert.NotEqual(HttpStatusCode.OK, download.StatusCode);
             Assert.True(File.Exists(outside));

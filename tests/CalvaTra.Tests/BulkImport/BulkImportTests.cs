@@ -7,6 +7,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Npgsql;
+using CalvaTra.Tests.Companies;
 
 namespace CalvaTra.Tests.BulkImport;
 
@@ -21,16 +22,29 @@ public class BulkImportTests(AppFixture app)
         var variables = new { n = export.Name, f = export.FolderName };
         try
         {
-            var create = await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportDatabaseCreate(name: $n, folderName: $f) { companyId status } }", variables, token);
-            Assert.Equal("PROGRESS", create.GetProperty("data").GetProperty("companyImportDatabaseCreate").GetProperty("status").GetString());
-            await WaitForAsync(() => File.Exists(Path.Combine(export.Folder, "Create Database.sql.completed")));
+            // Each step runs as a background job; its statuses arrive through its subscription.
+            await using (var statuses = await FollowAsync("companyImportCreateStatuses", token))
+            {
+                var create = await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportDatabaseCreate(name: $n, folderName: $f) { status } }", variables, token);
+                Assert.Equal("PROGRESS", create.GetProperty("data").GetProperty("companyImportDatabaseCreate").GetProperty("status").GetString());
+                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportCreateStatuses", export));
+            }
 
-            await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", variables, token);
-            await WaitForAsync(() => !File.Exists(Path.Combine(export.Folder, "Data Import.sql")) && UserAsync(export.UserName).Result != null);
+            await using (var statuses = await FollowAsync("companyImportDataStatuses", token))
+            {
+                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", variables, token);
+                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportDataStatuses", export));
+            }
             Assert.Equal("Springfield", await export.QueryAsync("select city from zip_code where id = '62701'"));
+            Assert.NotNull(await UserAsync(export.UserName));
+            Assert.Null(Status(await OptionAsync(export, token), "migrationStatus"));
 
-            await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportMigrate(name: $n, folderName: $f) { status } }", variables, token);
-            await WaitForAsync(() => PendingMigrations(export.Name) == 0);
+            await using (var statuses = await FollowAsync("companyImportMigrateStatuses", token))
+            {
+                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportMigrate(name: $n, folderName: $f) { status } }", variables, token);
+                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportMigrateStatuses", export));
+            }
+            Assert.Equal("FINISHED", Status(await OptionAsync(export, token), "migrationStatus"));
         }
         finally
         {
@@ -67,20 +81,17 @@ public class BulkImportTests(AppFixture app)
         return await scope.ServiceProvider.GetRequiredService<UserManager<User>>().FindByNameAsync(name);
     }
 
-    private int PendingMigrations(string name)
-    {
-        using var scope = app.Services.CreateScope();
-        var company = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>().Companies.Single(c => c.Name == name);
-        return scope.ServiceProvider.GetRequiredService<ICompanyDbContextFactory>().CreateDbContextFromCompanyId(company.Id).Database.GetPendingMigrations().Count();
-    }
+    private Task<GraphQLSubscription> FollowAsync(string subscription, string token)
+        => GraphQLSubscription.StartAsync(app, $"subscription {{ {subscription} {{ name status log }} }}", token);
 
-    private static async Task WaitForAsync(Func<bool> done)
+    /// <summary>
+    /// The status that ends the export's step: Finished or Error.
+    /// </summary>
+    private static async Task<string> EndAsync(GraphQLSubscription statuses, string subscription, ExportFolder export)
     {
-        for (var attempt = 0; !done(); attempt++)
-        {
-            Assert.True(attempt < 300, "timed out");
-            await Task.Delay(500);
-        }
+        var end = await statuses.NextAsync(d => d.GetProperty(subscription).GetProperty("name").GetString() == export.Name
+            && d.GetProperty(subscription).GetProperty("status").GetString() != "PROGRESS", TimeSpan.FromMinutes(3));
+        return end.GetProperty(subscription).GetProperty("status").GetString();
     }
 
     /// <summary>

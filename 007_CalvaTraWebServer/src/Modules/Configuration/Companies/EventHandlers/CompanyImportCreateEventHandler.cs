@@ -19,7 +19,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies.EventHandlers
 
         public async Task Handle(CompanyImportCreateEvent ev)
         {
-            await eventSender.SendAsync("CompanyImportCreateStatuses", ev.Status);
+            await eventSender.SendAsync(nameof(CompaniesSubscriptions.CompanyImportCreateStatuses), ev.Status);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies.EventHandlers
 
         public async Task Handle(CompanyImportDataEvent ev)
         {
-            await eventSender.SendAsync("CompanyImportDataStatuses", ev.Status);
+            await eventSender.SendAsync(nameof(CompaniesSubscriptions.CompanyImportDataStatuses), ev.Status);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies.EventHandlers
 
         public async Task Handle(CompanyImportMigrateEvent ev)
         {
-            await eventSender.SendAsync("CompanyImportMigrateStatuses", ev.Status);
+            await eventSender.SendAsync(nameof(CompaniesSubscriptions.CompanyImportMigrateStatuses), ev.Status);
         }
     }
 }
