@@ -17,10 +17,11 @@ public class PreviousVersionTests(AppFixture app)
     [Fact]
     public async Task StartCopiesThePreviousVersionsUsersIntoANewApplicationDatabase()
     {
-        var v16 = await CreateV16DatabaseAsync();
+        var v16 = Connection($"calvatra_test_v16_{Guid.NewGuid():N}");
         var application = Connection($"calvatra_test_app_{Guid.NewGuid():N}");
         try
         {
+            await CreateV16DatabaseAsync(v16);
             var userId = Guid.NewGuid().ToString();
             await ExecuteAsync(v16, "insert into asp_net_users (id, user_name, normalized_user_name, owned_by_legacy_server, email_confirmed, phone_number_confirmed, two_factor_enabled, lockout_enabled, access_failed_count) values (@id, 'legacy', 'LEGACY', 3, true, false, false, true, 0)", ("id", userId));
             await ExecuteAsync(v16, "insert into asp_net_user_claims (user_id, claim_type, claim_value) values (@id, 'SystemAdmin', 'true')", ("id", userId));
@@ -47,13 +48,14 @@ public class PreviousVersionTests(AppFixture app)
     public async Task LegacyServerImportMovesItsCompaniesAndHasThePreviousServerDeleteThem()
     {
         var companyConnection = app.Services.GetRequiredService<IConfiguration>().GetConnectionString(await app.CompanyIdAsync());
-        var v16 = await CreateV16DatabaseAsync();
+        var v16 = Connection($"calvatra_test_v16_{Guid.NewGuid():N}");
         var state = new Version16ServerState();
         await using var server = await Version16StandIn.StartAsync("http://127.0.0.1:0", state);
         await using var host = app.WithWebHostBuilder(b => b.UseSetting("Version16:Url", server.Urls.Single()).UseSetting("ConnectionStrings:v16", v16));
         var (serverId, companyId, applicationId, number) = (Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Random.Shared.Next(1000, 100000));
         try
         {
+            await CreateV16DatabaseAsync(v16);
             // The previous version's database: the account it gave this server, a legacy server with a
             // company and that company's web-store client; the previous server knows both.
             await ExecuteAsync(v16, "insert into asp_net_users (id, user_name, normalized_user_name, owned_by_legacy_server, email_confirmed, phone_number_confirmed, two_factor_enabled, lockout_enabled, access_failed_count) values (@id, 'SOLMEREN_VERSION_17', 'SOLMEREN_VERSION_17', 1, true, false, false, true, 0)", ("id", Guid.NewGuid().ToString()));
@@ -92,15 +94,13 @@ public class PreviousVersionTests(AppFixture app)
     /// A previous-version application database with the tables its context maps; times are kept
     /// without time zone, as that version stored them.
     /// </summary>
-    private async Task<string> CreateV16DatabaseAsync()
+    private async Task CreateV16DatabaseAsync(string connection)
     {
-        var connection = Connection($"calvatra_test_v16_{Guid.NewGuid():N}");
         await ExecuteAsync(Connection("postgres"), $"create database \"{new NpgsqlConnectionStringBuilder(connection).Database}\"");
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:v16"] = connection }).Build();
         var contextType = typeof(ApplicationDbContext).Assembly.GetType("CalvaTra.Core.Configuration.Database.Version16.ApplicationDbContext");
         await using var context = (DbContext)Activator.CreateInstance(contextType, configuration);
         await ExecuteAsync(connection, Regex.Replace(context.Database.GenerateCreateScript(), "(?<!lockout_end )timestamp with time zone", "timestamp without time zone"));
-        return connection;
     }
 
     private async Task DropDatabaseAsync(string connection)
