@@ -7,7 +7,7 @@ using CalvaTra.Core.Configuration.Events;
 using CalvaTra.Core.Modules.Configuration.Galaxy.Events;
 using CalvaTra.Core.Modules.Configuration.Galaxy.Services;
 using CalvaTra.Core.Modules.Configuration.Licensing.Services;
-using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.IdentityModel.Tokens;
 using StandIns.Galaxy;
@@ -22,23 +22,31 @@ public class LicensingTests(AppFixture app)
     public async Task GalaxyRefusesTheServerSoNoKeyArrivesAndFeaturesStayOff()
     {
         await using var galaxy = await GalaxyStandIn.StartAsync("http://127.0.0.1:0");
-        await using var host = app.WithWebHostBuilder(b => b.UseSetting("Galaxy:Url", galaxy.Urls.Single() + "/graphql"));
         var companyId = await app.CompanyIdAsync();
-        using var scope = host.Services.CreateScope();
+        var configuration = app.Services.GetRequiredService<IConfiguration>();
+        var address = configuration["Galaxy:Url"];
+        configuration["Galaxy:Url"] = galaxy.Urls.Single() + "/graphql";
+        using var scope = app.Services.CreateScope();
         var services = scope.ServiceProvider;
+        try
+        {
+            // The server asks to be assigned; the licence server ends the key-request subscription.
+            var galaxyService = services.GetRequiredService<GalaxyService>();
+            await galaxyService.ServerAssignmentStart();
+            Assert.True(SpinWait.SpinUntil(() => !galaxyService.IsAwaitingServerAssignment(), TimeSpan.FromSeconds(15)));
 
-        // The server asks to be assigned; the licence server ends the key-request subscription.
-        var galaxyService = services.GetRequiredService<GalaxyService>();
-        await galaxyService.ServerAssignmentStart();
-        Assert.True(SpinWait.SpinUntil(() => !galaxyService.IsAwaitingServerAssignment(), TimeSpan.FromSeconds(15)));
+            // Keys ready, as the key-request subscription reports it: the keys are asked for and refused.
+            await services.GetRequiredService<EventBus>().PublishAsync(new GalaxyKeysReadyEvent());
 
-        // Keys ready, as the key-request subscription reports it: the keys are asked for and refused.
-        await services.GetRequiredService<EventBus>().PublishAsync(new GalaxyKeysReadyEvent());
-
-        Assert.Empty(await services.GetRequiredService<LicenseKeyService>().GetKeys());
-        var feature = new Feature(Guid.NewGuid());
-        Assert.False(await services.GetRequiredService<IFeatureManager>().IsEnabled(feature, companyId));
-        Assert.False(await services.GetRequiredService<FeatureService>().HasFeature(feature.Id, companyId));
+            Assert.Empty(await services.GetRequiredService<LicenseKeyService>().GetKeys());
+            var feature = new Feature(Guid.NewGuid());
+            Assert.False(await services.GetRequiredService<IFeatureManager>().IsEnabled(feature, companyId));
+            Assert.False(await services.GetRequiredService<FeatureService>().HasFeature(feature.Id, companyId));
+        }
+        finally
+        {
+            configuration["Galaxy:Url"] = address;
+        }
     }
 
     [Theory]

@@ -2,9 +2,9 @@ using System.Text.RegularExpressions;
 using CalvaTra.Core;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Modules.Configuration.PreviousVersion.Version16.Services;
-using Microsoft.AspNetCore.Hosting;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Configuration.Memory;
 using Microsoft.Extensions.DependencyInjection;
 using Npgsql;
 using StandIns.Version16;
@@ -51,7 +51,10 @@ public class PreviousVersionTests(AppFixture app)
         var v16 = Connection($"calvatra_test_v16_{Guid.NewGuid():N}");
         var state = new Version16ServerState();
         await using var server = await Version16StandIn.StartAsync("http://127.0.0.1:0", state);
-        await using var host = app.WithWebHostBuilder(b => b.UseSetting("Version16:Url", server.Urls.Single()).UseSetting("ConnectionStrings:v16", v16));
+        // Laid over the program's settings; a configuration reload keeps them.
+        var settings = new MemoryConfigurationSource { InitialData = new Dictionary<string, string> { ["Version16:Url"] = server.Urls.Single(), ["ConnectionStrings:v16"] = v16 } };
+        var configuration = (IConfigurationBuilder)app.Services.GetRequiredService<IConfiguration>();
+        configuration.Add(settings);
         var (serverId, companyId, applicationId, number) = (Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), Random.Shared.Next(1000, 100000));
         try
         {
@@ -65,7 +68,7 @@ public class PreviousVersionTests(AppFixture app)
             state.LegacyServers[serverId] = true;
             state.Companies[companyId] = "Old company";
 
-            using var scope = host.Services.CreateScope();
+            using var scope = app.Services.CreateScope();
             var result = await scope.ServiceProvider.GetRequiredService<PreviousVersionService>().ImportLegacyServer(serverId);
 
             Assert.True(result.Success, result.Message);
@@ -78,6 +81,7 @@ public class PreviousVersionTests(AppFixture app)
         }
         finally
         {
+            configuration.Sources.Remove(settings);
             using var scope = app.Services.CreateScope();
             var context = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>();
             await context.Companies.Where(c => c.Id == companyId).ExecuteDeleteAsync();
