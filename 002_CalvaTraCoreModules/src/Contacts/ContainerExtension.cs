@@ -1,3 +1,4 @@
+using CalvaTra.Core.Modules.Configuration.Search.Api;
 using CalvaTra.Core.Modules.Contacts.CodeGeneration.Services;
 using CalvaTra.Core.Modules.Contacts.Geocoding;
 using CalvaTra.Core.Modules.Contacts.Customers.Repositories;
@@ -26,8 +27,8 @@ namespace CalvaTra.Core.Modules.Contacts
     {
         /// <summary>
         /// Registers the contacts services: customers, employees, names, salespeople, vendors, zip
-        /// codes, their code generation and text messages. The validators and mappers are
-        /// registered by the validation and mapper scans.
+        /// codes, their code generation, search-index configurations and text messages. The
+        /// validators and mappers are registered by the validation and mapper scans.
         /// </summary>
         internal static void AddContactsServices(this IServiceCollection services)
         {
@@ -37,6 +38,7 @@ namespace CalvaTra.Core.Modules.Contacts
             services.AddScoped<ICustomersRepository, CustomersRepository>();
             services.AddScoped<CustomerValidationService>();
             services.AddScoped<ICustomersService, CustomersService>();
+            services.AddSingleton<ISearchIndexConfigService, CustomerSearchIndexConfigurationService>();
 
             services.AddScoped<IEmployeesRepository, EmployeesRepository>();
             services.AddScoped<EmployeeValidationService>();
@@ -45,6 +47,7 @@ namespace CalvaTra.Core.Modules.Contacts
             services.AddScoped<INamesRepository, NamesRepository>();
             services.AddScoped<NameValidationService>();
             services.AddScoped<INamesService, NamesService>();
+            services.AddSingleton<ISearchIndexConfigService, NameSearchIndexConfigurationService>();
 
             services.AddScoped<ISalespersonRepository, SalespersonRepository>();
             services.AddScoped<ISalespersonCommissionRepository, SalesPersonCommissionRepository>();
@@ -59,6 +62,7 @@ namespace CalvaTra.Core.Modules.Contacts
 
             services.AddScoped<IZipCodesRepository, ZipCodesRepository>();
             services.AddScoped<IZipCodesService, ZipCodesService>();
+            services.AddSingleton<ISearchIndexConfigService, ZipCodesSearchIndexConfigService>();
 
             services.AddGeocodingServices();
         }

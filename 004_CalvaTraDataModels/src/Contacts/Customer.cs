@@ -75,6 +75,7 @@ namespace CalvaTra.DataModels.Contacts
     public class CustomerType
     {
         public string? Id { get; set; }
+        public string? Description { get; set; }
         public int GlAdder { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using SolidMapper;
-using SolidMapper.Tokens;
 
 namespace CalvaTra.WebServer.Data.ViewModels
 {

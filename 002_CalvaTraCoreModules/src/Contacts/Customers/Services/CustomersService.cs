@@ -210,6 +210,12 @@ namespace CalvaTra.Core.Modules.Contacts.Customers.Services
             // Geocoding is started only when the street address or zip code changed.
             if (changedFields.AnyKeys(nameof(Customer.StreetAddress), nameof(Customer.ZipCodeId)))
             {
+                // A customer linked to another zip code by its id is geocoded with that zip code.
+                if (customer.ZipCode is null && !customer.ZipCodeId.IsNullOrWhitespace())
+                {
+                    customer.ZipCode = (await zipCodesService.GetById(customer.ZipCodeId))?.Data;
+                }
+
                 await eventBus.PublishAsync(new CustomerAddressChangeEvent(customer));
             }
 

@@ -2,14 +2,18 @@ namespace CalvaTra.WebServer.Lib.GraphQL.Models
 {
     public class StatisticValue
     {
+        public StatisticValue()
+        {
+        }
+
         public StatisticValue(string id, long value)
         {
             Id = id;
             Value = value;
         }
 
-        public string Id { get; }
-        public long Value { get; }
+        public string Id { get; set; }
+        public long Value { get; set; }
     }
 
     public class LabeledStatisticValue : StatisticValue

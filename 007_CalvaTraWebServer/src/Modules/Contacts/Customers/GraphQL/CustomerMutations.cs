@@ -2,7 +2,7 @@ using CalvaTra.Core.Lib.Exceptions;
 using CalvaTra.Core.Modules.Contacts.Customers.Services;
 using CalvaTra.Core.Modules.Contacts.Names.Services;
 using CalvaTra.DataModels.Contacts;
-using CalvaTra.WebServer.Lib.GraphQL.ActionResults;
+using CalvaTra.API.GraphQL;
 using CalvaTra.WebServer.Modules.Contacts.Customers.GraphQL.Inputs;
 using CalvaTra.WebServer.Modules.Contacts.Customers.GraphQL.Mappers;
 using CalvaTra.WebServer.Modules.Contacts.Names.GraphQL.Mappers;

@@ -3,7 +3,6 @@ using CalvaTra.Core.Lib.Database.SuperSearch;
 using CalvaTra.DataModels.Contacts;
 using System.Linq;
 using System.Linq.Dynamic.Core;
-using CalvaTra.DataModels.Quotes;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Data;

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using CalvaTra.Core.Lib.Exceptions;
 using CalvaTra.Core.Modules.Contacts.Salespeople.Services;
 using CalvaTra.DataModels.Salespeople;
-using CalvaTra.WebServer.Lib.GraphQL.ActionResults;
+using CalvaTra.API.GraphQL;
 using CalvaTra.WebServer.Modules.Contacts.Salespeople.GraphQL.Inputs;
 using CalvaTra.WebServer.Modules.Contacts.Salespeople.GraphQL.Mappers;
 using HotChocolate;

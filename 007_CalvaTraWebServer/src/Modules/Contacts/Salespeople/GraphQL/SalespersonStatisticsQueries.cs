@@ -6,7 +6,6 @@ using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Invoices;
 using CalvaTra.DataModels.WorkOrders;
 using CalvaTra.WebServer.Lib.GraphQL.Models;
-using CalvaTra.WebServer.Modules.Contacts.Salespeople.Models;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Types;
@@ -22,7 +21,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Salespeople.GraphQL
     public class SalespersonStatisticsQueries
     {
         [AuthorizeAttribute(Policy = "SalespeopleRead")]
-        public async Task<List<StatisticValue>> SalespersonSalesByMonth([Service(ServiceKind.Default)] ICompanyDbContextFactory factory, string salespersonId)
+        public async Task<List<StatisticValue>> SalespersonSalesByMonth([Service] ICompanyDbContextFactory factory, string salespersonId)
         {
             // Eleven months back plus the current month gives a twelve-month window.
             var monthsBack = 11;
@@ -47,7 +46,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Salespeople.GraphQL
         }
 
         [AuthorizeAttribute(Policy = "SalespeopleRead")]
-        public async Task<List<StatisticValue>> SalespersonOrdersByMonth([Service(ServiceKind.Default)] ICompanyDbContextFactory factory, string salespersonId)
+        public async Task<List<StatisticValue>> SalespersonOrdersByMonth([Service] ICompanyDbContextFactory factory, string salespersonId)
         {
             var monthsBack = 11;
             var today = DateTime.Now;

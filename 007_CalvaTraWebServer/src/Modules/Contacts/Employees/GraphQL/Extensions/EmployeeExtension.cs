@@ -1,5 +1,6 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Contacts;
+using Location = CalvaTra.DataModels.Contacts.Location;
 using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.WebServer.Modules.Contacts.ZipCodes.GraphQL.DataLoaders;

@@ -7,6 +7,7 @@ using CalvaTra.Core.Lib.Extensions;
 using HotChocolate;
 using HotChocolate.Types;
 using CalvaTra.DataModels.Contacts;
+using Location = CalvaTra.DataModels.Contacts.Location;
 
 namespace CalvaTra.WebServer.Modules.Contacts.Locations.GraphQL.Extensions
 {

@@ -1,5 +1,5 @@
 using CalvaTra.DataModels.Contacts;
-using CalvaTra.WebServer.Lib.GraphQL.ActionResults;
+using CalvaTra.API.GraphQL;
 using HotChocolate.Types;
 
 namespace CalvaTra.WebServer.Modules.Contacts.Names.GraphQL.Descriptors

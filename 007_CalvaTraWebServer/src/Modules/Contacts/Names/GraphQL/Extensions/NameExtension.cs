@@ -1,6 +1,7 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Lib.Extensions;
 using CalvaTra.DataModels.Contacts;
+using Location = CalvaTra.DataModels.Contacts.Location;
 using CalvaTra.WebServer.Modules.Contacts.ZipCodes.GraphQL.DataLoaders;
 using GreenDonut;
 using HotChocolate;

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Contacts;
+using Location = CalvaTra.DataModels.Contacts.Location;
 using CalvaTra.WebServer.Modules.Contacts.Names.GraphQL.DataLoaders;
 using CalvaTra.WebServer.Modules.Contacts.Vendors.GraphQL.DataLoaders;
 using CalvaTra.WebServer.Modules.Contacts.ZipCodes.GraphQL.DataLoaders;
