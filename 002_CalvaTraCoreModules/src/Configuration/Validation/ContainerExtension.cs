@@ -28,7 +28,8 @@ namespace CalvaTra.Core.Modules.Configuration.Validation
 
                 if (validatorType != null)
                 {
-                    services.AddTransient(validatorType, validatorDetails.Validator);
+                    // The configuration area is registered twice per start; each validator runs once.
+                    services.TryAddEnumerable(ServiceDescriptor.Transient(validatorType, validatorDetails.Validator));
                     services.AddTransient(validatorDetails.Validator);
                 }
             }
