@@ -340,7 +340,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     field55 = table.Column<string>(type: "text", nullable: true),
                     field56 = table.Column<string>(type: "text", nullable: true),
                     recurring_charges1 = table.Column<string>(type: "text", nullable: true),
-                    auto_add_items_to_invoice = table.Column<string>(type: "text", nullable: true)
+                    auto_add_items_to_invoice = table.Column<string>(type: "text", nullable: true),
+                    setup_date = table.Column<DateTime?>(type: "date", nullable: true)
                 },
                 constraints: table =>
                 {

@@ -1,0 +1,51 @@
+using CalvaTra.DataModels.Contacts;
+using CalvaTra.DataModels.Invoices;
+using CalvaTra.DataModels.WorkOrders;
+using NetTopologySuite.Geometries;
+using Location = CalvaTra.DataModels.Contacts.Location;
+
+namespace CalvaTra.Tests.Contacts;
+
+[Collection("app")]
+public class CustomerStatisticsTests(AppFixture app)
+{
+    [Fact]
+    public async Task CustomerStatisticsCountAndSumTheCustomersDocuments()
+    {
+        var (token, company) = await app.AdminAsync();
+        var id = ContactsData.NewId("C");
+        var number = Random.Shared.NextInt64(1_000_000, long.MaxValue / 2);
+        var today = DateTime.Today;
+        var postal = new PostalCode { Code = id, City = "Troy", State = "NY" };
+        await app.AddAsync(company, new CustomerType { Id = id, Description = "Retail" }, postal,
+            new Customer { Id = id, Name = id, CustomerTypeId = id },
+            new Invoice { Id = number, CustomerId = id, Date = today, TotalInvoice = 120 },
+            new Invoice { Id = number + 1, CustomerId = id, Date = today, TotalInvoice = 80 },
+            new WorkOrder { Id = number, CustomerId = id, Date = today, TotalInvoice = 45 });
+        await app.AddAsync(company, new Location { Id = id, CustomerId = id, PostalCodeId = postal.Id, Coordinates = new Point(42.7, -73.7) });
+
+        var data = (await app.GraphQLAsync("""
+            query($id: String!, $from: DateTime!, $to: DateTime!) {
+              customerCount
+              customerTypeCounts { id label value }
+              customerRegionCounts(region: STATE) { id value }
+              customerRepeatNewCounts { id value }
+              customerSalesByMonth(customerId: $id) { id value }
+              customerOrdersByMonth(customerId: $id) { id value }
+              customerInvoiceStatistics(startDate: $from, endDate: $to, type: INVOICE) { customerName total invoices coordinateX coordinateY }
+            }
+            """, new { id, from = today.AddDays(-1), to = today }, token, company)).Data();
+
+        Assert.True(data.GetProperty("customerCount").GetInt64() >= 1);
+        Assert.Equal(45, Assert.Single(data.GetProperty("customerSalesByMonth").EnumerateArray()).GetProperty("value").GetInt64());
+        var orders = Assert.Single(data.GetProperty("customerOrdersByMonth").EnumerateArray());
+        Assert.Equal($"{today:yyyy-MM}", orders.GetProperty("id").GetString());
+        Assert.Equal(200, orders.GetProperty("value").GetInt64());
+        var invoices = Assert.Single(data.GetProperty("customerInvoiceStatistics").EnumerateArray(), s => s.GetProperty("customerName").GetString() == id);
+        Assert.Equal(2, invoices.GetProperty("invoices").GetInt32());
+        Assert.Equal(200, invoices.GetProperty("total").GetInt32());
+        Assert.Equal(42.7, invoices.GetProperty("coordinateX").GetDouble());
+        // A customer without a setup date counts as a repeat customer in each month it is invoiced.
+        Assert.True(Assert.Single(data.GetProperty("customerRepeatNewCounts").EnumerateArray(), c => c.GetProperty("id").GetString() == $"{today:yyyy-MM}-01").GetProperty("value").GetInt64() >= 1);
+    }
+}
