@@ -60,7 +60,7 @@ public class DirectoryTests(AppFixture app)
             query($id: String!) {
               canViewVendors
               vendor(id: $id) {
-                zipCode { state } orderFromVendor { name } vendorPosted { id }
+                zipCode { state } orderFromVendor { name } vendorPosted { id } locations { id }
                 remitToName { fullName zipCode { city } namePosted { id } locations { vendor { name } name { fullName } } }
               }
               vendors(first: 200) { nodes { id } }
@@ -72,6 +72,7 @@ public class DirectoryTests(AppFixture app)
         Assert.Equal("NV", vendor.GetProperty("zipCode").GetProperty("state").GetString());
         Assert.Equal("Parent Mill", vendor.GetProperty("orderFromVendor").GetProperty("name").GetString());
         Assert.Equal(id, vendor.GetProperty("vendorPosted").GetProperty("id").GetString());
+        Assert.Equal(id, Assert.Single(vendor.GetProperty("locations").EnumerateArray()).GetProperty("id").GetString());
         var name = vendor.GetProperty("remitToName");
         Assert.Equal("Reno", name.GetProperty("zipCode").GetProperty("city").GetString());
         Assert.Equal(id + "N", name.GetProperty("namePosted").GetProperty("id").GetString());

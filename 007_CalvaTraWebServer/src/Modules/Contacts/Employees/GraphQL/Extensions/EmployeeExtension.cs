@@ -32,7 +32,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Employees.GraphQL.Extensions
                     .ToListAsync(ct);
                 // Groups by EmployeeId so that each key can map to many locations.
                 return result.ToLookup(t => t.EmployeeId);
-            }).LoadAsync(employee.Id);
+            }, "EmployeeLocations").LoadAsync(employee.Id);
         }
 
         public async Task<ZipCode> GetZipCode(

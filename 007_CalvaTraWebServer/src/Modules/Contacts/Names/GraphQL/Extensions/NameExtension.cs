@@ -40,7 +40,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Names.GraphQL.Extensions
             }
 
             return context
-                .GroupDataLoader<string, Location>(FetchLocations)
+                .GroupDataLoader<string, Location>(FetchLocations, "NameLocations")
                 .LoadAsync(name.Id);
         }
 

@@ -17,7 +17,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Vendors.GraphQL.Extensions
     [ExtendObjectType(typeof(Vendor))]
     public class VendorExtension
     {
-        public Task GetLocations([Parent] Vendor vendor, IResolverContext context,
+        public Task<Location[]> GetLocations([Parent] Vendor vendor, IResolverContext context,
             [Service] ICompanyDbContextFactory factory)
         {
             // Group loader: every vendor resolved in the same request is batched into one query,
@@ -28,7 +28,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Vendors.GraphQL.Extensions
                 var locations = await ctx.Locations.Where(l => keys.Contains(l.VendorId)).ToListAsync(ct);
 
                 return locations.ToLookup(t => t.VendorId);
-            }).LoadAsync(vendor.Id);
+            }, "VendorLocations").LoadAsync(vendor.Id);
         }
 
         public async Task<ZipCode> GetZipCode([Parent] Vendor vendor, ZipCodeByIdDataLoader loader)
