@@ -20,8 +20,8 @@ internal static class ContactsData
     }
 
     /// <summary>
-    /// Writes the records one after the other; their empty text fields hold "", as stored records
-    /// do.
+    /// Writes the records one after the other; their empty text fields other than references hold
+    /// "", as stored records do.
     /// </summary>
     public static async Task AddAsync(this AppFixture app, string company, params object[] records)
     {
@@ -29,7 +29,8 @@ internal static class ContactsData
         await using var context = scope.ServiceProvider.GetRequiredService<ICompanyDbContextFactory>().CreateDbContextFromCompanyId(company);
         foreach (var record in records)
         {
-            foreach (var property in record.GetType().GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite && p.GetValue(record) == null))
+            var references = context.Model.FindEntityType(record.GetType())!.GetForeignKeys().SelectMany(k => k.Properties).Select(p => p.Name).ToHashSet();
+            foreach (var property in record.GetType().GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite && p.GetValue(record) == null && !references.Contains(p.Name)))
             {
                 property.SetValue(record, string.Empty);
             }

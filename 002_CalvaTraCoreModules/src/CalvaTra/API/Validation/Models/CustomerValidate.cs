@@ -61,8 +61,8 @@ namespace CalvaTra.API.Validation.Models
         public string? AutoAddItemsToInvoice { get; set; }
 
         /// <summary>
-        /// The number of credit cards saved for recurring charges; null when it is not known.
+        /// The number of credit cards saved for recurring charges; 0 while none is on record.
         /// </summary>
-        public int? RecurringCharges2 { get; set; }
+        public int RecurringCharges2 { get; set; }
     }
 }
