@@ -1,4 +1,5 @@
 using System.Text.Json;
+using CalvaTra.DataModels.Contacts;
 using CalvaTra.DataModels.Invoices;
 using CalvaTra.DataModels.WorkOrders;
 
@@ -45,11 +46,11 @@ public class SalespeopleTests(AppFixture app)
         var id = ContactsData.NewId("S");
         var number = Random.Shared.NextInt64(1_000_000, long.MaxValue / 2);
         var today = DateTime.Today;
-        await app.AddAsync(company,
-            new Invoice { Id = number, SalespersonId = id, Date = today, TotalInvoice = 100 },
-            new Invoice { Id = number + 1, SalespersonId = id, Date = today, TotalInvoice = 50 },
-            new Invoice { Id = number + 2, SalespersonId = id, Date = today.AddYears(-2), TotalInvoice = 999 },
-            new WorkOrder { Id = number, SalespersonId = id, Date = today, TotalInvoice = 30 });
+        await app.AddAsync(company, new Customer { Id = id, Name = "Sales Customer" },
+            new Invoice { Id = number, CustomerId = id, SalespersonId = id, Date = today, TotalInvoice = 100 },
+            new Invoice { Id = number + 1, CustomerId = id, SalespersonId = id, Date = today, TotalInvoice = 50 },
+            new Invoice { Id = number + 2, CustomerId = id, SalespersonId = id, Date = today.AddYears(-2), TotalInvoice = 999 },
+            new WorkOrder { Id = number, CustomerId = id, SalespersonId = id, Date = today, TotalInvoice = 30 });
 
         var data = (await app.GraphQLAsync("""
             query($id: String!) { salespersonSalesByMonth(salespersonId: $id) { id value } salespersonOrdersByMonth(salespersonId: $id) { id value } }
