@@ -1,3 +1,4 @@
+using System.Security.Claims;
 using System.Text.Json;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Contacts;
@@ -113,6 +114,19 @@ public class CustomerTests(AppFixture app)
 
         var customer = await ReadAsync(company, c => c.Customer.SingleAsync(x => x.Id == id));
         Assert.Equal(("From Quote", "N30", "Own alert"), (customer.Name, customer.Terms, customer.Alert));
+    }
+
+    [Fact]
+    public async Task ReaderOfCustomersMayNotAddOne()
+    {
+        var company = await app.CompanyIdAsync();
+        var token = await app.SignInAsync("reader", new Claim("ReadRecord", $"{company}/C"));
+
+        var read = await app.GraphQLAsync("{ canViewCustomers customerCount }", null, token, company);
+        var added = await app.GraphQLAsync(Add, new { input = new { name = "Not Allowed" }, quote = "" }, token, company);
+
+        Assert.True(read.Data().GetProperty("canViewCustomers").GetBoolean());
+        Assert.Equal("AUTH_NOT_AUTHORIZED", added.GetProperty("errors")[0].GetProperty("extensions").GetProperty("code").GetString());
     }
 
     [Theory]
