@@ -1,8 +1,11 @@
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
+using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Integrations.SMS.Twilio;
 using CalvaTra.Tests.Integrations;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using StandIns;
 
 namespace CalvaTra.Tests.Contacts;
@@ -35,7 +38,12 @@ public class MessagingTests(AppFixture app)
         var sent = (await app.GraphQLAsync("""
             mutation { smsSend(to: "+15552223333", fromName: "Office", toName: "Pat", message: "Hello from {companyShortName}") { smsId body to } }
             """, null, token, company)).Data().GetProperty("smsSend");
-        Assert.Equal("Hello from Test", sent.GetProperty("body").GetString());
+        using (var scope = app.Services.CreateScope())
+        {
+            await using var context = scope.ServiceProvider.GetRequiredService<ICompanyDbContextFactory>().CreateDbContextFromCompanyId(company);
+            var shortName = (await context.SystemSetup.SingleAsync(s => s.Id == "#")).ShortName;
+            Assert.Equal($"Hello from {shortName}", sent.GetProperty("body").GetString());
+        }
         Assert.StartsWith("SM", sent.GetProperty("smsId").GetString());
 
         await client.PostAsync($"/twilio/incoming/{company}", new FormUrlEncodedContent(new Dictionary<string, string>
