@@ -2246,6 +2246,7 @@ FROM sales_orders s
                     id = table.Column<string>(type: "text", nullable: false),
                     color = table.Column<string>(type: "text", nullable: true),
                     icon = table.Column<string>(type: "text", nullable: true),
+                    type = table.Column<string>(type: "text", nullable: true),
                     user_id = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>

@@ -6,7 +6,18 @@ namespace HotChocolate.Data.Filters
 {
     public interface IFilterInputTypeDescriptor<T>
     {
+        IFilterInputTypeDescriptor<T> Name(string value);
+
         IFilterInputTypeDescriptor<T> Ignore(Expression<Func<T, object>> property);
+
+        IFilterFieldDescriptor Field<TField>(Expression<Func<T, TField>> property);
+    }
+
+    public interface IFilterFieldDescriptor
+    {
+        IFilterFieldDescriptor Name(string value);
+
+        IFilterFieldDescriptor Ignore(bool ignore = true);
     }
 
     public class FilterInputType<T>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using HotChocolate;
 using NetTopologySuite.Geometries;
 
 namespace CalvaTra.DataModels.Contacts
@@ -6,6 +7,10 @@ namespace CalvaTra.DataModels.Contacts
     public class Location : BaseModel
     {
         public string? Id { get; set; }
+        /// <summary>
+        /// Geometry has no GraphQL type; callers read the position through their own fields.
+        /// </summary>
+        [GraphQLIgnore]
         public Point? Coordinates { get; set; }
         public string? HouseNumber { get; set; }
         public string? Street { get; set; }

@@ -4,8 +4,14 @@ namespace CalvaTra.DataModels.Dispatching
     {
         public string? Id { get; set; }
         public string? UserId { get; set; }
-        public string? Color { get; set; }
-        public string? Icon { get; set; }
+        /// <summary>
+        /// The kind of order the pin is for: "invoices", "work_orders" or "rentals".
+        /// </summary>
+        public string? Type { get; set; }
+        public string? ColorId { get; set; }
+        public DispatcherPinColor? Color { get; set; }
+        public string? IconId { get; set; }
+        public DispatcherPinIcon? Icon { get; set; }
     }
 
     public class DispatcherPinColor

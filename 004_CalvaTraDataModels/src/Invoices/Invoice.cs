@@ -38,6 +38,9 @@ namespace CalvaTra.DataModels.Invoices
         public int LineNum { get; set; }
         public string? ItemId { get; set; }
         public Item? Item { get; set; }
+        public long? GlAccountId { get; set; }
+        public decimal? SellQuantity { get; set; }
+        public decimal? Amount { get; set; }
         public JobClassIdAndSerialNumbers? JobClassIdAndSerialNumbers { get; set; }
     }
 

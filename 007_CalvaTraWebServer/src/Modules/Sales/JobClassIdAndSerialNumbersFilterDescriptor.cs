@@ -1,7 +1,4 @@
-using CalvaTra.Core.Modules.Items.Services;
-using CalvaTra.Core.Modules.Sales.Services;
 using CalvaTra.DataModels.Sales;
-using CalvaTra.WebServer.Modules.Sales.DataLoaders;
 using GreenDonut;
 using HotChocolate;
 using HotChocolate.Data.Filters;

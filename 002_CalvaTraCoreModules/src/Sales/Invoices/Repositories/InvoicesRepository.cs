@@ -84,7 +84,7 @@ namespace CalvaTra.Core.Modules.Sales.Invoices.Repositories
                     $@"
 SELECT date_trunc({truncateTo}, i.date) period_start, SUM(i.total_invoice) total_sales, COUNT(i.id) qty_transactions
 FROM invoice i
-WHERE i.date IS NOT NULL AND i.date BETWEEN {fromDate} AND {startDate}
+WHERE i.date IS NOT NULL AND i.date BETWEEN {DateOnly.FromDateTime(fromDate)} AND {DateOnly.FromDateTime(startDate)}
 GROUP BY period_start
 ORDER BY period_start
 LIMIT {qty};

@@ -1,7 +1,5 @@
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Enums;
 using CalvaTra.DataModels.Rentals;
-using CalvaTra.Security.AuthorizationList;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Data;

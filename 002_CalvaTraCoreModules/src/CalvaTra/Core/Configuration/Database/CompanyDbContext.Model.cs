@@ -203,6 +203,11 @@ namespace CalvaTra.Core.Configuration.Database
             });
             modelBuilder.Entity<RentalDate>().HasOne(d => d.Record).WithMany(r => r.Dates).HasForeignKey(d => d.RecordId);
             modelBuilder.Entity<RentalDate>().Property(d => d.RecordId).HasColumnName("rental_id");
+            modelBuilder.Entity<CalvaTra.DataModels.Dispatching.DispatcherPinConfiguration>(e =>
+            {
+                e.Property(c => c.ColorId).HasColumnName("color");
+                e.Property(c => c.IconId).HasColumnName("icon");
+            });
             modelBuilder.Entity<ScaleTicket>(e =>
             {
                 e.Property(t => t.VehicleLicense).HasColumnName("truck_number");

@@ -227,8 +227,8 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                  {
                      Latitude = latitude,
                      Longitude = longitude,
-                     StreetAddress = g.Key.StreetAddress,
-                     ZipCode = g.Key.ZipCode,
+                     StreetAddress = g.Key.Item1,
+                     ZipCode = g.Key.Item2,
                      TransactionShipments = transactionShipments,
                      PinDetails = pinDetails
                  };

@@ -16,6 +16,7 @@ using CalvaTra.Core.Modules.Sales.WorkOrders.Entities;
 using CalvaTra.Core.Modules.Sales.Invoices.Entities;
 using CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL.Models;
 using NetTopologySuite.Geometries;
+using Coordinates = CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL.Models.Coordinates;
 
 namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 {

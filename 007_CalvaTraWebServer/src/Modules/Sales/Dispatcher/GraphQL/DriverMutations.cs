@@ -2,6 +2,7 @@ using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Dispatching;
 using CalvaTra.DataModels.Trucking;
 using CalvaTra.WebServer.Lib.GraphQL;
+using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Types;
 using Microsoft.EntityFrameworkCore;

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.DataModels.Manufacturing;
-using CalvaTra.WebServer.Modules.Manufacturing.Assemblies.GraphQL.Descriptors;
 using CalvaTra.WebServer.Modules.Sales.SalesOrders.GraphQL.Descriptors;
 using CalvaTra.WebServer.Modules.Sales.SalesOrders.Services;
 using CalvaTra.DataModels.SalesOrders;

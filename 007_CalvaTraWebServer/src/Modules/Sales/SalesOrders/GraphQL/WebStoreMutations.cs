@@ -1,7 +1,6 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Lib.Exceptions;
 using CalvaTra.DataModels.SalesOrders;
-using CalvaTra.WebServer.Modules.Manufacturing.AssemblyWorkOrders.GraphQL.Inputs;
 using CalvaTra.WebServer.Modules.Sales.SalesOrders.GraphQL.Inputs;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;

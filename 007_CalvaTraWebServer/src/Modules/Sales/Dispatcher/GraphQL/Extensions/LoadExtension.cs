@@ -2,7 +2,6 @@ using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Dispatching;
 using CalvaTra.DataModels.Trucking;
 using CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL.DataLoaders;
-using CalvaTra.WebServer.Modules.Trucking.Drivers.GraphQL.Dataloaders;
 using HotChocolate;
 using HotChocolate.Data;
 using HotChocolate.Resolvers;

@@ -1,6 +1,6 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Dispatching;
-using CalvaTra.WebServer.Modules.Sales.GeneralJournal.GraphQL.DataLoaders;
+using HotChocolate.Fetching;
 using HotChocolate;
 using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Data;
