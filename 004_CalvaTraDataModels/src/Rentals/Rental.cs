@@ -88,7 +88,7 @@ namespace CalvaTra.DataModels.Rentals
         public DateTime EndDate { get; set; }
     }
 
-    public class InvoiceDate
+    public class InvoiceDate : BaseModel
     {
         public string? Id { get; set; }
         public long InvoiceId { get; set; }
@@ -98,7 +98,7 @@ namespace CalvaTra.DataModels.Rentals
         public DateTime EndDate { get; set; }
     }
 
-    public class WorkOrderDate
+    public class WorkOrderDate : BaseModel
     {
         public string? Id { get; set; }
         public long WorkOrderId { get; set; }

@@ -6,7 +6,7 @@ namespace CalvaTra.Core.Modules.Sales.Rentals.Entities
     public class RentalEntityDTO
     {
         public string Id { get; set; }
-        public int Number { get; set; }
+        public long Number { get; set; }
         public string Lattitude { get; set; }
         public string Longitude { get; set; }
     }

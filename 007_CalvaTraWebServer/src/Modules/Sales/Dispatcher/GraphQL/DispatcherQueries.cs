@@ -139,15 +139,16 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                 // true, so only the text match filters rows.
                 List<RentalEntityDTO> resultRentals = await context.RentalSearchResults.FromSqlRaw($@"
     SELECT rentals.id, rentals.number,
-    CASE WHEN name.gps_latitude::text > '' THEN customer.secondary_address ELSE name.gps_latitude::text END AS lattitude, CASE WHEN name.gps_longitude::text > '' THEN customer.ship_address2 ELSE name.gps_longitude::text END AS longitude
+    CASE WHEN ST_X(locations.coordinates)::text > '' THEN customer.secondary_address ELSE ST_X(locations.coordinates)::text END AS lattitude, CASE WHEN ST_Y(locations.coordinates)::text > '' THEN customer.ship_address2 ELSE ST_Y(locations.coordinates)::text END AS longitude
     FROM rentals
     LEFT JOIN rental_details ON rental_details.rental_id = rentals.id
     LEFT JOIN item ON rental_details.item_id = item.id
     LEFT JOIN customer ON customer.id = rentals.customer_id
     LEFT JOIN name ON name.id = rentals.shipping_customer_id
-    WHERE (item.item_vectors @@ to_tsquery({{0}}) 
-    OR customer.customer_vectors @@ to_tsquery({{0}})
-    OR name.name_vectors @@ to_tsquery({{0}})) AND
+    LEFT JOIN locations ON locations.name_id = name.id
+    WHERE (to_tsvector((SELECT terms FROM search.item_search_terms WHERE id = item.id)) @@ to_tsquery({{0}}) 
+    OR to_tsvector((SELECT terms FROM search.customer_search_terms WHERE id = customer.id)) @@ to_tsquery({{0}})
+    OR to_tsvector((SELECT terms FROM search.name_search_terms WHERE id = name.id)) @@ to_tsquery({{0}})) AND
     ((
         {(allTime ? "true" : "(SELECT start_date FROM rental_dates WHERE rental_dates.rental_id = rentals.id ORDER BY start_date ASC LIMIT 1)::date >= '" + startDate.ToShortDateString() + "'")}
         AND {(allTime ? "true" : "(SELECT end_date FROM rental_dates WHERE rental_dates.rental_id = rentals.id ORDER BY end_date DESC LIMIT 1)::date <= '" + endDate.ToShortDateString() + "'")}
@@ -170,7 +171,7 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                 // per id. Because LIMIT 10 is applied before this grouping, fewer than 10 distinct
                 // rentals can come back.
                 searchResults.AddRange(resultRentals.Select(
-                    r => new SearchResult { Rental = new CalvaTra.DataModels.Rentals.Rental { Id = r.Id, Customer = new CalvaTra.DataModels.Contacts.Customer { SecondaryAddress = r.Lattitude.ToString(), ShipAddress2 = r.Longitude } } })
+                    r => new SearchResult { Rental = new CalvaTra.DataModels.Rentals.Rental { Id = r.Id, Customer = new CalvaTra.DataModels.Contacts.Customer { SecondaryAddress = r.Lattitude?.ToString(), ShipAddress2 = r.Longitude } } })
                     .GroupBy(car => car.Rental.Id)
                     .Select(g => g.First()).ToList());
             }
@@ -181,15 +182,16 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
             {
                 List<WorkOrderEntityDTO> resultWorkOrders = await context.WorkOrderSearchResults.FromSqlRaw($@"
     SELECT work_order.id,
-    CASE WHEN name.gps_latitude::text > '' THEN customer.secondary_address ELSE name.gps_latitude::text END AS lattitude, CASE WHEN name.gps_longitude::text > '' THEN customer.ship_address2 ELSE name.gps_longitude::text END AS longitude
+    CASE WHEN ST_X(locations.coordinates)::text > '' THEN customer.secondary_address ELSE ST_X(locations.coordinates)::text END AS lattitude, CASE WHEN ST_Y(locations.coordinates)::text > '' THEN customer.ship_address2 ELSE ST_Y(locations.coordinates)::text END AS longitude
     FROM work_order
     LEFT JOIN work_order_detail ON work_order_detail.id = work_order.id
     LEFT JOIN item ON work_order_detail.item_id = item.id
     LEFT JOIN customer ON customer.id = work_order.customer_id
     LEFT JOIN name ON name.id = work_order.ship_to_name_id
-    WHERE (item.item_vectors @@ to_tsquery({{0}}) 
-    OR customer.customer_vectors @@ to_tsquery({{0}})
-    OR name.name_vectors @@ to_tsquery({{0}})) AND
+    LEFT JOIN locations ON locations.name_id = name.id
+    WHERE (to_tsvector((SELECT terms FROM search.item_search_terms WHERE id = item.id)) @@ to_tsquery({{0}}) 
+    OR to_tsvector((SELECT terms FROM search.customer_search_terms WHERE id = customer.id)) @@ to_tsquery({{0}})
+    OR to_tsvector((SELECT terms FROM search.name_search_terms WHERE id = name.id)) @@ to_tsquery({{0}})) AND
     ((
         {(allTime ? "true" : "(SELECT start_date FROM work_order_dates WHERE work_order_dates.work_order_id = work_order.id ORDER BY start_date ASC LIMIT 1)::date >= '" + startDate.ToShortDateString() + "'")}
         AND {(allTime ? "true" : "(SELECT end_date FROM work_order_dates WHERE work_order_dates.work_order_id = work_order.id ORDER BY end_date DESC LIMIT 1)::date <= '" + endDate.ToShortDateString() + "'")}
@@ -220,15 +222,16 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
             {
                 List<InvoiceEntityDTO> resultInvices = await context.InvoiceSearchResults.FromSqlRaw($@"
     SELECT invoice.id,
-    CASE WHEN name.gps_latitude::text > '' THEN customer.secondary_address ELSE name.gps_latitude::text END AS lattitude, CASE WHEN name.gps_longitude::text > '' THEN customer.ship_address2 ELSE name.gps_longitude::text END AS longitude
+    CASE WHEN ST_X(locations.coordinates)::text > '' THEN customer.secondary_address ELSE ST_X(locations.coordinates)::text END AS lattitude, CASE WHEN ST_Y(locations.coordinates)::text > '' THEN customer.ship_address2 ELSE ST_Y(locations.coordinates)::text END AS longitude
     FROM invoice
     LEFT JOIN invoice_detail ON invoice_detail.id = invoice.id
     LEFT JOIN item ON invoice_detail.item_id = item.id
     LEFT JOIN customer ON customer.id = invoice.customer_id
     LEFT JOIN name ON name.id = invoice.ship_to_name_id
-    WHERE (item.item_vectors @@ to_tsquery({{0}}) 
-    OR customer.customer_vectors @@ to_tsquery({{0}})
-    OR name.name_vectors @@ to_tsquery({{0}})) AND
+    LEFT JOIN locations ON locations.name_id = name.id
+    WHERE (to_tsvector((SELECT terms FROM search.item_search_terms WHERE id = item.id)) @@ to_tsquery({{0}}) 
+    OR to_tsvector((SELECT terms FROM search.customer_search_terms WHERE id = customer.id)) @@ to_tsquery({{0}})
+    OR to_tsvector((SELECT terms FROM search.name_search_terms WHERE id = name.id)) @@ to_tsquery({{0}})) AND
     ((
         {(allTime ? "true" : "(SELECT start_date FROM invoice_dates WHERE invoice_dates.invoice_id = invoice.id ORDER BY start_date ASC LIMIT 1)::date >= '" + startDate.ToShortDateString() + "'")}
         AND {(allTime ? "true" : "(SELECT end_date FROM invoice_dates WHERE invoice_dates.invoice_id = invoice.id ORDER BY end_date DESC LIMIT 1)::date <= '" + endDate.ToShortDateString() + "'")}
