@@ -472,7 +472,6 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     initials = table.Column<string>(type: "text", nullable: true),
                     street_address = table.Column<string>(type: "text", nullable: true),
                     zip_code_id = table.Column<string>(type: "text", nullable: true),
-                    report_stylesheet_id = table.Column<string>(type: "text", nullable: true),
                     zip_ext = table.Column<string>(type: "text", nullable: true),
                     email = table.Column<string>(type: "text", nullable: true),
                     phone = table.Column<string>(type: "text", nullable: true),
