@@ -137,6 +137,7 @@ public class DispatcherTests(AppFixture app)
         await RunAsync("mutation($i: Long!, $is: String!, $w: Long!, $ws: String!) { a: dispatchingRemoveInvoiceFromLoad(invoiceId: $i, shipmentId: $is) { id } b: dispatchingRemoveWorkOrderFromLoad(workOrderId: $w, shipmentId: $ws) { id } }",
             new { i = invoice, @is = invoiceShipment, w = workOrder, ws = workOrderShipment });
         Assert.False(await db.Shipments.AnyAsync(s => s.Id == invoiceShipment || s.Id == workOrderShipment));
+        Assert.False(await db.InvoiceShipments.AnyAsync(s => s.InvoiceId == invoice) || await db.WorkOrderShipments.AnyAsync(s => s.WorkOrderId == workOrder));
     }
 
     /// <summary>

@@ -216,6 +216,13 @@ namespace CalvaTra.Core.Configuration.Database
             });
             modelBuilder.Entity<RentalDate>().HasOne(d => d.Record).WithMany(r => r.Dates).HasForeignKey(d => d.RecordId);
             modelBuilder.Entity<RentalDate>().Property(d => d.RecordId).HasColumnName("rental_id");
+            // An order's place on a shipment goes with the shipment.
+            modelBuilder.Entity<CalvaTra.DataModels.Dispatching.Shipment>(e =>
+            {
+                e.HasMany(s => s.Rentals).WithOne(r => r.Shipment).OnDelete(DeleteBehavior.Cascade);
+                e.HasMany(s => s.Invoices).WithOne(i => i.Shipment).OnDelete(DeleteBehavior.Cascade);
+                e.HasMany(s => s.WorkOrders).WithOne(w => w.Shipment).OnDelete(DeleteBehavior.Cascade);
+            });
             modelBuilder.Entity<CalvaTra.DataModels.Dispatching.DispatcherPinConfiguration>(e =>
             {
                 e.Property(c => c.ColorId).HasColumnName("color");
