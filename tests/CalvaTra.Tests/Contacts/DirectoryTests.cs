@@ -1,6 +1,5 @@
 using System.Text.Json;
 using CalvaTra.DataModels.Contacts;
-using NetTopologySuite.Geometries;
 using Location = CalvaTra.DataModels.Contacts.Location;
 
 namespace CalvaTra.Tests.Contacts;
@@ -21,12 +20,12 @@ public class DirectoryTests(AppFixture app)
         await app.AddAsync(company, new ZipCode { Id = zip, City = "Salem", State = "OR" }, postal,
             new Employee { Id = id, Name = "Pat Doe", ZipCodeId = zip }, new EmployeePosted { Id = id },
             new Employee { Id = id + "T", Name = "Gone", TerminationDate = DateTime.Now });
-        await app.AddAsync(company, new Location { Id = id, EmployeeId = id, PostalCodeId = postal.Id, Coordinates = new Point(44.9, -123.0) });
+        await app.AddAsync(company, new Location { Id = id, EmployeeId = id, PostalCodeId = postal.Id, Street = "State St" });
 
         var data = (await app.GraphQLAsync("""
             query($id: String!) {
               canViewEmployees
-              employee(id: $id) { name zipCode { city } employeePosted { id } locations { coordinates { x y } employee { id } } }
+              employee(id: $id) { name zipCode { city } employeePosted { id } locations { street employee { id } } }
               employees(first: 200) { nodes { terminationDate } }
               employeeCount
             }
@@ -35,7 +34,7 @@ public class DirectoryTests(AppFixture app)
         var employee = data.GetProperty("employee");
         Assert.Equal("Salem", employee.GetProperty("zipCode").GetProperty("city").GetString());
         Assert.Equal(id, employee.GetProperty("employeePosted").GetProperty("id").GetString());
-        Assert.Equal(44.9, employee.GetProperty("locations")[0].GetProperty("coordinates").GetProperty("x").GetDouble());
+        Assert.Equal("State St", employee.GetProperty("locations")[0].GetProperty("street").GetString());
         Assert.Equal(id, employee.GetProperty("locations")[0].GetProperty("employee").GetProperty("id").GetString());
         // Only employees without a termination date count.
         var active = data.GetProperty("employees").GetProperty("nodes").EnumerateArray().Count(e => e.GetProperty("terminationDate").ValueKind == JsonValueKind.Null);

@@ -11,26 +11,17 @@ using System.Threading.Tasks;
 namespace CalvaTra.WebServer.Modules.Contacts.Customers.GraphQL.DataLoaders
 {
     /// <summary>
-    /// Loads customers by id in batches for resolvers across one request.
+    /// Loads customers by id in one query per batch.
     /// </summary>
     public class CustomerByIdDataLoader : BatchDataLoaderBase<string, Customer>
     {
-        public CustomerByIdDataLoader(
-            ICompanyDbContextFactory factory,
-            IBatchScheduler batchScheduler,
-            DataLoaderOptions? options = null)
-            : base(factory, batchScheduler, options) { }
-
-        protected override async Task<IReadOnlyDictionary<string, Customer>>
-            LoadBatchAsync(IReadOnlyList<string> keys, CancellationToken cancellationToken)
+        public CustomerByIdDataLoader(ICompanyDbContextFactory factory, IBatchScheduler batchScheduler, DataLoaderOptions? options = null) : base(factory, batchScheduler, options)
         {
-            var customers = await factory.CreateDbContext()
-                .Customer
-                .AsNoTracking()
-                .Where(c => keys.Contains(c.Id))
-                .ToListAsync(cancellationToken);
+        }
 
-            // Missing ids are absent from the dictionary, so their loads resolve to no customer.
+        protected override async Task<IReadOnlyDictionary<string, Customer>> LoadBatchAsync(IReadOnlyList<string> keys, CancellationToken cancellationToken)
+        {
+            List<Customer> customers = await factory.CreateDbContext().Customer.AsNoTracking().Where(c => keys.Contains(c.Id)).ToListAsync(cancellationToken).ConfigureAwait(false);
             return customers.ToDictionary(c => c.Id);
         }
     }
