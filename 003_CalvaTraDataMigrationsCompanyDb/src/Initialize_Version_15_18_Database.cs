@@ -3190,6 +3190,7 @@ FROM sales_orders s
                     id = table.Column<string>(type: "text", nullable: false),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     html_layout = table.Column<string>(type: "text", nullable: true),
+                    bill_code = table.Column<string>(type: "text", nullable: true),
                     name = table.Column<string>(type: "text", nullable: true),
                     notes = table.Column<string>(type: "text", nullable: true),
                     updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)

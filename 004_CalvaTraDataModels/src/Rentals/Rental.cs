@@ -48,7 +48,7 @@ namespace CalvaTra.DataModels.Rentals
         public decimal Quantity { get; set; }
         public decimal? ListPrice { get; set; }
         public decimal Price { get; set; }
-        public decimal? ExtendedPrice { get; set; }
+        public decimal ExtendedPrice { get; set; }
         public decimal OverageCharge { get; set; }
         public string? TaxMode { get; set; }
     }
@@ -112,6 +112,7 @@ namespace CalvaTra.DataModels.Rentals
     {
         public string? Id { get; set; }
         public string? HtmlLayout { get; set; }
+        public string? BillCode { get; set; }
     }
 
     public class RentalContractSignature : BaseModel

@@ -326,25 +326,25 @@ namespace CalvaTra.WebServer.Areas.Rentals.Controllers
             {
                 context.Add(new RentalDate()
                             {
-                                Id = Guid.NewGuid().ToString(), Added = DateTime.Now, EndDate = rental.PickupDate, StartDate = rental.PickupDate, Type = "Pickup",
+                                Id = Guid.NewGuid().ToString(), Added = DateTime.Now, EndDate = rental.PickupDate.GetValueOrDefault(), StartDate = rental.PickupDate.GetValueOrDefault(), Type = "Pickup",
                                 RecordId = rental.Id
                             });
             }
             else
             {
-                entry.EndDate = rental.PickupDate;
-                entry.StartDate = rental.PickupDate;
+                entry.EndDate = rental.PickupDate.GetValueOrDefault();
+                entry.StartDate = rental.PickupDate.GetValueOrDefault();
             }
 
             entry = entries.FirstOrDefault(p => p.Type == "Delivery");
             if (entry == null)
             {
-                context.Add(new RentalDate() { Id = Guid.NewGuid().ToString(), Added = DateTime.Now, EndDate = rental.DeliveryDate, StartDate = rental.DeliveryDate, Type = "Delivery", RecordId = rental.Id});
+                context.Add(new RentalDate() { Id = Guid.NewGuid().ToString(), Added = DateTime.Now, EndDate = rental.DeliveryDate.GetValueOrDefault(), StartDate = rental.DeliveryDate.GetValueOrDefault(), Type = "Delivery", RecordId = rental.Id});
             }
             else
             {
-                entry.EndDate = rental.DeliveryDate;
-                entry.StartDate = rental.DeliveryDate;
+                entry.EndDate = rental.DeliveryDate.GetValueOrDefault();
+                entry.StartDate = rental.DeliveryDate.GetValueOrDefault();
             }
 
             await context.SaveChangesAsync();

@@ -1,31 +1,14 @@
 using CalvaTra.Core.CompanyDb.Repositories;
-using CalvaTra.Core.Components.Document_Printing_Routing.Document_Printing.Repositories;
 using CalvaTra.Core.Configuration.Database;
-using CalvaTra.Core.Entities;
-using CalvaTra.Core.Modules.Accounting.Dboc.Services;
-using CalvaTra.Core.Modules.AccountReceivable.Customers.Repositories;
-using CalvaTra.Core.Modules.AccountReceivable.Customers.Services;
-using CalvaTra.Core.Modules.Equipment.Items.Repositories;
-using CalvaTra.Core.Modules.Operations.Yard.Repositories;
 using CalvaTra.Core.Modules.Sales.Rentals.Repositories;
-using CalvaTra.Core.Modules.Sales.Rentals.Services;
-using CalvaTra.DataModels.Accounting.JE;
-using CalvaTra.DataModels.AccountReceivable;
-using CalvaTra.DataModels.Equipment;
-using CalvaTra.DataModels.Operations;
 using CalvaTra.DataModels.Rentals;
-using CalvaTra.GlobalTools;
-using CalvaTra.GlobalTools.Helpers;
 using CalvaTra.WebServer.Areas.Rentals.Models;
-using CalvaTra.WebServer.Utils;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using GreenDonut;
 using Microsoft.EntityFrameworkCore;
 using NLog;
 using System.Transactions;
-using static CalvaTra.GlobalTools.Constants;
-using ARCustomerAddress = CalvaTra.Core.Modules.AccountReceivable.Customers.Services.ARCustomerAddress;
 
 namespace CalvaTra.WebServer.Areas.Rentals.Services
 {

@@ -4,7 +4,6 @@ using CalvaTra.Core.Modules.Sales.Rentals.Repositories;
 using CalvaTra.DataModels;
 using CalvaTra.DataModels.Items;
 using CalvaTra.DataModels.Rentals;
-using CalvaTra.GlobalTools.Helpers;
 using AutoMapper.QueryableExtensions;
 using Microsoft.EntityFrameworkCore;
 using System;

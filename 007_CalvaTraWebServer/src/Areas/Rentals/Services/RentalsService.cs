@@ -2,7 +2,6 @@ namespace CalvaTra.WebServer.Areas.Rentals.Services
 {
     using Core.CompanyDb.Repositories;
     using Core.Configuration.Database;
-    using Core.Modules.Contacts.SMS.EconnectServices;
     using Core.Modules.Contacts.SMS.Services;
     using Core.Modules.Sales.Rentals.Repositories;
     using DataModels.Contacts;
@@ -546,13 +545,13 @@ namespace CalvaTra.WebServer.Areas.Rentals.Services
             var items = await GetTaskViewListItemsAsync();
             // Partially returned rentals come before fully out ones, then each group is ordered by
             // pickup date.
-            return items.Where(i => i.Status == (int)RentalStatus.Out || i.Status == (int)RentalStatus.PartialIn).OrderByDescending(i => i.Status == (int)RentalStatus.PartialIn).ThenBy(i => i.Pickup.Date).ToList();
+            return items.Where(i => i.Status == (int)RentalStatus.Out || i.Status == (int)RentalStatus.PartialIn).OrderByDescending(i => i.Status == (int)RentalStatus.PartialIn).ThenBy(i => i.Pickup?.Date).ToList();
         }
 
         public async Task<List<TaskViewListItem>> GetDeliveriesAsync()
         {
             var items = await GetTaskViewListItemsAsync();
-            return items.Where(i => i.Status == (int)RentalStatus.New).OrderBy(i => i.Delivery.Date).ThenBy(i => i.DeliverBy.Hour).ThenBy(i => i.DeliverBy.Minute).ToList();
+            return items.Where(i => i.Status == (int)RentalStatus.New).OrderBy(i => i.Delivery?.Date).ThenBy(i => i.DeliverBy.Hour).ThenBy(i => i.DeliverBy.Minute).ToList();
         }
 
         public async Task<List<TaskViewListItem>> GetYardTaskViewListItemsAsync()

@@ -45,12 +45,32 @@ namespace CalvaTra.Core.CompanyDb.Repositories
             return entity;
         }
 
-        public async Task<TEntity> UpdateAsync(TEntity entity, bool save = true)
+        /// <summary>
+        /// An instance of the entity already read in this context under the same key takes the
+        /// values of the given one and is returned. With detach true the saved entity is no
+        /// longer tracked.
+        /// </summary>
+        public async Task<TEntity> UpdateAsync(TEntity entity, bool save = true, bool detach = false)
         {
-            context.Update(entity);
+            var entry = context.Entry(entity);
+            var key = entry.Metadata.FindPrimaryKey().Properties.Select(p => (p.Name, entry.Property(p.Name).CurrentValue)).ToList();
+            var tracked = context.ChangeTracker.Entries<TEntity>().FirstOrDefault(e => e.Entity != entity && key.All(k => Equals(e.Property(k.Name).CurrentValue, k.CurrentValue)));
+            if (tracked != null)
+            {
+                tracked.CurrentValues.SetValues(entity);
+                entity = tracked.Entity;
+            }
+            else
+            {
+                context.Update(entity);
+            }
             if (save)
             {
                 await context.SaveChangesAsync();
+            }
+            if (detach)
+            {
+                context.Entry(entity).State = EntityState.Detached;
             }
             return entity;
         }
@@ -62,6 +82,11 @@ namespace CalvaTra.Core.CompanyDb.Repositories
             {
                 await context.SaveChangesAsync();
             }
+        }
+
+        public async Task DeleteAsync(string id, bool save = true)
+        {
+            await DeleteAsync(await GetByIdAsync(id), save);
         }
 
         public Task<int> SaveChangesAsync()
