@@ -179,6 +179,6 @@ public class RentalPagesTests(AppFixture app)
     {
         var response = await (await ClientAsync()).GetAsync(page);
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        Assert.True(response.StatusCode == HttpStatusCode.OK, await response.Content.ReadAsStringAsync());
     }
 }

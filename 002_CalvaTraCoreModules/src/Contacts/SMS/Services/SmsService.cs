@@ -31,7 +31,9 @@ namespace CalvaTra.Core.Modules.Contacts.SMS.Services
             this.companyDbContextFactory = companyDbContextFactory;
             this.applicationDbContext = applicationDbContext;
 
-            smsService.OnMessageReceived((message, companyId) => eventSender.SendAsync(ReceivedTopic, message).AsTask());
+            // A company without an SMS integration has no service: nothing is received, and
+            // sending fails.
+            smsService?.OnMessageReceived((message, companyId) => eventSender.SendAsync(ReceivedTopic, message).AsTask());
         }
 
         /// <summary>
