@@ -181,4 +181,42 @@ public class RentalPagesTests(AppFixture app)
 
         Assert.True(response.StatusCode == HttpStatusCode.OK, await response.Content.ReadAsStringAsync());
     }
+
+    private async Task<Rental> RentalAsync()
+    {
+        await using var context = await ContextAsync();
+        var contract = new RentalContract { Id = Guid.NewGuid().ToString(), Name = "Standard", HtmlLayout = "<p>Standard terms</p>", Added = DateTime.Now };
+        var customer = new DataModels.Contacts.Customer { Id = $"C{Random.Shared.Next():X}", Name = "Ada Rentals", StreetAddress = "1 Main St" };
+        var rental = new Rental { Id = Guid.NewGuid().ToString(), Number = Random.Shared.Next(1, int.MaxValue), CustomerId = customer.Id, ContractId = contract.Id, Status = RentalStatus.Out, Days = 7, Added = DateTime.Now };
+        context.AddRange(contract, customer, rental);
+        await context.SaveChangesAsync();
+        return rental;
+    }
+
+    [Fact]
+    public async Task ASignaturePostedOnTheSignPageConfirmsTheRentalAndKeepsTheContractSigned()
+    {
+        var rental = await RentalAsync();
+        var client = await ClientAsync();
+        var page = $"/rentals/guest/customersign/{rental.Id}";
+        Assert.Contains($"Rental {rental.Number}", await client.GetStringAsync(page));
+
+        AssertRedirect(await PostFormAsync(client, page, page, new() { ["Rental.Id"] = rental.Id, ["Signature"] = "data:image/png;base64,AAAA" }), "/rentals/guest/thankyou?signalr=true");
+
+        await using var context = await ContextAsync();
+        var signed = await context.Rentals.Include(r => r.ContractSignatures).SingleAsync(r => r.Id == rental.Id);
+        Assert.Equal((RentalStatus.Confirmed, 7, rental.CustomerId), (signed.Status, signed.Days, signed.CustomerId));
+        var signature = Assert.Single(signed.ContractSignatures);
+        Assert.Equal(("data:image/png;base64,AAAA", "<p>Standard terms</p>"), (signature.Signature, signature.HtmlLayout));
+    }
+
+    [Fact]
+    public async Task TheRentalPageOpenedByNumberGoesToTheRentalById()
+    {
+        var rental = await RentalAsync();
+
+        var response = await (await ClientAsync()).GetAsync($"/rentals/scheduler/rentalEdit?id={rental.Number}");
+
+        AssertRedirect(response, $"/rentals/scheduler/rentalEdit?id={rental.Id}");
+    }
 }

@@ -76,4 +76,109 @@ public class RentalsApiTests(AppFixture app)
         Assert.Equal(new DateTime(2031, 5, 9, 17, 0, 0), dates["Pickup"]);
         Assert.Equal(new DateTime(2031, 5, 1, 8, 0, 0), dates["Delivery"]);
     }
+
+    [Fact]
+    public async Task SendingARentalOutWithATextSendsTheCustomerTheSignLink()
+    {
+        var companyId = await app.CompanyIdAsync();
+        var (_, _, rental) = await RentalAsync();
+        var sent = new ConcurrentQueue<(string To, string Body)>();
+        var twilio = new TwilioRestStandIn();
+        var (_, server) = await app.StartStandInAsync(endpoints =>
+        {
+            ((WebApplication)endpoints).Use(async (context, next) =>
+            {
+                if (context.Request.HasFormContentType)
+                {
+                    var form = await context.Request.ReadFormAsync();
+                    sent.Enqueue((form["To"], form["Body"]));
+                }
+                await next();
+            });
+            twilio.Map(endpoints);
+        }, "api.twilio.com");
+        await using var _ = server;
+        await using var __ = await app.EnableIntegrationAsync(companyId, "sms", "twilio",
+            new TwilioConfig { AccountId = "AC0123456789", AuthToken = "secret-token", DefaultPhoneNumber = "+15550001111" });
+
+        var response = await (await ClientAsync()).GetAsync($"/api/rentals/Scheduler/{rental.Id}/setrentalstate/{RentalStatus.Out}?text=true");
+
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var (to, body) = Assert.Single(sent);
+        Assert.Equal("+15551234567", to);
+        Assert.Contains($"/rentals/guest/customersign/{rental.Id} ", body);
+        await using var context = await ContextAsync();
+        Assert.Equal(RentalStatus.Out, (await context.Rentals.SingleAsync(r => r.Id == rental.Id)).Status);
+    }
+
+    [Fact]
+    public async Task TheSchedulerTreeShowsEachItemUnderItsGroupWithItsLastLogStatus()
+    {
+        var group = NewId("G");
+        var (_, item, rental) = await RentalAsync(group);
+        await using (var context = await ContextAsync())
+        {
+            context.RentalGroups.Add(new RentalGroup { Id = group, Name = "Lifts", Added = DateTime.Now });
+            context.RentalItemLogs.AddRange(
+                new RentalItemLog { Id = NewId("L"), RentalId = rental.Id, ItemId = item.Id, Status = RentalServiceStatus.Out, Added = DateTime.Now.AddDays(-2) },
+                new RentalItemLog { Id = NewId("L"), RentalId = rental.Id, ItemId = item.Id, Status = RentalServiceStatus.In, Added = DateTime.Now.AddDays(-1) });
+            await context.SaveChangesAsync();
+        }
+
+        var tree = JArray.Parse(await (await ClientAsync()).GetStringAsync("/api/rentals/Scheduler/RentalItemsGroups"));
+
+        var node = tree.Single(n => (string)n["ItemId"] == item.Id);
+        Assert.Equal((group, item.Id + group, "Boom lift", (int)RentalServiceStatus.In), ((string)node["ParentId"], (string)node["Id"], (string)node["Name"], (int)node["Status"]));
+        Assert.True((bool)tree.Single(n => (string)n["Id"] == group)["HasChildren"]);
+    }
+
+    [Fact]
+    public async Task EquipmentLogsAreAddedReadUpdatedAndDeletedAndNotesMakeThemPending()
+    {
+        var (_, item, rental) = await RentalAsync();
+        var client = await ClientAsync();
+
+        var added = JObject.Parse(await (await client.PostAsJsonAsync($"/api/rentals/RentalItemLogs/{rental.Id}/items", new { RentalId = rental.Id, ItemId = item.Id, Hours = 120 })).Content.ReadAsStringAsync());
+        var id = (string)added["id"];
+        var updated = JObject.Parse(await (await client.PutAsJsonAsync($"/api/rentals/RentalItemLogs/{rental.Id}/items",
+            new { Id = id, RentalId = rental.Id, ItemId = item.Id, Hours = 130, MaintenanceNotes = "Hydraulic leak", Status = (int)RentalServiceStatus.Out })).Content.ReadAsStringAsync());
+        var listed = JArray.Parse(await client.GetStringAsync($"/api/rentals/RentalItemLogs/{rental.Id}"));
+        var last = JObject.Parse(await client.GetStringAsync($"/api/rentals/RentalItemLogs/rental/{rental.Id}"));
+
+        Assert.Equal(((int)RentalServiceStatus.Out, "Boom lift"), ((int)added["status"], (string)added["itemDescription"]));
+        Assert.Equal(((int)RentalServiceStatus.Pending, 130m), ((int)updated["status"], (decimal)updated["hours"]));
+        Assert.Equal(id, (string)Assert.Single(listed)["id"]);
+        Assert.Equal(id, (string)last["id"]);
+
+        var deleted = await client.SendAsync(new HttpRequestMessage(HttpMethod.Delete, $"/api/rentals/RentalItemLogs/{rental.Id}/items") { Content = JsonContent.Create(new { Id = id }) });
+        Assert.Equal(HttpStatusCode.OK, deleted.StatusCode);
+        Assert.Empty(JArray.Parse(await client.GetStringAsync($"/api/rentals/RentalItemLogs/item/{item.Id}")));
+    }
+
+    [Fact]
+    public async Task TheItemListHoldsOnlyItemsWithAStockCode()
+    {
+        var (_, item, _) = await RentalAsync();
+        await using (var context = await ContextAsync())
+        {
+            context.Item.Add(new Item { Id = NewId("NS"), Description = "Not for rent" });
+            await context.SaveChangesAsync();
+        }
+
+        var items = JArray.Parse(await (await ClientAsync()).GetStringAsync("/api/rentals/Items/list"));
+
+        Assert.Contains(items, i => (string)i["id"] == item.Id);
+        Assert.All(items, i => Assert.False(string.IsNullOrEmpty((string)i["stockCode"])));
+    }
+
+    [Fact]
+    public async Task ACustomersRentalsAreListedAsTasks()
+    {
+        var (customer, _, rental) = await RentalAsync();
+
+        var tasks = JArray.Parse(await (await ClientAsync()).GetStringAsync($"/api/rentals/Reports?customerId={customer.Id}"));
+
+        var task = Assert.Single(tasks);
+        Assert.Equal((rental.Id, rental.Number, "Ada Rentals", "(555)-123-4567"), ((string)task["rentalId"], (long)task["number"], (string)task["customerName"], (string)task["phone2"]));
+    }
 }
