@@ -6,6 +6,8 @@ namespace HotChocolate.Data.Filters
 {
     public interface IFilterInputTypeDescriptor<T>
     {
+        IFilterInputTypeDescriptor<T> Name(string value);
+
         IFilterInputTypeDescriptor<T> Ignore(Expression<Func<T, object>> property);
 
         IFilterFieldDescriptor Field<TField>(Expression<Func<T, TField>> property);
@@ -13,6 +15,8 @@ namespace HotChocolate.Data.Filters
 
     public interface IFilterFieldDescriptor
     {
+        IFilterFieldDescriptor Name(string value);
+
         IFilterFieldDescriptor Ignore(bool ignore = true);
     }
 
