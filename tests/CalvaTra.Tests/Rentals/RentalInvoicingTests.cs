@@ -1,5 +1,6 @@
 using System.Net;
 using CalvaTra.Core.Configuration.Database;
+using CalvaTra.DataModels.Contacts;
 using CalvaTra.DataModels.Rentals;
 using CalvaTra.Tests.Users;
 using Microsoft.Extensions.DependencyInjection;
@@ -18,18 +19,19 @@ public class RentalInvoicingTests(AppFixture app)
     public async Task TheLegacyServerReadsARentalByItsNumber()
     {
         await using var legacy = await LegacyServerSetup.CreateAsync(app);
-        var rental = new Rental { Id = Guid.NewGuid().ToString(), Number = Random.Shared.NextInt64(1, long.MaxValue), Status = RentalStatus.Returned, Days = 3, Added = DateTime.Now };
+        var customer = new Customer { Id = $"C{Random.Shared.Next():X}", Name = "Ada Rentals" };
+        var rental = new Rental { Id = Guid.NewGuid().ToString(), Number = Random.Shared.NextInt64(1, long.MaxValue), CustomerId = customer.Id, Status = RentalStatus.Returned, Days = 3, Added = DateTime.Now };
         var company = await app.CompanyIdAsync();
         await using (var context = app.Services.CreateScope().ServiceProvider.GetRequiredService<ICompanyDbContextFactory>().CreateDbContextFromCompanyId(company))
         {
-            context.Rentals.Add(rental);
+            context.AddRange(customer, rental);
             await context.SaveChangesAsync();
         }
 
         var response = await app.CreateClient().SendAsync(legacy.Request(HttpMethod.Get, $"/api/rentals/Invoicing/fromNumber/{rental.Number}"));
 
         var found = JObject.Parse(await response.Content.ReadAsStringAsync());
-        Assert.Equal((rental.Id, (int)RentalStatus.Returned, 3), ((string)found["id"], (int)found["status"], (int)found["days"]));
+        Assert.Equal((rental.Id, (int)RentalStatus.Returned, 3, customer.Id), ((string)found["id"], (int)found["status"], (int)found["days"], (string)found["customerId"]));
     }
 
     [Fact]
