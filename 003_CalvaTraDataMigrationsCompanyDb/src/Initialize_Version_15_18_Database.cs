@@ -340,7 +340,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                     field55 = table.Column<string>(type: "text", nullable: true),
                     field56 = table.Column<string>(type: "text", nullable: true),
                     recurring_charges1 = table.Column<string>(type: "text", nullable: true),
-                    auto_add_items_to_invoice = table.Column<string>(type: "text", nullable: true)
+                    auto_add_items_to_invoice = table.Column<string>(type: "text", nullable: true),
+                    setup_date = table.Column<DateTime?>(type: "date", nullable: true)
                 },
                 constraints: table =>
                 {
@@ -2251,6 +2252,7 @@ FROM sales_orders s
                     id = table.Column<string>(type: "text", nullable: false),
                     color = table.Column<string>(type: "text", nullable: true),
                     icon = table.Column<string>(type: "text", nullable: true),
+                    type = table.Column<string>(type: "text", nullable: true),
                     user_id = table.Column<string>(type: "text", nullable: true)
                 },
                 constraints: table =>
@@ -3194,6 +3196,7 @@ FROM sales_orders s
                     id = table.Column<string>(type: "text", nullable: false),
                     added = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
                     html_layout = table.Column<string>(type: "text", nullable: true),
+                    bill_code = table.Column<string>(type: "text", nullable: true),
                     name = table.Column<string>(type: "text", nullable: true),
                     notes = table.Column<string>(type: "text", nullable: true),
                     updated = table.Column<DateTime>(type: "timestamp without time zone", nullable: false)

@@ -48,7 +48,7 @@ namespace CalvaTra.DataModels.Rentals
         public decimal Quantity { get; set; }
         public decimal? ListPrice { get; set; }
         public decimal Price { get; set; }
-        public decimal? ExtendedPrice { get; set; }
+        public decimal ExtendedPrice { get; set; }
         public decimal OverageCharge { get; set; }
         public string? TaxMode { get; set; }
     }
@@ -88,7 +88,7 @@ namespace CalvaTra.DataModels.Rentals
         public DateTime EndDate { get; set; }
     }
 
-    public class InvoiceDate
+    public class InvoiceDate : BaseModel
     {
         public string? Id { get; set; }
         public long InvoiceId { get; set; }
@@ -98,7 +98,7 @@ namespace CalvaTra.DataModels.Rentals
         public DateTime EndDate { get; set; }
     }
 
-    public class WorkOrderDate
+    public class WorkOrderDate : BaseModel
     {
         public string? Id { get; set; }
         public long WorkOrderId { get; set; }
@@ -112,6 +112,7 @@ namespace CalvaTra.DataModels.Rentals
     {
         public string? Id { get; set; }
         public string? HtmlLayout { get; set; }
+        public string? BillCode { get; set; }
     }
 
     public class RentalContractSignature : BaseModel

@@ -1,5 +1,6 @@
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Contacts;
+using Location = CalvaTra.DataModels.Contacts.Location;
 using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.WebServer.Modules.Contacts.ZipCodes.GraphQL.DataLoaders;
@@ -31,7 +32,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Employees.GraphQL.Extensions
                     .ToListAsync(ct);
                 // Groups by EmployeeId so that each key can map to many locations.
                 return result.ToLookup(t => t.EmployeeId);
-            }).LoadAsync(employee.Id);
+            }, "EmployeeLocations").LoadAsync(employee.Id);
         }
 
         public async Task<ZipCode> GetZipCode(

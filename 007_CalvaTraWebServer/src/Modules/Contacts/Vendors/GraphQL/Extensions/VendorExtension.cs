@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Contacts;
+using Location = CalvaTra.DataModels.Contacts.Location;
 using CalvaTra.WebServer.Modules.Contacts.Names.GraphQL.DataLoaders;
 using CalvaTra.WebServer.Modules.Contacts.Vendors.GraphQL.DataLoaders;
 using CalvaTra.WebServer.Modules.Contacts.ZipCodes.GraphQL.DataLoaders;
@@ -16,7 +17,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Vendors.GraphQL.Extensions
     [ExtendObjectType(typeof(Vendor))]
     public class VendorExtension
     {
-        public Task GetLocations([Parent] Vendor vendor, IResolverContext context,
+        public Task<Location[]> GetLocations([Parent] Vendor vendor, IResolverContext context,
             [Service] ICompanyDbContextFactory factory)
         {
             // Group loader: every vendor resolved in the same request is batched into one query,
@@ -27,7 +28,7 @@ namespace CalvaTra.WebServer.Modules.Contacts.Vendors.GraphQL.Extensions
                 var locations = await ctx.Locations.Where(l => keys.Contains(l.VendorId)).ToListAsync(ct);
 
                 return locations.ToLookup(t => t.VendorId);
-            }).LoadAsync(vendor.Id);
+            }, "VendorLocations").LoadAsync(vendor.Id);
         }
 
         public async Task<ZipCode> GetZipCode([Parent] Vendor vendor, ZipCodeByIdDataLoader loader)
