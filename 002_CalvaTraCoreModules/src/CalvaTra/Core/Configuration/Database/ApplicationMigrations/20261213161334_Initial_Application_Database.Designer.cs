@@ -12,8 +12,8 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 namespace CalvaTra.Core.Configuration.Database.ApplicationMigrations
 {
     [DbContext(typeof(ApplicationDbContext))]
-    [Migration("20261213152239_Short_Link_Expiration_With_Time_Zone")]
-    partial class Short_Link_Expiration_With_Time_Zone
+    [Migration("20261213161334_Initial_Application_Database")]
+    partial class Initial_Application_Database
     {
         /// <inheritdoc />
         protected override void BuildTargetModel(ModelBuilder modelBuilder)
