@@ -9,7 +9,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20230915195843_Adjust_Item_Scan_Fields")]
-    public class Adjust_Item_Scan_Fields : Migration
+    public partial class Adjust_Item_Scan_Fields : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)

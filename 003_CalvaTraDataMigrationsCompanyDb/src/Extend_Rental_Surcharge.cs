@@ -8,7 +8,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
 
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20200325180924_Extend_Rental_Surcharge")]
-    public class Extend_Rental_Surcharge : Migration
+    public partial class Extend_Rental_Surcharge : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {

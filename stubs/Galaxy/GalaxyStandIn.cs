@@ -28,7 +28,9 @@ namespace StandIns.Galaxy
                 .AddQueryType<GalaxyQuery>()
                 .AddMutationType<GalaxyMutation>()
                 .AddSubscriptionType<GalaxySubscription>()
-                .AddInMemorySubscriptions();
+                .AddInMemorySubscriptions()
+                // The schema is built at start, not by the first request, which the client gives little time.
+                .InitializeOnStartup();
 
             var app = builder.Build();
             app.UseWebSockets();

@@ -48,7 +48,9 @@ namespace StandIns.Version16
             builder.Services
                 .AddGraphQLServer()
                 .AddQueryType<Version16Query>()
-                .AddMutationType<Version16Mutation>();
+                .AddMutationType<Version16Mutation>()
+                // The schema is built at start, not by the first request, which the client gives little time.
+                .InitializeOnStartup();
 
             var app = builder.Build();
             app.MapGet("/identity/account/register", () =>
