@@ -4,6 +4,8 @@ using System.Security.Claims;
 using System.Text.Json;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.Core.Configuration.Database.ApplicationModels;
+using CalvaTra.Core.Modules.Configuration.Backups.Services;
+using CalvaTra.Tests.Companies;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -113,6 +115,40 @@ public class BackupsTests(AppFixture app)
         }
     }
 
+    [Fact]
+    public async Task RestoreOfAMissingBackupLeavesTheDatabaseAsItWas()
+    {
+        await using var company = await SmallCompany.CreateAsync(app);
+        var token = await app.SignInAsync("backups", new Claim("SystemAdmin", "true"));
+
+        Assert.Equal("ERROR", await RestoreAsync(company, "missing.sql", token));
+        Assert.Equal("1", await company.QueryAsync("select id::text from backup_check"));
+    }
+
+    [Fact]
+    public async Task RestoredDatabaseKeepsTheSettingsOfTheBackedUpOne()
+    {
+        await using var company = await SmallCompany.CreateAsync(app);
+        var token = await app.SignInAsync("backups", new Claim("SystemAdmin", "true"));
+        using var scope = app.Services.CreateScope();
+        var backup = await scope.ServiceProvider.GetRequiredService<CompanyBackupsService>().RunBackupNowAsync(company.Id);
+
+        Assert.Equal("FINISHED", await RestoreAsync(company, backup.Name, token));
+        Assert.Equal("posted", await company.QueryAsync("select memo from ledger_entries"));
+    }
+
+    /// <summary>
+    /// Restores one of the company's backups through companyBackupRestore; its last status.
+    /// </summary>
+    private async Task<string> RestoreAsync(SmallCompany company, string backupName, string token)
+    {
+        await using var statuses = await GraphQLSubscription.StartAsync(app, "subscription { companyRestoreStatuses { companyId eventId } }", token);
+        await app.GraphQLAsync("mutation($c: String, $b: String) { companyBackupRestore(backupName: $b, companyId: $c) { success } }", new { c = company.Id, b = backupName }, token);
+        var last = await statuses.NextAsync(d => d.GetProperty("companyRestoreStatuses")[0] is var s && s.GetProperty("companyId").GetString() == company.Id
+            && s.GetProperty("eventId").GetString() is "FINISHED" or "ERROR", TimeSpan.FromMinutes(1));
+        return last.GetProperty("companyRestoreStatuses")[0].GetProperty("eventId").GetString();
+    }
+
     private static async Task<T> WaitForAsync<T>(Func<Task<T>> probe)
     {
         for (var attempt = 0; ; attempt++)
@@ -160,7 +196,8 @@ public class BackupsTests(AppFixture app)
     }
 
     /// <summary>
-    /// A company of its own legacy server whose database holds one table with one row; removed
+    /// A company of its own legacy server whose database holds one table with one row and a
+    /// one-row ledger in schema core, with the database setting that finds it; removed
     /// with its database and backups folder at the end.
     /// </summary>
     private sealed class SmallCompany : IAsyncDisposable
@@ -179,8 +216,10 @@ public class BackupsTests(AppFixture app)
             var builder = new NpgsqlConnectionStringBuilder(configuration.GetConnectionString("DefaultConnection"));
             var database = $"calvatra_test_backup_{Guid.NewGuid():N}";
             await Execute(builder.ConnectionString, $"create database \"{database}\"");
+            await Execute(builder.ConnectionString, $"alter database \"{database}\" set search_path = \"$user\", public, core");
             company.connection = new NpgsqlConnectionStringBuilder(builder.ConnectionString) { Database = database }.ConnectionString;
-            await Execute(company.connection, "create table backup_check (id int); insert into backup_check values (1);");
+            await Execute(company.connection, "create table backup_check (id int); insert into backup_check values (1);"
+                + "create schema core; create table core.ledger_entries (memo text); insert into core.ledger_entries values ('posted');");
 
             using var scope = app.Services.CreateScope();
             var context = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>();

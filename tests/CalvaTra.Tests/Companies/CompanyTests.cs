@@ -30,6 +30,16 @@ public class CompanyTests(AppFixture app)
         return (long)await command.ExecuteScalarAsync() == 1;
     }
 
+    /// <summary>
+    /// The rows of the ledger, named without its schema as the ledger SQL does.
+    /// </summary>
+    private async Task<long> LedgerEntriesAsync(string database)
+    {
+        await using var connection = new NpgsqlConnection(Connection(database).ToString());
+        await connection.OpenAsync();
+        return (long)await new NpgsqlCommand("SELECT count(*) FROM ledger_entries", connection).ExecuteScalarAsync();
+    }
+
     private static string ErrorPath(JsonElement result) => result.GetProperty("errors")[0].GetProperty("path")[0].GetString();
 
     [Fact]
@@ -78,6 +88,7 @@ public class CompanyTests(AppFixture app)
         Assert.Equal("FINISHED", last.GetProperty("companyDuplicateStatus").GetProperty("eventId").GetString());
         var info = await app.GraphQLAsync("{ companyInfo { name } }", token: token, company: companyId);
         Assert.Equal("Copy Co", info.GetProperty("data").GetProperty("companyInfo").GetProperty("name").GetString());
+        Assert.Equal(0L, await LedgerEntriesAsync(database));
 
         await app.GraphQLAsync("mutation($id: String!) { companyDelete(id: $id, deleteDatabase: true) { companyId } }", new { id = companyId }, token);
         Assert.False(await DatabaseExistsAsync(database));

@@ -125,6 +125,11 @@ namespace CalvaTra.Core.Modules.Configuration.Backups.Services
             try
             {
                 var path = GetFileInside(await GetBackupsPathAsync(companyId), backupName);
+                // The database is dropped only when there is a backup to fill it again.
+                if (!File.Exists(path))
+                {
+                    throw new FileNotFoundException($"The backup {backupName} was not found.", path);
+                }
                 await eventBus.PublishAsync(new CompanyRestoreEvent { CompanyId = companyId, Status = Status.Started, Log = $"Restoring {backupName}..." });
 
                 var connection = GetCompanyConnection(companyId);
@@ -206,11 +211,25 @@ namespace CalvaTra.Core.Modules.Configuration.Backups.Services
         }
 
         /// <summary>
-        /// Writes a plain SQL dump of the database to the stream.
+        /// Writes a plain SQL dump of the database to the stream. It starts with the database's own
+        /// settings (ALTER DATABASE ... SET), which pg_dump leaves out unless it also writes the
+        /// CREATE DATABASE: psql gives them to the database the dump is restored into.
         /// </summary>
-        public Task DumpAsync(PostgresConnectionInfo connection, Stream output)
+        public async Task DumpAsync(PostgresConnectionInfo connection, Stream output)
         {
-            return RunToolAsync("pg_dump", connection, new[] { "--format=plain", "--no-owner", "--no-privileges" }, output);
+            await using (var conn = new NpgsqlConnection(connection.ToString()))
+            {
+                await conn.OpenAsync();
+                // Each value is set in the session first, as ALTER DATABASE ... FROM CURRENT then
+                // stores it in its own syntax (a list of schemas for search_path, for instance).
+                await using var command = new NpgsqlCommand(@"SELECT coalesce(string_agg(format(E'BEGIN;\nSELECT pg_catalog.set_config(%1$L, %2$L, true);\nALTER DATABASE :""DBNAME"" SET %1$I FROM CURRENT;\nCOMMIT;\n',
+    split_part(setting, '=', 1), substr(setting, strpos(setting, '=') + 1)), ''), '')
+FROM pg_db_role_setting, unnest(setconfig) AS setting
+WHERE setdatabase = (SELECT oid FROM pg_database WHERE datname = current_database()) AND setrole = 0", conn);
+                await output.WriteAsync(Encoding.UTF8.GetBytes((string)await command.ExecuteScalarAsync()));
+            }
+
+            await RunToolAsync("pg_dump", connection, new[] { "--format=plain", "--no-owner", "--no-privileges" }, output);
         }
 
         /// <summary>
