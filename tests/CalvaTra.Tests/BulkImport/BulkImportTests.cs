@@ -52,6 +52,39 @@ public class BulkImportTests(AppFixture app)
         }
     }
 
+    [Fact]
+    public async Task ImportedUsersBelongToTheLegacyServerOfTheExport()
+    {
+        var token = await app.SignInAsync("import", new Claim("SystemAdmin", "true"));
+        await using var export = ExportFolder.Create(app, created: false, imported: false);
+        var server = new LegacyServer { Id = Guid.NewGuid().ToString(), Number = Random.Shared.Next(1000, 100000), Name = "Import test server" };
+        using var scope = app.Services.CreateScope();
+        var context = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>();
+        context.LegacyServers.Add(server);
+        await context.SaveChangesAsync();
+        try
+        {
+            await using (var statuses = await FollowAsync("companyImportCreateStatuses", token))
+            {
+                await app.GraphQLAsync("mutation($n: String, $f: String, $s: String) { companyImportDatabaseCreate(name: $n, folderName: $f, legacyServerId: $s) { status } }",
+                    new { n = export.Name, f = export.FolderName, s = server.Id }, token);
+                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportCreateStatuses", export));
+            }
+            await using (var statuses = await FollowAsync("companyImportDataStatuses", token))
+            {
+                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", new { n = export.Name, f = export.FolderName }, token);
+                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportDataStatuses", export));
+            }
+
+            Assert.Equal(server.Number, (await UserAsync(export.UserName)).OwnedByLegacyServer);
+        }
+        finally
+        {
+            await export.RemoveCompanyAsync();
+            await context.LegacyServers.Where(s => s.Id == server.Id).ExecuteDeleteAsync();
+        }
+    }
+
     [Theory]
     [InlineData(false, false, null, null)]
     [InlineData(true, false, "FINISHED", null)]

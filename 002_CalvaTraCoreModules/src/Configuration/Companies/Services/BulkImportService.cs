@@ -217,7 +217,7 @@ namespace CalvaTra.Core.Modules.Configuration.Companies.Services
 
                 // Users are imported only after all data lines succeed, because an early return on
                 // a Postgres error skips this step.
-                var importUsersLog = await scope.ServiceProvider.GetRequiredService<LegacyUsersImportService>().ImportAllUsersAsync(company.Number, company.Id);
+                var importUsersLog = await scope.ServiceProvider.GetRequiredService<LegacyUsersImportService>().ImportAllUsersAsync(company.LegacyServerNumber, company.Id);
 
                 if (importUsersLog.Length > 0)
                 {
