@@ -1,10 +1,16 @@
 // Stand-in for HotChocolate.Data, which no package source serves for HotChocolate 15: the
-// attributes exist and hand the resolver's IQueryable through unchanged; UseFirstOrDefault returns
-// the first row for real.
+// attributes exist; filtering and sorting hand the resolver's IQueryable through unchanged,
+// UseProjection includes the selected navigations in the EF query, UseFirstOrDefault returns the
+// first row for real.
 using System.Collections;
 using System.Reflection;
+using HotChocolate.Execution.Processing;
+using HotChocolate.Resolvers;
 using HotChocolate.Types;
 using HotChocolate.Types.Descriptors;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata;
+using Microsoft.EntityFrameworkCore.Query;
 
 namespace HotChocolate.Data
 {
@@ -24,10 +30,62 @@ namespace HotChocolate.Data
         protected override void OnConfigure(IDescriptorContext context, IObjectFieldDescriptor descriptor, MemberInfo member) { }
     }
 
+    /// <summary>
+    /// Includes each selected field that is a navigation of the returned entity, nested ones as a
+    /// path ("LineItems.Item"); owned types come with their owner anyway.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
     public sealed class UseProjectionAttribute : ObjectFieldDescriptorAttribute
     {
-        protected override void OnConfigure(IDescriptorContext context, IObjectFieldDescriptor descriptor, MemberInfo member) { }
+        private static readonly MethodInfo Include = new Func<IQueryable<object>, string, IQueryable<object>>(
+            EntityFrameworkQueryableExtensions.Include).Method.GetGenericMethodDefinition();
+
+        protected override void OnConfigure(IDescriptorContext context, IObjectFieldDescriptor descriptor, MemberInfo member)
+        {
+            descriptor.Use(next => async ctx =>
+            {
+                await next(ctx);
+                if (ctx.Result is not IQueryable query)
+                {
+                    return;
+                }
+                var root = query.Expression;
+                while (root is System.Linq.Expressions.MethodCallExpression call)
+                {
+                    root = call.Arguments[0];
+                }
+                if (root is EntityQueryRootExpression { EntityType: var entity } && entity.ClrType == query.ElementType)
+                {
+                    ctx.Result = Paths(ctx, ctx.Selection, entity, "")
+                        .Aggregate(query, (q, path) => (IQueryable)Include.MakeGenericMethod(q.ElementType).Invoke(null, [q, path]));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Above the entity (a connection, its edges) the selection is followed down to the rows.
+        /// </summary>
+        private static IEnumerable<string> Paths(IResolverContext ctx, ISelection selection, IEntityType entity, string prefix)
+        {
+            if (selection.Type.NamedType() is not ObjectType type)
+            {
+                return [];
+            }
+            return ctx.GetSelections(type, selection).SelectMany(child =>
+            {
+                if (type.RuntimeType != entity.ClrType)
+                {
+                    return Paths(ctx, child, entity, prefix);
+                }
+                var navigation = child.Field.Member == null ? null : entity.FindNavigation(child.Field.Member.Name);
+                if (navigation == null || navigation.TargetEntityType.IsOwned())
+                {
+                    return [];
+                }
+                var path = prefix + navigation.Name;
+                return Paths(ctx, child, navigation.TargetEntityType, path + ".").DefaultIfEmpty(path);
+            });
+        }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Security.Claims;
 using System.Text.Json;
+using CalvaTra.DataModels.Items;
 
 namespace CalvaTra.Tests.Sales;
 
@@ -44,6 +45,31 @@ public class SalesOrderTests(AppFixture app)
         Assert.True(deleted.GetProperty("salesOrderDelete").GetBoolean());
         var found = SalesTestData.Data(await app.GraphQLAsync("query($id: UUID!) { salesOrder(id: $id) { id } }", new { id }, token, company));
         Assert.Equal(JsonValueKind.Null, found.GetProperty("salesOrder").ValueKind);
+    }
+
+    [Fact]
+    public async Task OrdersAreReadWithTheirLinesTheirItemsAndTheirStore()
+    {
+        var (token, company) = await SalesTestData.AdminAsync(app);
+        var item = SalesTestData.NewId();
+        await using (var db = await SalesTestData.ContextAsync(app))
+        {
+            db.Item.Add(new Item { Id = item, Description = "Plank" });
+            await db.SaveChangesAsync();
+        }
+        var store = await WebStoreAsync(token, company);
+        var id = SalesTestData.Data(await app.GraphQLAsync("mutation($i: SalesOrderAddInput!) { salesOrderAdd(input: $i) { id } }",
+            new { i = new { date = "2024-05-01T10:00:00Z", isDraft = false, webStoreId = store, lineItems = new[] { new { itemId = item, amount = 1 }, new { itemId = item, amount = 2 } } } },
+            token, company)).GetProperty("salesOrderAdd").GetProperty("id").GetGuid();
+
+        var read = SalesTestData.Data(await app.GraphQLAsync("query($id: UUID!) { salesOrder(id: $id) { ...O } salesOrders(first: 100) { nodes { id ...O } } } fragment O on SalesOrderView { webStore { id } lineItems { item { description } } }",
+            new { id }, token, company));
+
+        foreach (var order in new[] { read.GetProperty("salesOrder"), read.GetProperty("salesOrders").GetProperty("nodes").EnumerateArray().Single(o => o.GetProperty("id").GetGuid() == id) })
+        {
+            Assert.Equal(store, order.GetProperty("webStore").GetProperty("id").GetGuid());
+            Assert.Equal(["Plank", "Plank"], order.GetProperty("lineItems").EnumerateArray().Select(l => l.GetProperty("item").GetProperty("description").GetString()));
+        }
     }
 
     [Fact]
