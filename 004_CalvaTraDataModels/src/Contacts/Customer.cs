@@ -59,7 +59,7 @@ namespace CalvaTra.DataModels.Contacts
         public string? RecurringCharges1 { get; set; }
         public string? AutoAddItemsToInvoice { get; set; }
         public CustomerPosted? CustomerPosted { get; set; }
-        public List<Location> Locations { get; set; }
+        public List<Location>? Locations { get; set; }
     }
 
     public class CustomerPosted

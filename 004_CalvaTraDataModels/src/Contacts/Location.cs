@@ -21,7 +21,7 @@ namespace CalvaTra.DataModels.Contacts
         public string? EmployeeId { get; set; }
         public string? NameId { get; set; }
         public string? VendorId { get; set; }
-        public List<Verification> Verifications { get; set; }
+        public List<Verification>? Verifications { get; set; }
     }
 
     public class PostalCode : BaseModel

@@ -60,6 +60,22 @@ public class CustomerTests(AppFixture app)
     }
 
     [Fact]
+    public async Task CustomerAndVendorAreReadWithLocationsTheyMayNotHave()
+    {
+        var (token, company) = await app.AdminAsync();
+        var id = ContactsData.NewId("L");
+        var postalCode = new PostalCode { Code = "12180", City = "Troy", State = "NY" };
+        await app.AddAsync(company, new Customer { Id = id, Name = "Unlocated" }, new Vendor { Id = id, Name = "Located" }, postalCode);
+        await app.AddAsync(company, new DataModels.Contacts.Location { Id = id, VendorId = id, PostalCodeId = postalCode.Id });
+
+        var data = (await app.GraphQLAsync("query($id: String!) { customer(id: $id) { name locations { id } } vendor(id: $id) { locations { verifications { provider } } } }",
+            new { id }, token, company)).Data();
+
+        Assert.Equal("Unlocated", data.GetProperty("customer").GetProperty("name").GetString());
+        Assert.Equal(JsonValueKind.Null, Assert.Single(data.GetProperty("vendor").GetProperty("locations").EnumerateArray()).GetProperty("verifications").ValueKind);
+    }
+
+    [Fact]
     public async Task CustomerIsUpdatedWholeAndInPart()
     {
         var (token, company) = await app.AdminAsync();
