@@ -2,8 +2,11 @@ using System.Security.Claims;
 using System.Text.Json;
 using CalvaTra.Core.Configuration.Database;
 using CalvaTra.DataModels.Contacts;
+using CalvaTra.Integrations.AddressLookup.Google;
+using CalvaTra.Tests.Integrations;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
+using StandIns;
 
 namespace CalvaTra.Tests.Contacts;
 
@@ -57,6 +60,26 @@ public class CustomerTests(AppFixture app)
         // The address change handler geocoded the customer through the default lookup.
         var location = await ReadAsync(company, c => c.Locations.SingleAsync(l => l.CustomerId == id));
         Assert.Equal(("1", "Main St"), (location.HouseNumber, location.Street));
+    }
+
+    [Fact]
+    public async Task CustomerAndShipToNameInOneNewZipCodeAreBothGeocoded()
+    {
+        var (token, company) = await app.AdminAsync();
+        var (_, server) = await app.StartStandInAsync(new GoogleGeocodingStandIn().Map, "maps.googleapis.com");
+        await using var _ = server;
+        await using var __ = await app.EnableIntegrationAsync(company, "address_lookup", "google", new GoogleAddressLookupConfig { ApiKey = "key" });
+        var zip = ContactsData.NewId("Z");
+
+        var id = await AddedIdAsync(new
+        {
+            name = "Twin Supply", streetAddress = "2 River St", zipCode = new { id = zip, city = "Troy", state = "NY" },
+            shipToNameAdd = new { fullName = "Twin Dock", streetAddress = "4 Dock Rd", zipCode = new { id = zip, city = "Troy", state = "NY" } }
+        }, token, company);
+
+        var shipTo = (await ReadAsync(company, c => c.Customer.SingleAsync(x => x.Id == id))).ShipToNameId;
+        var locations = await ReadAsync(company, c => c.Locations.Where(l => l.CustomerId == id || l.NameId == shipTo).ToListAsync());
+        Assert.All(new[] { locations.Single(l => l.CustomerId == id), locations.Single(l => l.NameId == shipTo) }, l => Assert.InRange(l.Coordinates.X, 25, 49));
     }
 
     [Fact]

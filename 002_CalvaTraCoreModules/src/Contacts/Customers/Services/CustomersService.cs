@@ -22,8 +22,8 @@ using EntityState = CalvaTra.API.Validation.EntityState;
 namespace CalvaTra.Core.Modules.Contacts.Customers.Services
 {
     /// <summary>
-    /// Creates, validates and saves customers, saving a new zip code and a new ship-to name with
-    /// the customer and publishing an address change event.
+    /// Creates, validates and saves customers, saving a new zip code when the customer is created
+    /// and a new ship-to name with the customer, and publishing an address change event.
     /// </summary>
     public class CustomersService : ICustomersService
     {
@@ -89,7 +89,8 @@ namespace CalvaTra.Core.Modules.Contacts.Customers.Services
             }
 
             // An attached zip code's id wins over ZipCodeId; an unknown zip code that came with
-            // the customer is created with it.
+            // the customer is saved at once, so a ship-to name in the same zip code finds it
+            // stored instead of adding it a second time.
             var zipCodeId = customer.ZipCode?.Id ?? customer.ZipCodeId;
             ZipCodeResult zipResult = null;
 
@@ -104,6 +105,7 @@ namespace CalvaTra.Core.Modules.Contacts.Customers.Services
                 else if (customer.ZipCode != null)
                 {
                     zipResult = await zipCodesService.New(customer.ZipCode);
+                    await zipCodesService.Save(await zipCodesService.Validate(zipResult));
                 }
             }
 
@@ -170,8 +172,9 @@ namespace CalvaTra.Core.Modules.Contacts.Customers.Services
         }
 
         /// <summary>
-        /// Nothing is written unless validation passed. The new zip code and ship-to name are saved
-        /// in the customer's transaction before the customer, which then refers to them.
+        /// Nothing is written unless validation passed (a new zip code was saved by New). A new
+        /// ship-to name is saved by its own save, which writes the customer with it and publishes
+        /// the name's address change, in the customer's transaction.
         /// </summary>
         public async Task<CustomerSaveResult> Save(CustomerValidateResult validateResult)
         {
@@ -186,15 +189,6 @@ namespace CalvaTra.Core.Modules.Contacts.Customers.Services
             var changedFields = customersRepository.ChangedFields(customer);
 
             await customersRepository.BeginTransaction();
-
-            const string zipKey = nameof(Customer.ZipCode);
-            if (validateResult.Result.ZipCodeResult is { State: EntityState.New } && validateResult.Validation.HasChild(zipKey))
-            {
-                var zipValidation = validateResult.Validation.GetChild<ZipCodeValidationResult>(zipKey);
-                await zipCodesService.Save(zipValidation);
-                customer.ZipCodeId = zipValidation.Data.Id;
-                customer.ZipCode = zipValidation.Data;
-            }
 
             const string shipToNameKey = nameof(Customer.ShipToName);
             if (validateResult.Result.ShipToNameResult is { State: EntityState.New } && validateResult.Validation.HasChild(shipToNameKey))
