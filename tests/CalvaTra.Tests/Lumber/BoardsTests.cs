@@ -57,6 +57,20 @@ public class BoardsTests(AppFixture app)
     }
 
     [Fact]
+    public async Task BoardWithoutProductionRunIsSavedAndTwoHundredBoardsAreListed()
+    {
+        var (company, token) = await SignInAsync();
+        var boardId = Random.Shared.NextInt64(1, long.MaxValue);
+
+        var added = (await app.GraphQLAsync(BoardAdd, new { i = new { loadNumber = 4, boardId, purchaseOrderId = await PurchaseOrderAsync(company), footage = 1.5m } }, token, company))
+            .GetProperty("data").GetProperty("boardAdd");
+        var boards = await app.GraphQLAsync("{ boards(first: 200) { nodes { boardId purchaseOrder { id vendorName details { itemId } } } } }", null, token, company);
+
+        Assert.Equal(boardId, added.GetProperty("data").GetProperty("boardId").GetInt64());
+        Assert.NotEmpty(boards.GetProperty("data").GetProperty("boards").GetProperty("nodes").EnumerateArray());
+    }
+
+    [Fact]
     public async Task BoardsAddRefusesABoardOfAnUnknownPurchaseOrderAndKeepsTheOthers()
     {
         var (company, token) = await SignInAsync();

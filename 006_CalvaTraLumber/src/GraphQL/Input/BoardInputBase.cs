@@ -1,3 +1,5 @@
+using HotChocolate.Types;
+
 namespace CalvaTra.Lumber.GraphQL.Input
 {
     /// <summary>
@@ -18,6 +20,7 @@ namespace CalvaTra.Lumber.GraphQL.Input
         /// Defaults to empty, so a missing value is compared as an empty string in the duplicate
         /// check.
         /// </summary>
+        [DefaultValue("")]
         public string ProductionRunNumber { get; set; } = string.Empty;
 
         public string BundleNumber { get; set; }
