@@ -43,6 +43,7 @@ namespace CalvaTra.Core.Modules.Contacts
             services.AddScoped<IEmployeesRepository, EmployeesRepository>();
             services.AddScoped<EmployeeValidationService>();
             services.AddScoped<IEmployeesService, EmployeesService>();
+            services.AddSingleton<ISearchIndexConfigService, EmployeeSearchIndexConfigurationService>();
 
             services.AddScoped<INamesRepository, NamesRepository>();
             services.AddScoped<NameValidationService>();
@@ -52,12 +53,14 @@ namespace CalvaTra.Core.Modules.Contacts
             services.AddScoped<ISalespersonRepository, SalespersonRepository>();
             services.AddScoped<ISalespersonCommissionRepository, SalesPersonCommissionRepository>();
             services.AddScoped<ISalespersonService, SalespersonService>();
+            services.AddSingleton<ISearchIndexConfigService, SalespersonSearchIndexConfigurationService>();
 
             services.AddScoped<SmsService>();
 
             services.AddScoped<IVendorsRepository, VendorsRepository>();
             services.AddScoped<VendorValidationService>();
             services.AddScoped<IVendorsService, VendorsService>();
+            services.AddSingleton<ISearchIndexConfigService, VendorSearchIndexConfigurationService>();
             services.AddScoped<CreateMissingLedgerVendorsService>();
 
             services.AddScoped<IZipCodesRepository, ZipCodesRepository>();

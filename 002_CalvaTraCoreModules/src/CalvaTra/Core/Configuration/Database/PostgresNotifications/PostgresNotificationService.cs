@@ -2,6 +2,9 @@ using System.Collections.Concurrent;
 using CalvaTra.Core.Configuration.Database.PostgresNotifications.Events;
 using CalvaTra.Core.Configuration.Events;
 using CalvaTra.Core.Configuration.Session;
+using CalvaTra.Core.Modules.Configuration.Search.Services;
+using CalvaTra.Core.Modules.Configuration.Search.Services.Models;
+using Hangfire;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -14,12 +17,14 @@ namespace CalvaTra.Core.Configuration.Database.PostgresNotifications;
 /// <summary>
 /// Listens on the data_change channel of every company database and publishes each notification
 /// of the company's triggers as a <see cref="LegacyDataChangeEvent"/>, in a scope bound to the
-/// company. The companies are read again every few seconds, so a new company is listened to once it
-/// exists and a dropped connection is opened again.
+/// company. Each notification on the search_index channel (a row added to the search queue) becomes
+/// a search index job. The companies are read again every few seconds, so a new company is listened
+/// to once it exists and a dropped connection is opened again.
 /// </summary>
 public class PostgresNotificationService : BackgroundService
 {
     private const string Channel = "data_change";
+    private const string SearchChannel = "search_index";
     private static readonly TimeSpan CompaniesInterval = TimeSpan.FromSeconds(5);
 
     private readonly IDbContextFactory<ApplicationDbContext> applicationDbFactory;
@@ -76,9 +81,15 @@ public class PostgresNotificationService : BackgroundService
         try
         {
             await using var connection = new NpgsqlConnection(connectionString);
-            connection.Notification += (_, e) => _ = PublishAsync(companyId, e.Payload);
+            connection.Notification += (_, e) =>
+            {
+                if (e.Channel == SearchChannel)
+                    EnqueueIndexUpdate(companyId, e.Payload);
+                else
+                    _ = PublishAsync(companyId, e.Payload);
+            };
             await connection.OpenAsync(stoppingToken);
-            await using (var command = new NpgsqlCommand($"LISTEN {Channel}", connection))
+            await using (var command = new NpgsqlCommand($"LISTEN {Channel}; LISTEN {SearchChannel}", connection))
             {
                 await command.ExecuteNonQueryAsync(stoppingToken);
             }
@@ -97,6 +108,21 @@ public class PostgresNotificationService : BackgroundService
             // Reported once until the company is listened to again.
             if (failed.TryAdd(companyId, true))
                 logger.LogWarning("Data changes of company {CompanyId} are not listened to: {Message}", companyId, e.Message);
+        }
+    }
+
+    private void EnqueueIndexUpdate(string companyId, string payload)
+    {
+        try
+        {
+            var notification = JObject.Parse(payload);
+            var data = new SearchIndexRefreshData(companyId, notification.Value<string>("Table"), notification.Value<string>("Action"),
+                notification.Value<string>("EntityId"));
+            BackgroundJob.Enqueue<SearchIndexRefresher>(r => r.ExecuteIndexUpdate(data));
+        }
+        catch (Exception e)
+        {
+            logger.LogError(e, "Search index change of company {CompanyId} could not be queued: {Payload}", companyId, payload);
         }
     }
 
