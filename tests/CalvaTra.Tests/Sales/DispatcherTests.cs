@@ -184,7 +184,8 @@ public class DispatcherTests(AppFixture app)
         await using (var db = await SalesTestData.ContextAsync(app))
         {
             var item = SalesTestData.NewId();
-            db.Item.Add(new Item { Id = item, Description = word });
+            // The running program indexes the item too, from its description.
+            db.Item.Add(new Item { Id = item, Description = word + " tower" });
             db.RentalDetails.Add(new RentalDetail { Id = SalesTestData.NewId(), RentalId = rental, ItemId = item, Quantity = 1, Price = 1, ListPrice = 1, ExtendedPrice = 1 });
             await db.Database.ExecuteSqlAsync($"INSERT INTO search.item_search_terms (id, terms) VALUES ({item}, {word + " tower"})");
             await db.SaveChangesAsync();
