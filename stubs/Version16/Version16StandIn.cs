@@ -6,6 +6,7 @@
 // GraphQL operations answer only a signed-in caller.
 using System.Collections.Concurrent;
 using HotChocolate;
+using HotChocolate.AspNetCore;
 using HotChocolate.Types;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -81,7 +82,9 @@ namespace StandIns.Version16
                 context.Response.Cookies.Append(Version16ServerState.SessionCookie, session);
                 return Results.Ok();
             });
-            app.MapGraphQL();
+            // No GraphQL tool: its page is fetched from the internet, which the client's short-timed
+            // ping (a GET of /graphql) would wait for.
+            app.MapGraphQL().WithOptions(new GraphQLServerOptions { Tool = { Enable = false } });
             await app.StartAsync();
             return app;
         }
