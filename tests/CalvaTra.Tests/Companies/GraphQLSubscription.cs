@@ -79,10 +79,16 @@ public sealed class GraphQLSubscription : IAsyncDisposable
         return JsonDocument.Parse(Encoding.UTF8.GetString(text.ToArray())).RootElement;
     }
 
+    /// <summary>
+    /// Sends the closing message, which ends the server's read loop; a socket aborted on the test
+    /// server leaves that loop reading the disposed socket without end, taking a processor.
+    /// </summary>
     public async ValueTask DisposeAsync()
     {
-        socket.Abort();
+        if (socket.State is WebSocketState.Open or WebSocketState.CloseReceived)
+        {
+            await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
+        }
         socket.Dispose();
-        await Task.CompletedTask;
     }
 }
