@@ -17,7 +17,10 @@ public class CustomerStatisticsTests(AppFixture app)
         var number = Random.Shared.NextInt64(1_000_000, long.MaxValue / 2);
         var today = DateTime.Today;
         var postal = new PostalCode { Code = id, City = "Troy", State = "NY" };
-        await app.AddAsync(company, new CustomerType { Id = id, Description = "Retail" }, postal,
+        var bulk = ContactsData.NewId("B");
+        await app.AddAsync(company, new object[] { new CustomerType { Id = bulk, Description = "Bulk" } }
+            .Concat(Enumerable.Range(0, 20).Select(i => new Customer { Id = ContactsData.NewId("B"), Name = bulk, CustomerTypeId = bulk })).ToArray());
+        await app.AddAsync(company, new CustomerType { Id = id, Description = $"Retail {id}" }, postal,
             new Customer { Id = id, Name = id, CustomerTypeId = id },
             new Invoice { Id = number, CustomerId = id, Date = today, TotalInvoice = 120 },
             new Invoice { Id = number + 1, CustomerId = id, Date = today, TotalInvoice = 80 },
@@ -37,6 +40,10 @@ public class CustomerStatisticsTests(AppFixture app)
             """, new { id, from = today.AddDays(-1), to = today }, token, company)).Data();
 
         Assert.True(data.GetProperty("customerCount").GetInt64() >= 1);
+        // The one customer of its type is below a tenth of all and folds into the trailing entry.
+        var other = data.GetProperty("customerTypeCounts").EnumerateArray().Last();
+        Assert.Contains($"Retail {id}", other.GetProperty("label").GetString().Split(", "));
+        Assert.Contains(id, other.GetProperty("id").GetString().Split(", "));
         Assert.Equal(45, Assert.Single(data.GetProperty("customerSalesByMonth").EnumerateArray()).GetProperty("value").GetInt64());
         var orders = Assert.Single(data.GetProperty("customerOrdersByMonth").EnumerateArray());
         Assert.Equal($"{today:yyyy-MM}", orders.GetProperty("id").GetString());

@@ -41,25 +41,34 @@ public class CustomerTests(AppFixture app)
     {
         var (token, company) = await app.AdminAsync();
         var zip = ContactsData.NewId("Z");
+        var type = ContactsData.NewId("T");
+        await app.AddAsync(company, new CustomerType { Id = type, Description = "Farm" });
 
         var id = await AddedIdAsync(new
         {
             name = "Acme Supply", streetAddress = "1 Main St", zipCode = new { id = zip, city = "Albany", state = "NY" },
-            shipToNameAdd = new { fullName = "Acme Dock" }
+            shipToNameAdd = new { fullName = "Acme Dock" }, customerTypeId = type
         }, token, company);
 
-        var read = (await app.GraphQLAsync("query($id: String!) { canViewCustomers customer(id: $id) { name shipToNameId zipCodeId } }",
-            new { id }, token, company)).Data();
+        var read = (await app.GraphQLAsync("""
+            query($id: String!) {
+              canViewCustomers
+              customer(id: $id) {
+                name zipCodeId zipCode { city } shipToName { fullName } customerType { description }
+                customerPosted { id } locations { houseNumber street }
+              }
+            }
+            """, new { id }, token, company)).Data();
         var customer = read.GetProperty("customer");
         Assert.True(customer.ValueKind == JsonValueKind.Object, read.ToString());
         Assert.Equal("Acme Supply", customer.GetProperty("name").GetString());
         Assert.Equal(zip, customer.GetProperty("zipCodeId").GetString());
-        Assert.Equal("Albany", (await ReadAsync(company, c => c.ZipCode.SingleAsync(z => z.Id == zip))).City);
-        var shipTo = await ReadAsync(company, c => c.Name.SingleAsync(n => n.Id == customer.GetProperty("shipToNameId").GetString()));
-        Assert.Equal("Acme Dock", shipTo.FullName);
+        Assert.Equal(("Albany", "Acme Dock", "Farm", id), (customer.GetProperty("zipCode").GetProperty("city").GetString(),
+            customer.GetProperty("shipToName").GetProperty("fullName").GetString(),
+            customer.GetProperty("customerType").GetProperty("description").GetString(), customer.GetProperty("customerPosted").GetProperty("id").GetString()));
         // The address change handler geocoded the customer through the default lookup.
-        var location = await ReadAsync(company, c => c.Locations.SingleAsync(l => l.CustomerId == id));
-        Assert.Equal(("1", "Main St"), (location.HouseNumber, location.Street));
+        var location = Assert.Single(customer.GetProperty("locations").EnumerateArray());
+        Assert.Equal(("1", "Main St"), (location.GetProperty("houseNumber").GetString(), location.GetProperty("street").GetString()));
     }
 
     [Fact]
@@ -95,6 +104,7 @@ public class CustomerTests(AppFixture app)
             new { id }, token, company)).Data();
 
         Assert.Equal("Unlocated", data.GetProperty("customer").GetProperty("name").GetString());
+        Assert.Empty(data.GetProperty("customer").GetProperty("locations").EnumerateArray());
         Assert.Equal(JsonValueKind.Null, Assert.Single(data.GetProperty("vendor").GetProperty("locations").EnumerateArray()).GetProperty("verifications").ValueKind);
     }
 

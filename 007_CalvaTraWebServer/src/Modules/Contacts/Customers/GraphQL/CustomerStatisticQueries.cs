@@ -102,7 +102,7 @@ public class CustomerStatisticQueries
 
         if (otherTotal > 0)
         {
-            result.Add(new LabeledStatisticValue(string.Join(", ", ids), otherTotal, string.Join(", ", labels)));
+            result.Add(new LabeledStatisticValue(string.Join(", ", labels), otherTotal, string.Join(", ", ids)));
         }
 
         return result;
