@@ -19,9 +19,9 @@ public class CustomerStatisticsTests(AppFixture app)
         var postal = new PostalCode { Code = id, City = "Troy", State = "NY" };
         var bulk = ContactsData.NewId("B");
         await app.AddAsync(company, new object[] { new CustomerType { Id = bulk, Description = "Bulk" } }
-            .Concat(Enumerable.Range(0, 20).Select(i => new Customer { Id = ContactsData.NewId("B"), Name = bulk, CustomerTypeId = bulk })).ToArray());
+            .Concat(Enumerable.Range(0, 200).Select(i => new Customer { Id = ContactsData.NewId("B"), Name = bulk, CustomerTypeId = bulk })).ToArray());
         await app.AddAsync(company, new CustomerType { Id = id, Description = $"Retail {id}" }, postal,
-            new Customer { Id = id, Name = id, CustomerTypeId = id },
+            new Customer { Id = id, Name = id, CustomerTypeId = id }, new Customer { Id = ContactsData.NewId("W"), Name = "Walk In" },
             new Invoice { Id = number, CustomerId = id, Date = today, TotalInvoice = 120 },
             new Invoice { Id = number + 1, CustomerId = id, Date = today, TotalInvoice = 80 },
             new WorkOrder { Id = number, CustomerId = id, Date = today, TotalInvoice = 45 });
@@ -31,6 +31,7 @@ public class CustomerStatisticsTests(AppFixture app)
             query($id: String!, $from: DateTime!, $to: DateTime!) {
               customerCount
               customerTypeCounts { id label value }
+              named: customerTypeCounts(includeBlank: false) { id label value }
               customerRegionCounts(region: STATE) { id value }
               customerRepeatNewCounts { id value }
               customerSalesByMonth(customerId: $id) { id value }
@@ -44,6 +45,13 @@ public class CustomerStatisticsTests(AppFixture app)
         var other = data.GetProperty("customerTypeCounts").EnumerateArray().Last();
         Assert.Contains($"Retail {id}", other.GetProperty("label").GetString().Split(", "));
         Assert.Contains(id, other.GetProperty("id").GetString().Split(", "));
+        // Customers without a type are below a tenth too: they add to the trailing entry's value, not to its label or id.
+        var named = data.GetProperty("named").EnumerateArray().ToList();
+        var blank = data.GetProperty("customerCount").GetInt64() - named.Sum(c => c.GetProperty("value").GetInt64());
+        Assert.True(blank >= 1);
+        Assert.Equal(named.Last().GetProperty("label").GetString(), other.GetProperty("label").GetString());
+        Assert.Equal(named.Last().GetProperty("id").GetString(), other.GetProperty("id").GetString());
+        Assert.Equal(named.Last().GetProperty("value").GetInt64() + blank, other.GetProperty("value").GetInt64());
         Assert.Equal(45, Assert.Single(data.GetProperty("customerSalesByMonth").EnumerateArray()).GetProperty("value").GetInt64());
         var orders = Assert.Single(data.GetProperty("customerOrdersByMonth").EnumerateArray());
         Assert.Equal($"{today:yyyy-MM}", orders.GetProperty("id").GetString());

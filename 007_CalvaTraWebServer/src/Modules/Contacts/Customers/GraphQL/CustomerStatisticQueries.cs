@@ -83,12 +83,12 @@ public class CustomerStatisticQueries
             // 9.
             if (labeledStatisticValue.Value < sum / 10)
             {
-                if (labeledStatisticValue.Label.Length > 0)
+                if (!string.IsNullOrEmpty(labeledStatisticValue.Label))
                 {
                     labels.Add(labeledStatisticValue.Label);
                 }
 
-                if (labeledStatisticValue.Id.Length > 0)
+                if (!string.IsNullOrEmpty(labeledStatisticValue.Id))
                 {
                     ids.Add(labeledStatisticValue.Id);
                 }
