@@ -25,7 +25,7 @@ internal class ApplicationDbContext : IdentityDbContext<User, IdentityRole, stri
         optionsBuilder
             .UseNpgsql(configuration.GetV16ConnectionString(), x => x.MigrationsAssembly("DataMigrations"))
             .UseSnakeCaseNamingConvention()
-            .EnableSensitiveDataLogging(true)
+            .EnableSensitiveDataLogging(false)
             .EnableDetailedErrors();
     }
     
