@@ -92,10 +92,10 @@ namespace CalvaTra.Core.Modules.Configuration.Companies.Services
                 
                 if (parseSuccess)
                 {
-                    // A parsed number is kept only when a company with that number already exists.
+                    // A parsed number is kept only when no company with that number exists yet.
                     // Otherwise the next number after the highest on the same legacy server is
                     // used (server 0 when none matches). If the parse fails, number stays 1.
-                    if (await appContext.Companies.FirstOrDefaultAsync(c => c.Number == parseNumber) != null)
+                    if (await appContext.Companies.FirstOrDefaultAsync(c => c.Number == parseNumber) == null)
                         number = parseNumber;
                     else
                     {
@@ -202,6 +202,12 @@ namespace CalvaTra.Core.Modules.Configuration.Companies.Services
                         await eventBus.PublishAsync(new CompanyImportDataEvent(new CompanyImportDataStatus() { CompanyId = company.Id, Name = company.Name, Status = CompanyImportDataStatuses.Error, Log = $"Postgres Error: {e.Message}" }));
                         await WriteResults(baseDirectory, completedLines, lines, originalFile);
                         return;
+                    }
+                    catch (Exception)
+                    {
+                        await WriteResults(baseDirectory, completedLines, lines, originalFile);
+                        await transaction.RollbackAsync();
+                        throw;
                     }
                 }
 
