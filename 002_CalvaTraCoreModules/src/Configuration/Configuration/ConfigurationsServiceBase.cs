@@ -88,11 +88,13 @@ where " + string.Join(" or ", raw), parameters.ToArray()).AsNoTracking().ToListA
 
             foreach (var configuration in configurations)
             {
-                // Matching uses the key's own parts, so a key with a null part will not match a
-                // row holding an empty string and Find returns null.
+                // Matching treats null parts as empty strings, as the query does, so a key with a
+                // null part matches a row holding an empty string.
                 var key = keys.Find(k =>
-                    k.Module == configuration.Module && k.Namespace == configuration.Namespace &&
-                    k.Id == configuration.Id && k.Key == configuration.Key);
+                    (k.Module ?? string.Empty) == (configuration.Module ?? string.Empty) &&
+                    (k.Namespace ?? string.Empty) == (configuration.Namespace ?? string.Empty) &&
+                    (k.Id ?? string.Empty) == (configuration.Id ?? string.Empty) &&
+                    (k.Key ?? string.Empty) == (configuration.Key ?? string.Empty));
 
                 // Unlike the single reads, this always deserializes as TData and ignores the key's
                 // Type.
@@ -135,7 +137,8 @@ where " + string.Join(" or ", raw), parameters.ToArray()).AsNoTracking().ToListA
             // A value counts as empty when it is null or none of its public properties hold a
             // non-null value, with empty strings treated as unset; ignoreNulls skips this check so
             // the value is always stored.
-            var isEmpty = !ignoreNulls && (value == null || !value.GetType().GetProperties().Any(p =>
+            var isEmpty = !ignoreNulls && (value == null || !value.GetType().GetProperties()
+                .Where(p => p.GetIndexParameters().Length == 0).Any(p =>
             {
                 var v = p.GetValue(value);
                 if (v == null)
