@@ -38,14 +38,21 @@ namespace CalvaTra.Core.Modules.Configuration.Devices.Repositories
             // New is already there, so it is not added twice. A device read untracked is not there
             // either, so it takes this branch.
             var existingEntity = context.Devices.Local.FirstOrDefault(d => d.Id == device.Id) == null;
-            // Added and Updated get the same local timestamp when a device is attached here.
+            // Added and Updated get the same local timestamp when a new device is added here.
             var now = DateTime.Now;
             
             device.Updated = now;
             if (existingEntity)
             {
-                device.Added = now;
-                await context.Devices.AddAsync(device);
+                if (await context.Devices.AsNoTracking().AnyAsync(d => d.Id == device.Id))
+                {
+                    context.Devices.Update(device);
+                }
+                else
+                {
+                    device.Added = now;
+                    await context.Devices.AddAsync(device);
+                }
             }
             await context.SaveChangesAsync();
             return true;
