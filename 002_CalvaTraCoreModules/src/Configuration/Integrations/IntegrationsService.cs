@@ -354,8 +354,8 @@ featureConfigurationService.SetConfigurationValueAsync(feature.ConfigurationKey,
 
             var loadedIntegration = new Models.Integration(integrationDescriptor, featureId);
 
-            // Every toggle, including a disable, resets the "default" environment config to a
-            // fresh instance. Other environments and the enabled choice are kept.
+            // Every toggle, including a disable, ensures a "default" environment exists, giving it a
+            // fresh config instance only when it has none. Other environments and the enabled choice are kept.
             var newConfiguration = System.Activator.CreateInstance(integrationDescriptor.ConfigurationType);
 
             var envConfig = await integrationConfigurationService.GetConfigurationValueAsync(loadedIntegration.ConfigurationKey) as IntegrationEnvironments;
@@ -376,7 +376,8 @@ featureConfigurationService.SetConfigurationValueAsync(feature.ConfigurationKey,
                 };
             } else if (envConfig.Environments.Any(e => e.Key == "default"))
             {
-                envConfig.Environments["default"].Config = newConfiguration;
+                if (envConfig.Environments["default"].Config == null)
+                    envConfig.Environments["default"].Config = newConfiguration;
             } else
             {
                 // A "default" entry added to an existing record gets no Name, unlike the one built
