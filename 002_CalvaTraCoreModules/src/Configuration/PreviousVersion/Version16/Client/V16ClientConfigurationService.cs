@@ -134,7 +134,7 @@ internal partial class V16ClientConfigurationService
         // database generating keys.
         context.UserClaims.Add(new Microsoft.AspNetCore.Identity.IdentityUserClaim<string>
         {
-            Id = context.UserClaims.Max(c => c.Id) + 1,
+            Id = (context.UserClaims.Max(c => (int?)c.Id) ?? 0) + 1,
             UserId = user.Id,
             ClaimType = "SystemAdmin",
             ClaimValue = "true"
