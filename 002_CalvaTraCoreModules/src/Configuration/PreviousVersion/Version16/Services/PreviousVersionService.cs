@@ -15,6 +15,7 @@ using Dapper;
 using CalvaTra.Core.Lib.Extensions;
 using Newtonsoft.Json;
 using CalvaTra.DataModels.Users;
+using System.Globalization;
 using V16 = CalvaTra.Core.Configuration.Database.Version16;
 using ApplicationModels = CalvaTra.Core.Configuration.Database.ApplicationModels;
 
@@ -257,7 +258,7 @@ public class PreviousVersionService
         // grows with the number of users.
         List<string> userIds = await dbContext.Users.Select(u => u.Id).ToListAsync();
 
-        CompanyDbContext context = this.companyDbContextFactory.CreateDbContextFromCompanyId(companyId, false);
+        using CompanyDbContext context = this.companyDbContextFactory.CreateDbContextFromCompanyId(companyId, false);
 
         // Removes permissions whose user no longer exists in the new database; the count is not
         // returned.
@@ -267,7 +268,7 @@ public class PreviousVersionService
 
         await connection.OpenAsync();
 
-        var transaction = await connection.BeginTransactionAsync();
+        await using var transaction = await connection.BeginTransactionAsync();
 
         // Reads all rows again after the delete above, so only rows of known users are considered
         // for merging.
@@ -304,7 +305,7 @@ public class PreviousVersionService
             await connection.ExecuteAsync(
                 $"update user_authorizations \r\n" +
                 $"set policies = '{JsonConvert.SerializeObject(policies.Distinct()).Replace("'", "''")}', \r\n" +
-                $"    updated = '{DateTime.Now}'\r\n" + 
+                $"    updated = '{DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture)}'\r\n" + 
                 $"where id = @id",
                 new { id = first.Id }
             );
