@@ -65,8 +65,8 @@ namespace CalvaTra.Core.Modules.Configuration.Users.Services
                 var usrname = await userManager.GetUserNameAsync(user);
                 var eml = await userManager.GetEmailAsync(user);
                 var code = await userManager.GenerateEmailConfirmationTokenAsync(user);
-                // The token is inserted into the query string without URL encoding.
-                var callbackUrl = $"{session.BasePath}/profile/confirm-email?userId={userId}&code={code}";
+                // The token is URL encoded before it is inserted into the query string.
+                var callbackUrl = $"{session.BasePath}/profile/confirm-email?userId={userId}&code={Uri.EscapeDataString(code)}";
                 await emailSender.SendWelcomeAsync(new AccountTemplateData(){CallbackUrl = callbackUrl, Email=eml, Username = usrname});
                 
             }
