@@ -57,7 +57,7 @@ namespace CalvaTra.Core.Modules.Configuration.Users.Services
             {
                 foreach (var rule in rulesWithUserNames)
                 {
-                    var user = await appDbContext.Users.FirstOrDefaultAsync(u => string.Equals(u.UserName, rule.UserId, StringComparison.CurrentCultureIgnoreCase));
+                    var user = await appDbContext.Users.FirstOrDefaultAsync(u => u.UserName.ToLower() == rule.UserId.ToLower());
                     if (user == null)
                         await authorizationRepository.DeleteAsync(rule);
                     else
