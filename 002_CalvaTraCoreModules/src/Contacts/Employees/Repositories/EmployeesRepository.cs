@@ -36,11 +36,10 @@ namespace CalvaTra.Core.Modules.Contacts.Employees.Repositories {
     }
 
     /// <summary>
-    /// The untracked flag is ignored. Results are always untracked.
+    /// Results are untracked only when the untracked flag is set.
     /// </summary>
     public async Task<IEnumerable<Employee>> GetByIds(IEnumerable<string> ids, bool untracked = false) =>
-      await context.Employee.AsQueryable()
-        .AsNoTracking()
+      await GetQueryable(untracked)
         .Include(n => n.ZipCode)
         .Where(n => ids.Contains(n.Id))
         .ToListAsync();
@@ -49,6 +48,8 @@ namespace CalvaTra.Core.Modules.Contacts.Employees.Repositories {
       var qtyChanges = await context.SaveChangesAsync();
       if (transaction != null) {
         await transaction.CommitAsync();
+        await transaction.DisposeAsync();
+        transaction = null;
       }
 
       // True when at least one row was written. A save with no pending changes returns false but
@@ -58,7 +59,7 @@ namespace CalvaTra.Core.Modules.Contacts.Employees.Repositories {
 
     public async Task<bool> Delete(Employee employee) {
       // Only entities this context already tracks can be deleted. An untracked instance, such as
-      // one from GetById, returns false.
+      // one from GetById with the untracked flag set, returns false.
       if (!context.Employee.Local.Contains(employee)) return false;
       context.Employee.Remove(employee);
       return await context.SaveChangesAsync() > 0;
@@ -81,9 +82,9 @@ namespace CalvaTra.Core.Modules.Contacts.Employees.Repositories {
 
     public Task<bool> Exists(string id) => context.Employee.AnyAsync(e => e.Id == id);
     /// <summary>
-    /// Always untracked, whatever the flag says. Changes to the returned entity are not saved
+    /// Untracked only when the flag is set. Changes to an untracked entity are not saved
     /// unless it is attached again.
     /// </summary>
-    public Task<Employee> GetById(string id, bool untracked = false) => context.Employee.AsQueryable().AsNoTracking().Include(n => n.ZipCode).FirstOrDefaultAsync(n => n.Id == id);
+    public Task<Employee> GetById(string id, bool untracked = false) => GetQueryable(untracked).Include(n => n.ZipCode).FirstOrDefaultAsync(n => n.Id == id);
   }
 }
