@@ -82,6 +82,13 @@ namespace CalvaTra.Core.Modules.Contacts.Geocoding
                 return;
             }
 
+            if (coords == null)
+            {
+                await context.SaveChangesAsync();
+                await RemoveOrphanLocationsAsync(context);
+                return;
+            }
+
             // Latitude goes into X and longitude into Y, the same order used when a new location
             // is built, so a stored point and this probe can compare equal. A missing latitude or
             // longitude is taken as 0.
@@ -161,6 +168,13 @@ namespace CalvaTra.Core.Modules.Contacts.Geocoding
                 }
             });
 
+            if (coords == null)
+            {
+                await context.SaveChangesAsync();
+                await RemoveOrphanLocationsAsync(context);
+                return;
+            }
+
             var exising = await context.Locations.FirstOrDefaultAsync(l => l.Coordinates.EqualsTopologically(new Point(new Coordinate(coords != null && coords.Latitude != null ? coords.Latitude.Value : 0, coords != null &&
                 coords.Longitude != null ? coords.Longitude.Value : 0))));
             if (exising != null && (exising.NameId == name.Id || exising.NameId == null))
@@ -217,6 +231,13 @@ namespace CalvaTra.Core.Modules.Contacts.Geocoding
                 }
             });
 
+            if (coords == null)
+            {
+                await context.SaveChangesAsync();
+                await RemoveOrphanLocationsAsync(context);
+                return;
+            }
+
             var exising = await context.Locations.FirstOrDefaultAsync(l => l.Coordinates.EqualsTopologically(new Point(new Coordinate(coords != null && coords.Latitude != null ? coords.Latitude.Value : 0, coords != null &&
                 coords.Longitude != null ? coords.Longitude.Value : 0))));
             if (exising != null && (exising.VendorId == vendor.Id || exising.VendorId == null))
@@ -272,6 +293,13 @@ namespace CalvaTra.Core.Modules.Contacts.Geocoding
                     Id = employee.ZipCode.Id
                 }
             });
+
+            if (coords == null)
+            {
+                await context.SaveChangesAsync();
+                await RemoveOrphanLocationsAsync(context);
+                return;
+            }
 
             var exising = await context.Locations.FirstOrDefaultAsync(l => l.Coordinates.EqualsTopologically(new Point(new Coordinate(coords != null && coords.Latitude != null ? coords.Latitude.Value : 0, coords != null &&
                 coords.Longitude != null ? coords.Longitude.Value : 0))));
