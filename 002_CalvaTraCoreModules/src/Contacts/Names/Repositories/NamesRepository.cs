@@ -88,7 +88,12 @@ public partial class NamesRepository
 
         // The commit runs after SaveChanges, so the written rows become part of the committed
         // transaction.
-        if (transaction is not null) await transaction.CommitAsync();
+        if (transaction is not null)
+        {
+            await transaction.CommitAsync();
+            await transaction.DisposeAsync();
+            transaction = null;
+        }
 
         // Returns false when nothing was written.
         return qtyChanges >= 1;
