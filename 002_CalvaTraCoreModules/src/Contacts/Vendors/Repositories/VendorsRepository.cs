@@ -53,9 +53,8 @@ namespace CalvaTra.Core.Modules.Contacts.Vendors.Repositories
 
         public async Task<IEnumerable<Vendor>> GetByIds(IEnumerable<string> ids, bool untracked = false)
         {
-            // Always untracked, whatever the untracked argument says.
             return await context.Vendor.AsQueryable()
-                .AsNoTracking()
+                .If(untracked, x => x.AsNoTracking())
                 .Include(n => n.ZipCode)
                 .Where(n => ids.Contains(n.Id))
                 .ToListAsync();
@@ -68,7 +67,11 @@ namespace CalvaTra.Core.Modules.Contacts.Vendors.Repositories
             int qtyChanges = await context.SaveChangesAsync();
 
             if (transaction != null)
+            {
                 await transaction.CommitAsync();
+                await transaction.DisposeAsync();
+                transaction = null;
+            }
 
             // Returns false when nothing changed, even though the call succeeded.
             return qtyChanges >= 1;
