@@ -31,10 +31,9 @@ namespace CalvaTra.Core.Modules.Inventory.Items.Validation.Validators
             object config = null
         )
         {
-            // The check runs only when NewItemId is set and AutoOrderItemId is not null. An empty
-            // but non-null auto-order id is still looked up, so it fails unless an item with that
-            // id exists.
-            if (!item.NewItemId.IsNullOrWhitespace() && item.AutoOrderItemId != null)
+            // The check runs whenever AutoOrderItemId holds an id; null, empty or whitespace means
+            // the item has no auto-order item.
+            if (!item.AutoOrderItemId.IsNullOrWhitespace())
             {
                 var itemExists = await itemRepository.GetById(item.AutoOrderItemId, true);
 
