@@ -74,7 +74,8 @@ namespace CalvaTra.Core.Modules.Sales.Invoices.Repositories
             {
                 InvoiceTotalsPeriod.Year => (truncateTo = "year", new DateTime(startDate.Year - qty, 1, 1)).Item2,
                 InvoiceTotalsPeriod.Month => (truncateTo = "month", new DateTime(startDate.AddMonths(-qty).Year, startDate.AddMonths(-qty).Month, 1)).Item2,
-                InvoiceTotalsPeriod.Week => (truncateTo = "week", startDate.AddDays(-(qty * 7) - (int) startDate.DayOfWeek)).Item2,
+                // date_trunc's weeks start on Monday, so the range does too.
+                InvoiceTotalsPeriod.Week => (truncateTo = "week", startDate.AddDays(-(qty * 7) - ((int) startDate.DayOfWeek + 6) % 7)).Item2,
                 _ => throw new ArgumentOutOfRangeException(nameof(period), period, null)
             };
             // FromSqlInterpolated sends truncateTo, the dates and qty as parameters, not as
@@ -87,7 +88,7 @@ FROM invoice i
 WHERE i.date IS NOT NULL AND i.date BETWEEN {DateOnly.FromDateTime(fromDate)} AND {DateOnly.FromDateTime(startDate)}
 GROUP BY period_start
 ORDER BY period_start
-LIMIT {qty};
+LIMIT {qty + 1};
 ")
                 .AsNoTracking()
                 .ToListAsync();
