@@ -64,7 +64,7 @@ namespace CalvaTra.DataMigrations.CompanyDb {
 							order_deposits - posted_order_deposits AS order_deposits_error,
 							non_invoiced_amount * -1 AS non_invoiced_amount,
 							posted_non_invoiced_amount,
-							non_invoiced_amount - posted_non_invoiced_amount AS non_invoiced_amount_error
+							non_invoiced_amount * -1 - posted_non_invoiced_amount AS non_invoiced_amount_error
 						FROM (
 							SELECT customer_posted.id, 
 							COALESCE(invoices, 0.00) AS invoices,
