@@ -23,8 +23,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
             // 'G' is not an integer. Ids below system_setup.sale_start_gl_account_id are
             // BalanceSheet, and the rest are ProfitLoss. If no setup row matches, the comparison
             // is NULL and every account falls to ProfitLoss; if more than one matches, the scalar
-            // subquery fails. sort_order adds the grouped-to account to the own id, so account
-            // 1050 grouped to 1000 gets 2050 and account 1000 gets 2000.
+            // subquery fails. sort_order numbers the rows in the order returned: by grouped-to
+            // account (or own id when ungrouped), then by own id.
             migrationBuilder.Sql(@"
 CREATE OR REPLACE FUNCTION public.gl_accounts_chart(
 	statement_number integer)
@@ -155,7 +155,7 @@ WITH sale_gl AS (
 				END
 			END
 		END AS indent_level,
-		COALESCE(group_to_account, id) + id AS sort_order
+		ROW_NUMBER() OVER (ORDER BY COALESCE(group_to_account, id), id) AS sort_order
 	FROM account_groups
 	ORDER BY COALESCE(group_to_account, id), id
 )
