@@ -115,7 +115,7 @@ SELECT i.id, i.date, customer_id, resolve_name(c.name) AS name, c.attention,
     i.tax_status, i.ship_via, customer_po_number, orig_order_id, order_date, i.terms, total_invoice, total_cost, back_order_amount_held,
     due_date, discount_date, discount_amount, remark, delivery_date, date_back_ordered, job_id, operator, forms,
     system_setup.ar_invoice_message AS message,
-    (SELECT json_agg(print_invoice_payments) AS payments FROM print_invoice_payments WHERE invoice_id = i.id)
+    (SELECT json_agg(print_work_order_payments) AS payments FROM print_work_order_payments WHERE invoice_id = i.id)
 FROM work_order AS i
 LEFT JOIN customer AS c ON c.id = i.customer_id
 LEFT JOIN zip_code AS cz ON cz.id = c.zip_code_id
