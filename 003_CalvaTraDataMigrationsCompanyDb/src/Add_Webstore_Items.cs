@@ -10,9 +10,7 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 namespace CalvaTra.DataMigrations.CompanyDb
 {
     /// <inheritdoc />
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20231013181816_Add_Webstore_Items")]
-    public class Add_Webstore_Items : Migration
+    public partial class Add_Webstore_Items : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
