@@ -326,7 +326,15 @@ $BODY$;
 ");
             // This must run while id is still numeric. Casting 12.3 straight to bigint would round
             // it to 12 and lose the last digit, whereas 12.3 * 10 gives 123 exactly.
+            // The multiply is done in three steps so that no row ever takes an id that another
+            // 'L' row still holds. Adding 0.01 first gives every id a hundredths digit that no
+            // converted id has.
+            migrationBuilder.Sql("UPDATE ledger_bank_transactions SET id = id + 0.01 WHERE ledger_type = 'L'");
+            // Here 12.31 becomes 123.1. The tenths digit 1 with no hundredths keeps these values
+            // apart from both the unscaled n.n1 values and the final whole numbers.
             migrationBuilder.Sql("UPDATE ledger_bank_transactions SET id = id * 10 WHERE ledger_type = 'L'");
+            // Here 123.1 becomes 123, so the net effect is id * 10.
+            migrationBuilder.Sql("UPDATE ledger_bank_transactions SET id = id - 0.1 WHERE ledger_type = 'L'");
 
             // This runs after the ids are scaled back to whole numbers, so the cast loses nothing.
             migrationBuilder.AlterColumn<long>(
