@@ -28,7 +28,7 @@ CREATE OR REPLACE FUNCTION work_order_delivery_date() RETURNS TRIGGER
 AS
 $BODY$
 BEGIN
-	IF new.delivery_date <> old.delivery_date THEN
+	IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM work_order_dates WHERE work_order_id = new.id;
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO work_order_dates(
@@ -50,7 +50,7 @@ CREATE OR REPLACE FUNCTION invoice_delivery_date() RETURNS TRIGGER
 AS
 $BODY$
 BEGIN
-    IF new.delivery_date <> old.delivery_date THEN
+    IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM invoice_dates WHERE invoice_id = new.id;
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO invoice_dates(
