@@ -14,7 +14,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
         protected override void Up(MigrationBuilder migrationBuilder)
         {
             // A delivery date change deletes every date row for the record and adds one 'Delivery'
-            // row only if the new date is not null. COALESCE makes two nulls compare equal, so
+            // row only if the new date is not null. IS DISTINCT FROM makes two nulls compare equal, so
             // unchanged dates skip the rebuild. For weights, NULLIF turns an empty 'weight' string
             // into null so the decimal cast cannot fail, and a missing weight counts as 0.
             // Example: weight "2.5" with quantity 3 adds 7.50. A zero total skips the update.
@@ -32,7 +32,7 @@ AS $BODY$
 
 declare now date = NOW();
 BEGIN
-	IF COALESCE(new.delivery_date, now) <> COALESCE(old.delivery_date, now) THEN
+	IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM invoice_dates WHERE invoice_id = new.id;
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO invoice_dates(
@@ -43,7 +43,7 @@ BEGIN
 	END IF;
 	
 	IF new.delivery_date IS NOT Null THEN
-		UPDATE invoice_dates SET weight = 0 WHERE invoice_id = new.id;
+		UPDATE invoice_dates SET weight = (SELECT COALESCE(SUM(ROUND(COALESCE(NULLIF(d.taxable_and_weight->>'weight', ''), '0')::decimal * d.sell_quantity, 2)), 0) FROM invoice_detail d WHERE d.id = new.id) WHERE invoice_id = new.id;
 	END IF;
 	
 	RETURN new;
@@ -59,7 +59,7 @@ AS $BODY$
 
 declare now date = NOW();
 BEGIN
-	IF COALESCE(new.delivery_date, now) <> COALESCE(old.delivery_date, now) THEN
+	IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM work_order_dates WHERE work_order_id = new.id;
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO work_order_dates(
@@ -70,7 +70,7 @@ BEGIN
 	END IF;
 	
 	IF new.delivery_date IS NOT Null THEN
-		UPDATE work_order_dates SET weight = 0 WHERE work_order_id = new.id;
+		UPDATE work_order_dates SET weight = (SELECT COALESCE(SUM(ROUND(COALESCE(NULLIF(d.taxable_and_weight->>'weight', ''), '0')::decimal * d.ordered_quantity, 2)), 0) FROM work_order_detail d WHERE d.id = new.id) WHERE work_order_id = new.id;
 	END IF;
 	
     RETURN new;
@@ -89,6 +89,9 @@ CREATE OR REPLACE FUNCTION public.update_invoice_weights()
 AS $BODY$
 	declare total decimal = ROUND(SUM(COALESCE(NULLIF(new.taxable_and_weight->>'weight', ''), '0')::decimal * new.sell_quantity), 2)::decimal;
 	BEGIN
+		IF TG_OP = 'UPDATE' THEN
+			total = total - ROUND(COALESCE(NULLIF(old.taxable_and_weight->>'weight', ''), '0')::decimal * old.sell_quantity, 2);
+		END IF;
 		IF total <> 0 THEN
 			UPDATE invoice_dates SET weight = weight + total WHERE invoice_id = new.id;
 		END IF;
@@ -110,6 +113,9 @@ CREATE OR REPLACE FUNCTION public.update_work_order_weights()
 AS $BODY$
 	declare total decimal = ROUND(SUM(COALESCE(NULLIF(new.taxable_and_weight->>'weight', ''), '0')::decimal * new.ordered_quantity), 2)::decimal;
 	BEGIN
+		IF TG_OP = 'UPDATE' THEN
+			total = total - ROUND(COALESCE(NULLIF(old.taxable_and_weight->>'weight', ''), '0')::decimal * old.ordered_quantity, 2);
+		END IF;
 		IF total <> 0 THEN
 			UPDATE work_order_dates SET weight = weight + total WHERE work_order_id = new.id;
 		END IF;
