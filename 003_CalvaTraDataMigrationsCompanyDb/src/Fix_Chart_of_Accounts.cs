@@ -142,7 +142,7 @@ WITH sale_gl AS (
 				END
 			END
 		END AS indent_level,
-		COALESCE(group_to_account, id) + id AS sort_order
+		ROW_NUMBER() OVER (ORDER BY COALESCE(group_to_account, id), id) AS sort_order
 	FROM account_groups
 	ORDER BY COALESCE(group_to_account, id), id
 )
