@@ -20,6 +20,7 @@ CREATE OR REPLACE FUNCTION public.set_ledger_bank_transaction_reference_number()
     COST 100
     VOLATILE NOT LEAKPROOF
 AS $BODY$
+#variable_conflict use_variable
 DECLARE ledger_type text = CASE WHEN LEFT(NEW.id,1) = 'P' THEN 'P' ELSE 'L' END;
 BEGIN
 	IF ((TG_OP = 'INSERT' OR TG_OP = 'UPDATE') 
