@@ -16,8 +16,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
         /// </summary>
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // A null delivery date compares as today's date, so a change from null to today, or
-            // back, leaves the entries untouched. Any other change deletes every entry of the
+            // Any change of the delivery date, including to or from null, deletes every entry of the
             // invoice, not only Delivery ones. Weights are reset whenever a delivery date is set,
             // even if it did not change.
             migrationBuilder.Sql(@"
@@ -31,7 +30,7 @@ AS $BODY$
 
 declare now date = NOW();
 BEGIN
-	IF COALESCE(new.delivery_date, now) <> COALESCE(old.delivery_date, now) THEN
+	IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM invoice_dates WHERE invoice_id = new.id;
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO invoice_dates(
@@ -62,7 +61,7 @@ AS $BODY$
 
 declare now date = NOW();
 BEGIN
-	IF COALESCE(new.delivery_date, now) <> COALESCE(old.delivery_date, now) THEN
+	IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM work_order_dates WHERE work_order_id = new.id;
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO work_order_dates(
