@@ -28,7 +28,10 @@ BEGIN
 
 	SELECT p_plochstring -> s
 	INTO v_returnwert
-	FROM unnest(ARRAY[p_schluessel, 'DE', 'EN']) AS s;
+	FROM unnest(ARRAY[p_schluessel, 'DE', 'EN']) WITH ORDINALITY AS t(s, n)
+	WHERE p_plochstring -> s IS NOT NULL
+	ORDER BY n
+	LIMIT 1;
 
 	RETURN v_returnwert;
 END;
