@@ -9,7 +9,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20240125175352_Fix_UserAuthorization_Duplicate_Records")]
-    public class Fix_UserAuthorization_Duplicate_Records : Migration
+    public partial class Fix_UserAuthorization_Duplicate_Records : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {
