@@ -44,7 +44,7 @@ BEGIN
 
     CASE
         WHEN min_ticket_print_config_value IS NOT NULL THEN
-            SELECT INTO min_ticket_print_date max(scan_date)
+            SELECT INTO min_ticket_print_date min(scan_date)
                 FROM (
                          (SELECT scan_date
                           FROM visit_details
@@ -52,7 +52,7 @@ BEGIN
                             AND code = '0077')
                          UNION
                          (SELECT scan_date FROM sticker_applications WHERE job_number = job AND code = '0077')
-                         LIMIT 1) x;
+                         ) x;
             
             IF min_ticket_print_date IS NULL THEN
                 SELECT INTO max_ticket_print_date max(scan_date)
@@ -61,12 +61,14 @@ BEGIN
                           FROM visit_details
                           WHERE job_number = job
                             AND code = '0056'
+                          ORDER BY scan_date DESC
                           LIMIT 1)
                          UNION
                          (SELECT scan_date
                           FROM sticker_applications
                           WHERE job_number = job
                             AND code = '0056'
+                          ORDER BY scan_date DESC
                           LIMIT 1)) x;
             ELSE
                 SELECT INTO max_ticket_print_date max(scan_date)
@@ -82,7 +84,7 @@ BEGIN
                           WHERE job_number = job
                             AND code = '0077'
                             AND scan_date > min_ticket_print_date)
-                         LIMIT 1) x;
+                         ) x;
 
                 IF max_ticket_print_date IS NULL THEN
                     SELECT INTO max_ticket_print_date max(scan_date)
@@ -175,7 +177,7 @@ BEGIN
         FROM (
                  SELECT (
                             CASE
-                                WHEN (maxExpireTicketsAtConfigValueAsInt:: int <
+                                WHEN NOT hardRestrictByExpireDate OR (maxExpireTicketsAtConfigValueAsInt:: int <
                                       (SELECT fnc_get_difference_between_dates(
                                                       deliveredAt,
                                                       minPickedAt,
