@@ -170,9 +170,9 @@ CREATE OR REPLACE VIEW public.print_work_orders
     i.operator,
     i.forms,
     system_setup.ar_invoice_message AS message,
-    ( SELECT json_agg(print_invoice_payments.*) AS payments
-           FROM print_invoice_payments
-          WHERE print_invoice_payments.invoice_id = i.id) AS payments
+    ( SELECT json_agg(print_work_order_payments.*) AS payments
+           FROM print_work_order_payments
+          WHERE print_work_order_payments.invoice_id = i.id) AS payments
    FROM work_order i
      LEFT JOIN customer c ON c.id = i.customer_id
      LEFT JOIN zip_code cz ON cz.id = c.zip_code_id
@@ -222,8 +222,8 @@ $BODY$;
 ", false);
 
             // On a delivery_date change, any Delivery rows are replaced by one row whose start and
-            // end are that date, with weight 0. Clearing the date only deletes them. NULLs compare
-            // as today's date, since NOW() is cast to date.
+            // end are that date. Clearing the date only deletes them. A change to or from NULL
+            // counts as a change. While a date is set, the rows' weight is the details' weight.
             migrationBuilder.Sql(@"
 CREATE OR REPLACE FUNCTION public.invoice_delivery_date()
     RETURNS trigger
@@ -236,7 +236,7 @@ AS $BODY$
 
 declare now date = NOW();
 BEGIN
-	IF COALESCE(new.delivery_date, now) <> COALESCE(old.delivery_date, now) THEN
+	IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM invoice_dates WHERE invoice_id = new.id AND type = 'Delivery';
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO invoice_dates(
@@ -247,7 +247,7 @@ BEGIN
 	END IF;
 	
 	IF new.delivery_date IS NOT Null THEN
-		UPDATE invoice_dates SET weight = 0 WHERE invoice_id = new.id;
+		UPDATE invoice_dates SET weight = (SELECT COALESCE(SUM(ROUND(COALESCE(NULLIF(d.taxable_and_weight->>'weight', ''), '0')::decimal * d.sell_quantity, 2)), 0) FROM invoice_detail d WHERE d.id = new.id) WHERE invoice_id = new.id;
 	END IF;
 	
 	RETURN new;
@@ -269,7 +269,7 @@ AS $BODY$
 
 declare now date = NOW();
 BEGIN
-	IF COALESCE(new.delivery_date, now) <> COALESCE(old.delivery_date, now) THEN
+	IF new.delivery_date IS DISTINCT FROM old.delivery_date THEN
 		DELETE FROM work_order_dates WHERE work_order_id = new.id AND type = 'Delivery';
 		IF new.delivery_date IS NOT null THEN
 			INSERT INTO work_order_dates(
@@ -280,7 +280,7 @@ BEGIN
 	END IF;
 	
 	IF new.delivery_date IS NOT Null THEN
-		UPDATE work_order_dates SET weight = 0 WHERE work_order_id = new.id;
+		UPDATE work_order_dates SET weight = (SELECT COALESCE(SUM(ROUND(COALESCE(NULLIF(d.taxable_and_weight->>'weight', ''), '0')::decimal * d.ordered_quantity, 2)), 0) FROM work_order_detail d WHERE d.id = new.id) WHERE work_order_id = new.id;
 	END IF;
 	
     RETURN new;
