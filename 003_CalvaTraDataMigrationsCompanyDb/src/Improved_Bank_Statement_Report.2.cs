@@ -13,7 +13,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
 			// The report opens with one row dated 1753-01-01 with id 0, then lists the
 			// transactions; BETWEEN includes both end dates. Same-day rows are totalled in order
 			// of Type descending, then Id, so ties always fall the same way. The ids and dates
-			// reach the query through USING as $1 to $4, not as spliced text.
+			// and opening balance reach the query through USING as $1 to $5, not as spliced text.
 			string RAWSQL = 
 				@"CREATE OR REPLACE FUNCTION ""GetTransactionsForBankStatement""(""pClientId"" integer, ""pBankId"" integer, ""pStartDate"" timestamp, ""pEndDate"" timestamp)
 				RETURNS TABLE(""TransactionDate"" timestamp, ""TransactionId"" integer, ""Type"" integer, ""Description"" varchar, ""Amount"" varchar, ""RunningTotal"" varchar) 
@@ -45,14 +45,17 @@ namespace CalvaTra.DataMigrations.CompanyDb
 				        ""Id"" ,
 				        ""Type"" ,
 				     	""Description"" ,
-				        ""Amount"" ,
-				     	SUM(""Amount"") OVER (PARTITION BY ""BankId"" ORDER BY ""Date"", ""Type"" DESC, ""Id"") || '''' AS ""RunningTotal""
+				        ""Amount""::varchar ,
+				     	""RunningTotal""
+				    FROM (SELECT ""Date"", ""Id"", ""Type"", ""Description"", ""Amount"",
+				     	$5 + SUM(""Amount"") OVER (PARTITION BY ""BankId"" ORDER BY ""Date"", ""Type"" DESC, ""Id"") || '''' AS ""RunningTotal""
 				    FROM ""BankTransactions""
 				 	WHERE ""ClientId"" = $1 
 						  AND ""BankId"" = $2 
-						  AND ""Date"" BETWEEN $3 AND $4';
+						  AND ""Date"" <= $4) ""t""
+				 	WHERE ""Date"" BETWEEN $3 AND $4';
 
-				RETURN QUERY EXECUTE vSql USING ""pClientId"", ""pBankId"", ""pStartDate"", ""pEndDate"";
+				RETURN QUERY EXECUTE vSql USING ""pClientId"", ""pBankId"", ""pStartDate"", ""pEndDate"", ""dbOpeningBalance"";
 					 
 				END;
 				$BODY$;";
