@@ -37,7 +37,7 @@ WITH details AS (
 ), adjustment_entries AS (
 	SELECT ledger, id, date, vendor_id, bank_account, total_amount * -1 AS amount
 	FROM bank_account_found
-	WHERE vendor_id <> '*' AND RIGHT(id::text, 1) <> '9'
+	WHERE vendor_id <> '*' OR RIGHT(id::text, 1) <> '9'
 	GROUP BY ledger, id, date, vendor_id, bank_account, total_amount
 	ORDER BY date, ledger, id
 )
@@ -78,11 +78,12 @@ WITH payroll_ledger AS (
 	WHERE vendor_id = 'PAYROLL ADJUSTMENT'
 	ORDER BY t.id, d.line_num
 ), bank_accounts AS (
-	SELECT mt.*, p.id, p.account_id, p.name, p.amount
+	SELECT DISTINCT ON (mt.month) mt.*, p.id, p.account_id, p.name, p.amount
 	FROM month_totals AS mt
 	LEFT JOIN posting AS p ON p.month = mt.month 
 		AND (mt.total_checks * -1 = p.amount 
 			 OR (mt.total_checks * -1 <> p.amount AND p.statement1type = 'B'))
+	ORDER BY mt.month, (mt.total_checks * -1 = p.amount) DESC NULLS LAST, p.id
 )
 INSERT INTO ledger_bank_transactions(ledger, id, ledger_type, date, vendor_id, gl_account_id, amount, employee_id, paycheck_amount)
 	SELECT l.ledger, p.id, 'P' AS ledger_type, p.date, '' AS vendor_id, 
@@ -358,7 +359,7 @@ UNION ALL
 $BODY$;
 ");
 
-// Each detail comes back once as-is, and again with account_id % 1000 if it lies past
+// Each detail comes back once as-is, and again with account_id % department_multiplier if it lies past
 // department_multiplier and its remainder is at or above the sale start. Example: with multiplier
 // 1000 and sale start 400, account 3450 also appears as 450. Totals over both sets count those
 // lines twice.
@@ -383,7 +384,7 @@ WITH setup AS (
 	SELECT ledger, id, date, vendor_id, total_amount, account_id, amount, remark
 	FROM gl_accounts_ledger_details(start_gl_id, end_gl_id, bal_sheet_start_date, bal_sheet_end_date, pl_start_date, pl_end_date)
 ), consolidated AS (
-	SELECT ledger, id, date, vendor_id, total_amount, account_id % 1000 AS account_id, amount, remark
+	SELECT ledger, id, date, vendor_id, total_amount, account_id % (SELECT department_multiplier FROM setup) AS account_id, amount, remark
 	FROM details
 	WHERE account_id > (SELECT department_multiplier FROM setup) 
 		AND account_id % (SELECT department_multiplier FROM setup) >= (SELECT sale_start_gl_account_id FROM setup)
