@@ -49,10 +49,31 @@ namespace CalvaTra.DataMigrations.CompanyDb
         /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
-            migrationBuilder.DropPrimaryKey(
+            migrationBuilder.AddPrimaryKey(
                 name: "PK_Locations",
                 schema: "public",
-                table: "Locations");
+                table: "Locations",
+                column: "Guid");
+
+            migrationBuilder.AddForeignKey(
+                name: "FK_Staff_Logins_StaffMembers_Guid",
+                schema: "public",
+                table: "Staff_Logins",
+                column: "Guid",
+                principalSchema: "public",
+                principalTable: "StaffMembers",
+                principalColumn: "Guid",
+                onDelete: ReferentialAction.Cascade);
+
+            migrationBuilder.AddForeignKey(
+                name: "FK_Locations_StaffMembers_Guid",
+                schema: "public",
+                table: "Locations",
+                column: "Guid",
+                principalSchema: "public",
+                principalTable: "StaffMembers",
+                principalColumn: "Guid",
+                onDelete: ReferentialAction.Cascade);
         }
     }
 }
