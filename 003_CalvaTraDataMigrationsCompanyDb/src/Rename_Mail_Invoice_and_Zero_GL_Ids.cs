@@ -10,7 +10,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace CalvaTra.DataMigrations.CompanyDb {
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20201104194243_Rename_Mail_Invoice_and_Zero_GL_Ids")]
-    public class Rename_Mail_Invoice_and_Zero_GL_Ids : Migration
+    public partial class Rename_Mail_Invoice_and_Zero_GL_Ids : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {
