@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20200331215328_Standardize_Rental_Colunm_Names")]
     public partial class Standardize_Rental_Colunm_Names : Migration
     {
         /// <summary>
