@@ -32,7 +32,7 @@ SET reference_number = c.printed_check_id0
 FROM ap_checks AS c
 WHERE l.ledger_type = c.ledger_type 
 	AND l.date = c.date
-	AND CASE WHEN c.ledger = 'L' THEN
+	AND CASE WHEN c.ledger_type = 'L' THEN
 			l.id = c.check_id::numeric / 10
 		ELSE
 			l.id = c.check_id::numeric
@@ -196,6 +196,7 @@ BEGIN
 						date,
 						COALESCE(LEAD(date, 1) OVER (ORDER BY date), '2999-12-31') AS next_date
 					FROM public.bank_statements
+					WHERE gl_account_id = OLD.gl_account_id
 				) AS tmp
 				WHERE NEW.date BETWEEN prev_date AND next_date
 					AND id = NEW.id
