@@ -38,6 +38,10 @@ namespace CalvaTra.Integrations.Hosted.Plaid.GraphQL
                 account.BankAccessToken = response.AccessToken;
                 await context.SaveChangesAsync();
             }
+            else
+            {
+                throw new Exception("Couldn't exchange the public token.");
+            }
 
             return new GlAccount
             {
