@@ -93,7 +93,7 @@ namespace Going.Plaid
             return Task.FromResult(new Transactions.TransactionsGetResponse
             {
                 Accounts = accounts.Select(a => a.Account).ToList(),
-                Transactions = transactions.Take(request.Options?.Count ?? 100).ToList(),
+                Transactions = transactions.Skip(request.Options?.Offset ?? 0).Take(request.Options?.Count ?? 100).ToList(),
                 TotalTransactions = transactions.Count
             });
         }
@@ -194,6 +194,7 @@ namespace Going.Plaid.Entity
     {
         public IEnumerable<string> AccountIds { get; set; }
         public int? Count { get; set; }
+        public int? Offset { get; set; }
     }
 
     public class Account

@@ -59,6 +59,9 @@ namespace CalvaTra.Integrations.Hosted.Plaid.GraphQL
                 Secret = config.Secret,
             });
 
+            if (!accounts.IsSuccessStatusCode)
+                throw new Exception(accounts.Error?.ErrorMessage);
+
             if (accounts.Accounts == null)
                 return new List<Account>();
 
@@ -75,20 +78,31 @@ namespace CalvaTra.Integrations.Hosted.Plaid.GraphQL
             if (account is null)
                 throw new Exception("Could not find the specified bank account.");
 
-            var txResponse = await client.TransactionsGetAsync(new Going.Plaid.Transactions.TransactionsGetRequest
+            var transactions = new List<Transaction>();
+            while (true)
             {
-                AccessToken = account.BankAccessToken,
-                ClientId = config.ClientId,
-                Secret = config.Secret,
-                StartDate = startDate.Value,
-                EndDate = endDate.Value,
-                Options = new TransactionsGetRequestOptions { AccountIds = new string[] { account.BankAccountId }, Count = 100 }
-            });
+                var txResponse = await client.TransactionsGetAsync(new Going.Plaid.Transactions.TransactionsGetRequest
+                {
+                    AccessToken = account.BankAccessToken,
+                    ClientId = config.ClientId,
+                    Secret = config.Secret,
+                    StartDate = startDate.Value,
+                    EndDate = endDate.Value,
+                    Options = new TransactionsGetRequestOptions { AccountIds = new string[] { account.BankAccountId }, Count = 100, Offset = transactions.Count }
+                });
 
-            if (txResponse.Transactions is null)
-                return new List<Models.PlaidTransaction>();
+                if (!txResponse.IsSuccessStatusCode)
+                    throw new Exception(txResponse.Error?.ErrorMessage);
 
-            return txResponse.Transactions.Select(t => new Models.PlaidTransaction
+                if (txResponse.Transactions is null || !txResponse.Transactions.Any())
+                    break;
+
+                transactions.AddRange(txResponse.Transactions);
+                if (transactions.Count >= txResponse.TotalTransactions)
+                    break;
+            }
+
+            return transactions.Select(t => new Models.PlaidTransaction
             {
                 Name = t.Name,
                 CheckNumber = t.CheckNumber,
