@@ -1,6 +1,7 @@
 using CalvaTra.API;
 using CalvaTra.API.PaymentProcessing;
 using Microsoft.AspNetCore.Http.Features;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -39,8 +40,8 @@ public class Cloud9VirtualTerminalService : IVTermPaymentProcessorService
         string msg = $"{transactionId.ToString()}:{chasePartnerId}:{config.GTID}:{seedTime}:{config.GMPW}";
         var seed = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(msg))).ToUpper();
         // The amount is sent in cents with no separator: 12.5 formats as "12.50" and is sent as
-        // "1250". "F" follows the current culture, so a comma decimal separator would be left in.
-        var formattedAmount = amount.ToString("F").Replace(".", "");
+        // "1250". "F" is formatted with the invariant culture, so the separator is always ".".
+        var formattedAmount = amount.ToString("F", CultureInfo.InvariantCulture).Replace(".", "");
 
         var queryParams = new List<string>
         {
