@@ -52,7 +52,7 @@ namespace CalvaTra.Integrations.SMS.Twilio
                 AccountId = config.AccountId,
                 Body = message,
                 CompanyId = companyId,
-                From = config.DefaultPhoneNumber,
+                From = sourcePhoneNumber ?? config.DefaultPhoneNumber,
                 To = phoneNumber,
                 Date = DateTime.Now
             };
