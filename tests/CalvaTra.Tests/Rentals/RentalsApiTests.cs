@@ -75,6 +75,13 @@ public class RentalsApiTests(AppFixture app)
         var dates = await context.RentalDates.Where(d => d.RecordId == id).ToDictionaryAsync(d => d.Type, d => d.StartDate);
         Assert.Equal(new DateTime(2031, 5, 9, 17, 0, 0), dates["Pickup"]);
         Assert.Equal(new DateTime(2031, 5, 1, 8, 0, 0), dates["Delivery"]);
+
+        // Without an item or a known group the rental gets a line without an item.
+        var free = await client.PostAsJsonAsync("/api/rentals/Scheduler/kendoTask",
+            new { ParentId = "none", Start = new DateTime(2031, 5, 1, 8, 0, 0), End = new DateTime(2031, 5, 8, 17, 0, 0), CustomerId = customer.Id });
+        Assert.True(free.IsSuccessStatusCode, await free.Content.ReadAsStringAsync());
+        var freeId = JObject.Parse(await free.Content.ReadAsStringAsync())["id"]!.ToString();
+        Assert.Null((await context.RentalDetails.SingleAsync(d => d.RentalId == freeId)).ItemId);
     }
 
     [Fact]

@@ -84,7 +84,7 @@ namespace CalvaTra.WebServer.Areas.Rentals.Controllers
             context.SaveChanges();
             
             // new details
-            await rentalsService.AddRentalDetailByIdAsync(rental.Id, new RentalDetailDTO(){ ItemId = item?.Id, GroupId = group.Id, Price = item?.ListPrice ?? 0});
+            await rentalsService.AddRentalDetailByIdAsync(rental.Id, new RentalDetailDTO(){ ItemId = item?.Id, GroupId = group?.Id, Price = item?.ListPrice ?? 0});
             
             return Json(rental);
         }
@@ -189,7 +189,7 @@ namespace CalvaTra.WebServer.Areas.Rentals.Controllers
                                                    {
                                                        Id          = g.Id,
                                                        Name        = g.Name,
-                                                       HasChildren = logs.Count(l => l.Item?.StockCode == g.Id) > 0
+                                                       HasChildren = items.Any(i => i.StockCode.Split(',').Select(c => c.Trim()).Contains(g.Id))
                                                    }));
 
            return Json(returnJSON, JsonSettings); 
