@@ -152,6 +152,8 @@ namespace CalvaTra.WebServer.Areas.Rentals.Services
 
             // All offset and overage lines are saved together in one call.
             await this.rentalsRepository.SaveChangesAsync();
+
+            await rentalsService.ChangeTaxCodeAsync(rentalId);
         }
     }
 
