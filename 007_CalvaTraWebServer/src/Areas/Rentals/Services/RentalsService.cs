@@ -617,7 +617,7 @@ namespace CalvaTra.WebServer.Areas.Rentals.Services
             var result = await itemsRepository.Get().Where(d => d.RentalId == rentalId).Include(d => d.Item).ToListAsync();
             // Tax lines go last. Delivery lines whose description contains "Delivery" go just
             // before them. Everything else is ordered by extended price, highest first.
-            return result.Select(i => this.detailMapper.Map(i)).OrderBy(i => i.TaxMode == "X").ThenBy(i => i.ItemId.StartsWith("DE") && i.ItemDescription != null && i.ItemDescription.Contains("Delivery")).ThenByDescending(i => i.ExtendedPrice).ToList();
+            return result.Select(i => this.detailMapper.Map(i)).OrderBy(i => i.TaxMode == "X").ThenBy(i => i.ItemId != null && i.ItemId.StartsWith("DE") && i.ItemDescription != null && i.ItemDescription.Contains("Delivery")).ThenByDescending(i => i.ExtendedPrice).ToList();
         }
 
         /// <summary>
@@ -702,7 +702,7 @@ namespace CalvaTra.WebServer.Areas.Rentals.Services
 
             // As when adding a line, a "*" item adds its auto-order item as a new line each time
             // this runs. Editing the line again adds another one.
-            if (newItem.CoreChargeRevision == "*" && !string.IsNullOrEmpty(newItem.AutoOrderItemId))
+            if (newItem != null && newItem.CoreChargeRevision == "*" && !string.IsNullOrEmpty(newItem.AutoOrderItemId))
             {
                 var autoDetail = await itemsRepository.context.Item.FirstOrDefaultAsync(i => i.Id == newItem.AutoOrderItemId);
                 await itemsRepository.context.RentalDetails.AddAsync(new RentalDetail
@@ -721,7 +721,7 @@ namespace CalvaTra.WebServer.Areas.Rentals.Services
             var update = this.detailMapper.Map(await itemsRepository.UpdateAsync(existing));
             // The description is set from the newly chosen item, because the mapped entity's item
             // may still reflect the previous one.
-            update.ItemDescription = newItem.Description;
+            update.ItemDescription = newItem?.Description;
             await ChangeTaxCodeAsync(rental.Id);
             // Saves anything still pending in the shared context after the tax recalculation.
             await logsRepository.SaveChangesAsync();
