@@ -204,6 +204,7 @@ namespace CalvaTra.WebServer.Controllers
             if (companyId is null) return CompanyNotFoundOnLegacyServer();
 
             var user = await this.userManager.FindByNameAsync(request.EditUsername);
+            if (user is null) return NotFound();
             var redirect = this.redirectService.Add($"/configuration/users/{user.Id}/edit/authorization", request.Username, companyId);
 
             return new OkObjectResult(new AuthedRedirectResponse()
