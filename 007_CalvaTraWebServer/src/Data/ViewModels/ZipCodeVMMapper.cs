@@ -7,6 +7,11 @@ namespace CalvaTra.WebServer.Data.ViewModels
     {
         public DataModels.Contacts.ZipCode Map(ZipCodeVM source)
         {
+            if (source == null)
+            {
+                return null;
+            }
+
             var target = new DataModels.Contacts.ZipCode();
             Map(source, target);
             return target;
@@ -14,6 +19,11 @@ namespace CalvaTra.WebServer.Data.ViewModels
 
         public ZipCodeVM Map(DataModels.Contacts.ZipCode source)
         {
+            if (source == null)
+            {
+                return null;
+            }
+
             var target = new ZipCodeVM();
             Map(source, target);
             return target;
