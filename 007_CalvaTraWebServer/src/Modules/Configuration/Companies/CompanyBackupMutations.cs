@@ -122,6 +122,10 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
                     throw new UnauthorizedAccessException("You do not have sufficient privileges to upload a backup for this company.");
                 }
             }
+            else if (!(await authorizationService.AuthorizeAsync(accessor.GetUser(), Policies.SystemAdmin)).Succeeded)
+            {
+                throw new UnauthorizedAccessException("You do not have sufficient privileges to upload a backup.");
+            }
 
             var backup = await backupsService.CreateBackupFromStreamAsync(file.OpenReadStream(), file.Name, companyId);
             return backup;
@@ -133,7 +137,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
         /// <param name="file">
         /// The backup file
         /// </param>
-        [Authorize(Policy = Policies.SystemAdmin)]
+        [HotChocolate.AspNetCore.Authorization.Authorize(Policy = Policies.SystemAdmin)]
         public async Task<BackupFileInfo> CompanyBackupTaxFormsUpload([Service]IServiceProvider provider, [GraphQLType(typeof(NonNullType<UploadType>))]IFile file)
         {
             var scope = provider.CreateScope();
@@ -152,7 +156,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
         /// <param name="legacyServerId">
         /// The Id of the legacy server's database to restore to, the string 'All' signifies to restore to every server's database
         /// </param>
-        [Authorize(Policy = Policies.SystemAdmin)]
+        [HotChocolate.AspNetCore.Authorization.Authorize(Policy = Policies.SystemAdmin)]
         public bool CompanyBackupTaxFormsRestore(string backupName, string legacyServerId, [Service]CompanyBackupsService service)
         {
             service.RestoreTaxFormsBackup(backupName, legacyServerId);
