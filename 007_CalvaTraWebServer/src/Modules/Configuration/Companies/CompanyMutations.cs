@@ -185,9 +185,9 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
         /// The migration name
         /// </param>
         [Authorize(Policy = Policies.SystemAdmin)]
-        public Migration CompanyMigrationApply(string companyId, string migration, [Service] MigrationsService migrationsService)
+        public async Task<Migration> CompanyMigrationApply(string companyId, string migration, [Service] MigrationsService migrationsService)
         {
-            migrationsService.ScheduleMigrationAsync(companyId, migration);
+            await migrationsService.ScheduleMigrationAsync(companyId, migration);
             return new Migration(migration, Core.Modules.Configuration.Migrations.Models.MigrationStatus.Pending) { CompanyId = companyId };
         }
 
