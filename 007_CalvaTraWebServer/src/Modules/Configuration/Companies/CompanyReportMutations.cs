@@ -77,9 +77,10 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
             string parentPolicyId)
         {
             var context = factory.CreateDbContext();
-            // No null check here: an unknown id makes the next assignment throw instead of
-            // returning a result.
+            // An unknown id returns null instead of a category.
             var reportCategory = await context.ReportCategories.FirstOrDefaultAsync(c => c.Id == id);
+            if (reportCategory == null)
+                return null;
             reportCategory.Name = name;
             reportCategory.Notes = notes;
             reportCategory.IsCustom = isCustom;
@@ -183,6 +184,8 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
             // A report is identified by id together with its custom flag; the same id can exist
             // once as custom and once as standard.
             var existingReport = await context.Reports.Where(r => r.IsCustom == isCustom).Include(r => r.CategoryLinks).FirstOrDefaultAsync(c => c.Id == id);
+            if (existingReport == null)
+                return null;
             existingReport.Name = report.Name;
             existingReport.Notes = report.Notes;
             existingReport.DefaultParameters = report.DefaultParameters;
