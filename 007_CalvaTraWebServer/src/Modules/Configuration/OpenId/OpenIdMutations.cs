@@ -136,7 +136,8 @@ namespace CalvaTra.WebServer.Modules.Configuration.OpenId
                 [Service] ApplicationDbContext context)
         {
             OpenIddictEntityFrameworkCoreToken? webToken =
-                await context.Tokens.FirstOrDefaultAsync(t => t.Id == tokenId);
+                await context.Tokens.FirstOrDefaultAsync(t =>
+                    t.Id == tokenId && t.Application != null && t.Application.Id == appId);
 
             if (webToken != null)
             {
