@@ -27,7 +27,7 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 			// Each call creates its own context from the factory, so the three queries below share
 			// one context.
 			var context = contextFactory.CreateDbContext();
-			var rentals = await context.RentalDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= startDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= endDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
+			var rentals = await context.RentalDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= endDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= startDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
 			                                       .Include(d => d.Record).ThenInclude(r => r.Shipments)
 			                                       .ThenInclude(d => d.Shipment).ThenInclude(d => d.Load)
 			                                       .ThenInclude(d => d.Logs).Select(d => d.Record).ToListAsync();
@@ -39,7 +39,7 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 				Delivered     = Helpers.GetCount(rentals, "Delivered"),
 				Unassigned    = rentals.Count(r => r.Shipments.Count == 0),
 			};
-			var workOrders = await context.WorkOrderDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= startDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= endDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
+			var workOrders = await context.WorkOrderDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= endDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= startDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
 			                                .Include(d => d.Record).ThenInclude(r => r.Shipments)
 			                                .ThenInclude(d => d.Shipment).ThenInclude(d => d.Load)
 			                                .ThenInclude(d => d.Logs).Select(d => d.Record).ToListAsync();
@@ -49,7 +49,7 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 				Delivered     = Helpers.GetCount(workOrders, "Delivered"),
 				Unassigned    = workOrders.Count(r => r.Shipments.Count == 0),
 			};
-			var invoices = await context.InvoiceDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= startDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= endDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
+			var invoices = await context.InvoiceDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= endDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= startDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
 			                               .Include(d => d.Record).ThenInclude(r => r.Shipments)
 			                               .ThenInclude(d => d.Shipment).ThenInclude(d => d.Load)
 			                               .ThenInclude(d => d.Logs).Select(d => d.Record).ToListAsync();
@@ -76,17 +76,17 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 		public async Task<List<PopularEquipment>> DispatchingPopularEquipment([Service] IDbContextFactory<CompanyDbContext> contextFactory, DateTime? startDate = null, DateTime? endDate = null) {
 			var context = contextFactory.CreateDbContext();
 
-			var rentals = await context.RentalDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= startDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= endDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
+			var rentals = await context.RentalDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= endDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= startDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
 			                           .Include(d => d.Record).ThenInclude(r => r.Details)
 			                           .SelectMany(r => r.Record.Details.Select(d => d.ItemId)).Where(g => !String.IsNullOrEmpty(g)).ToListAsync();
-			var workOrders = await context.WorkOrderDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= startDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= endDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
+			var workOrders = await context.WorkOrderDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= endDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= startDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
 			                                .Include(d => d.Record).ThenInclude(r => r.Details)
 			                                .SelectMany(r => r.Record.Details.Select(d => d.ItemId)).Where(c => !String.IsNullOrEmpty(c)).ToListAsync();
 			// Work order item ids are merged into the rental list so one item requested across
 			// kinds is grouped together.
 			rentals.AddRange(workOrders);
 
-			var invoices = await context.InvoiceDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= startDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= endDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
+			var invoices = await context.InvoiceDates.Where(r => (r.StartDate.Date >= startDate && r.StartDate.Date <= endDate) || (r.EndDate.Date <= endDate && r.EndDate.Date >= startDate) || (r.EndDate.Date <= endDate && r.StartDate.Date >= startDate)) // @formatter:off
 			                               .Include(d => d.Record).ThenInclude(r => r.Details)
 			                               .SelectMany(r => r.Record.Details.Select(d => d.ItemId)).Where(c => !String.IsNullOrEmpty(c)).ToListAsync();
 			rentals.AddRange(invoices);
@@ -104,14 +104,16 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 			// A missing date falls back to the server's local current time.
 			date      ??= DateTime.Now;
 			var loads = new List<HistoricLoads>();
-			// The week number uses FirstFourDayWeek with Sunday as the first day of the week, and
-			// the current culture's calendar.
-			var week = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(date.Value, System.Globalization.CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Sunday);
+			// The week number and its year are the ISO ones for the day after the date, so a
+			// Sunday stays in the Sunday-to-Saturday week it starts.
+			var week = System.Globalization.ISOWeek.GetWeekOfYear(date.Value.AddDays(1));
+			var isoYear = System.Globalization.ISOWeek.GetYear(date.Value.AddDays(1));
 			// The ISO Sunday for that week number in the same year, moved back seven days, is the
 			// "Day" comparison point.
-			var thisWeek = System.Globalization.ISOWeek.ToDateTime(date.Value.Year, week, DayOfWeek.Sunday).AddDays(-7);
-			// The same week number one year earlier gives the "Year" comparison point.
-			var lastYear = System.Globalization.ISOWeek.ToDateTime(date.Value.Year - 1, week, DayOfWeek.Sunday);
+			var thisWeek = System.Globalization.ISOWeek.ToDateTime(isoYear, week, DayOfWeek.Sunday).AddDays(-7);
+			// The same week number one year earlier, or that year's last week when it has fewer
+			// weeks, gives the "Year" comparison point.
+			var lastYear = System.Globalization.ISOWeek.ToDateTime(isoYear - 1, Math.Min(week, System.Globalization.ISOWeek.GetWeeksInYear(isoYear - 1)), DayOfWeek.Sunday);
 			var thisWeekRentals = await context.RentalDates.AsQueryable().GetRentalsForDate(thisWeek).ToListAsync();
 			// Going back 28 days, rather than one calendar month, keeps the same weekday. For
 			// example, a Wednesday compares with the Wednesday four weeks before.
