@@ -138,6 +138,17 @@ public class DispatcherTests(AppFixture app)
             new { i = invoice, @is = invoiceShipment, w = workOrder, ws = workOrderShipment });
         Assert.False(await db.Shipments.AnyAsync(s => s.Id == invoiceShipment || s.Id == workOrderShipment));
         Assert.False(await db.InvoiceShipments.AnyAsync(s => s.InvoiceId == invoice) || await db.WorkOrderShipments.AnyAsync(s => s.WorkOrderId == workOrder));
+
+        // Each item ships on its own; an empty load removes only the named item's shipment.
+        var (kept, removed) = (SalesTestData.NewId(), SalesTestData.NewId());
+        db.Item.AddRange(new Item { Id = kept, Description = "Saw" }, new Item { Id = removed, Description = "Drill" });
+        await db.SaveChangesAsync();
+        const string items = "mutation($i: Long!, $w: Long!, $l: String!, $t: String!) { a: dispatchingAssignInvoiceToLoad(invoiceId: $i, loadId: $l, itemId: $t, shipmentDate: null) { success } b: dispatchingAssignWorkOrderToLoad(workOrderId: $w, loadId: $l, itemId: $t, shipmentDate: null) { success } }";
+        foreach (var item in new[] { kept, removed })
+            await RunAsync(items, new { i = invoice, w = workOrder, l = load, t = item });
+        await RunAsync(items, new { i = invoice, w = workOrder, l = "", t = removed });
+        Assert.Equal(kept, (await db.InvoiceShipments.AsNoTracking().SingleAsync(s => s.InvoiceId == invoice)).ItemId);
+        Assert.Equal(kept, (await db.WorkOrderShipments.AsNoTracking().SingleAsync(s => s.WorkOrderId == workOrder)).ItemId);
     }
 
     /// <summary>

@@ -164,12 +164,13 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 
             if (String.IsNullOrEmpty(loadId))
             {
-                // With no load, the first shipment of this invoice is removed whatever itemId is,
-                // unlike the rental path, which also matches the detail id.
+                // With no load, the shipment of this invoice for the given itemId is removed,
+                // as in the rental path, which also matches the detail id.
                 var existingShipment = await context
                     .InvoiceShipments
                     .FirstOrDefaultAsync(s =>
-                        s.InvoiceId == invoiceId);
+                        s.InvoiceId == invoiceId
+                     && s.ItemId == itemId);
 
                 if (existingShipment != null)
                 {
@@ -269,12 +270,12 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
 
             if (String.IsNullOrEmpty(loadId))
             {
-                // With no load, the first shipment of this work order is removed, without matching
-                // itemId.
+                // With no load, the shipment of this work order for the given itemId is removed.
                 var existingShipment = await context
                     .WorkOrderShipments
                     .FirstOrDefaultAsync(s =>
-                        s.WorkOrderId == workOrderId);
+                        s.WorkOrderId == workOrderId
+                     && s.ItemId == itemId);
 
                 if (existingShipment != null)
                 {
