@@ -105,20 +105,21 @@ namespace CalvaTra.WebServer.Modules.Sales.SalesOrders.Services
                     targetLi.Added = now;
                     targetLi.Updated = now;
                     target.LineItems.Add(targetLi);
+                    existing.Add(targetLi.Id);
                 }
                 else
                 {
                     lineItemMapper.Map(sourceLi, targetLi);
                     targetLi.LineNum = i;
                     targetLi.Updated = now;
-                    // Lines added in this call are not recorded here; they are kept because the
-                    // removal below spares lines whose id is empty.
+                    // Lines added in this call are recorded in the branch above, so the removal
+                    // below keeps them.
                     existing.Add(targetLi.Id);
                 }
             }
 
-            // Drops stored lines the view no longer lists. A new line only survives this if its id
-            // is still empty after mapping.
+            // Drops stored lines the view no longer lists. Lines added above are recorded, so they
+            // survive this whether or not their id is empty.
             target.LineItems.RemoveAll(li => li.Id != Guid.Empty &&
                 !existing.Contains(li.Id));
 
