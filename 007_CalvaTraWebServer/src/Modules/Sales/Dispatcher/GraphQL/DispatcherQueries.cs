@@ -6,7 +6,7 @@ using CalvaTra.DataModels.Trucking;
 using HotChocolate;
 using HotChocolate.Types; // this is for the class decoration attribute
 using CalvaTra.Core.Configuration.Database;
-using Microsoft.AspNetCore.Authorization;
+using HotChocolate.AspNetCore.Authorization;
 using HotChocolate.Data;
 using Microsoft.EntityFrameworkCore;
 using CalvaTra.DataModels.Dispatching;
