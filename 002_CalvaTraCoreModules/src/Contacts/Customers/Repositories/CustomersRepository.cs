@@ -81,6 +81,8 @@ namespace CalvaTra.Core.Modules.Contacts.Customers.Repositories
             if (this.transaction != null)
             {
                 await this.transaction.CommitAsync();
+                await this.transaction.DisposeAsync();
+                this.transaction = null;
             }
             
             // True only if SaveChanges wrote at least one row.
