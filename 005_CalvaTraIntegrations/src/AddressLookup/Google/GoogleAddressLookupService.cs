@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -68,8 +69,8 @@ namespace CalvaTra.Integrations.AddressLookup.Google
                 {
                     HouseNumber = result.AddressComponents.FirstOrDefault(c => c.Types.Contains("street_number"))?.ShortName,
                     Street = result.AddressComponents.FirstOrDefault(c => c.Types.Contains("route"))?.ShortName,
-                    Latitude = string.IsNullOrEmpty(result?.Geometry?.Location?.Lat) ? null : double.Parse(result.Geometry.Location.Lat),
-                    Longitude = string.IsNullOrEmpty(result?.Geometry?.Location?.Lng) ? null : double.Parse(result.Geometry.Location.Lng),
+                    Latitude = string.IsNullOrEmpty(result?.Geometry?.Location?.Lat) ? null : double.Parse(result.Geometry.Location.Lat, CultureInfo.InvariantCulture),
+                    Longitude = string.IsNullOrEmpty(result?.Geometry?.Location?.Lng) ? null : double.Parse(result.Geometry.Location.Lng, CultureInfo.InvariantCulture),
                     PostalCode = new PostalCode
                     {
                         Code = result?.AddressComponents.FirstOrDefault(c => c.Types.Contains("postal_code"))?.ShortName,
