@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -70,8 +71,8 @@ namespace CalvaTra.Integrations.AddressLookup.Melissa
             {
                 Street = first.AddressStreetName,
                 HouseNumber = address,
-                Longitude = string.IsNullOrEmpty(first.Longitude) ? null : double.Parse(first.Longitude),
-                Latitude = string.IsNullOrEmpty(first.Latitude) ? null : double.Parse(first.Latitude),
+                Longitude = string.IsNullOrEmpty(first.Longitude) ? null : double.Parse(first.Longitude, CultureInfo.InvariantCulture),
+                Latitude = string.IsNullOrEmpty(first.Latitude) ? null : double.Parse(first.Latitude, CultureInfo.InvariantCulture),
                 PostalCode = new PostalCode
                 {
                     Code = first.AddressHouseNumber,
