@@ -41,7 +41,6 @@ public class CompanyDbConfigurationService
                 x => x.UseNetTopologySuite()
                     .MigrationsAssembly("DataMigrations"))
                 .UseSnakeCaseNamingConvention()
-                .EnableSensitiveDataLogging()
                 .EnableDetailedErrors();
         }
 
