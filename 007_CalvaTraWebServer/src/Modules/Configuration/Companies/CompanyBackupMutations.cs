@@ -122,7 +122,7 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
                     throw new UnauthorizedAccessException("You do not have sufficient privileges to upload a backup for this company.");
                 }
             }
-            else if (!(await authorizationService.AuthorizeAsync(accessor.GetUser(), Policies.SystemAdmin)).Succeeded)
+            else if (!await authorizationService.IsSystemAdminAsync(accessor.GetUser()))
             {
                 throw new UnauthorizedAccessException("You do not have sufficient privileges to upload a backup.");
             }
