@@ -72,7 +72,7 @@ public class SearchIndexInfoService {
 		
 		list.AddRange(definitions
 			.Where(pair => pair.Value is { ChildGetter: not null, Children: not null })
-			.SelectMany(pair => FlattenFields(config != null && config.Children.ContainsKey(pair.Value.Id) ? config.Children[pair.Value.Id] : null, pair.Value.Children!, pair.Value.Id)));
+			.SelectMany(pair => FlattenFields(config?.Children.GetValueOrDefault(pair.Value.Id), pair.Value.Children!, pair.Value.Id)));
 
 		return list;
 	}
