@@ -57,6 +57,9 @@ public class BackupsTests(AppFixture app)
         Assert.Equal("Uploaded Company", upload.GetProperty("data").GetProperty("companyBackupUpload").GetProperty("companyName").GetString());
         var name = await app.GraphQLAsync("query($c: String) { companyBackupName(backupName: \"uploaded.sql\", companyId: $c) }", new { c = company.Id }, token);
         Assert.Equal("Uploaded Company", name.GetProperty("data").GetProperty("companyBackupName").GetString());
+        var otherCompanyAdmin = await app.SignInAsync("backups", new Claim("CompanyAdmin", Guid.NewGuid().ToString()));
+        var hidden = await app.GraphQLAsync("query($c: String) { companyBackupName(backupName: \"uploaded.sql\", companyId: $c) }", new { c = company.Id }, otherCompanyAdmin);
+        Assert.Equal(JsonValueKind.Null, hidden.GetProperty("data").GetProperty("companyBackupName").ValueKind);
 
         await app.GraphQLAsync("mutation($c: String, $b: String) { companyBackupRestore(backupName: $b, companyId: $c) { success } }", new { c = company.Id, b = "uploaded.sql" }, token);
         Assert.Equal("from the backup", await WaitForAsync(() => company.QueryAsync("select name from restored")));

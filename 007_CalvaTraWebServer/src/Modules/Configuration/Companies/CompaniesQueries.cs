@@ -125,10 +125,16 @@ namespace CalvaTra.WebServer.Modules.Configuration.Companies
         }
 
         /// <summary>
-        /// Get the company name from a backup file
+        /// Get the company name from a backup file; none unless the user administers the company,
+        /// or the system for the system backups.
         /// </summary>
-        public async Task<string?> CompanyBackupName([Service] CompanyBackupsService backupsService, string backupName, string? companyId = null)
+        public async Task<string?> CompanyBackupName([Service] CompanyBackupsService backupsService, [Service] UserAuthorizationService authService, string backupName, string? companyId = null)
         {
+            if (!(string.IsNullOrEmpty(companyId) ? await authService.AuthorizedSystemAdminAsync() : await authService.AuthorizedAdminAsync(companyId)))
+            {
+                return null;
+            }
+
             string backupsPath = await backupsService.GetBackupsPathAsync(companyId);
             string backupsFolder = Path.GetFullPath(string.IsNullOrEmpty(backupsPath) ? "." : backupsPath);
             string companyBackupPath = Path.GetFullPath(Path.Combine(backupsFolder, backupName));
