@@ -85,6 +85,36 @@ public class BulkImportTests(AppFixture app)
         }
     }
 
+    [Fact]
+    public async Task AUserNameOwnedByAnotherServerKeepsItsLegacyPassword()
+    {
+        var token = await app.SignInAsync("import", new Claim("SystemAdmin", "true"));
+        await using var export = ExportFolder.Create(app, created: false, imported: false);
+        using (var scope = app.Services.CreateScope())
+        {
+            await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(new User { UserName = export.UserName, OwnedByLegacyServer = -1 }, "Other-server-passw0rd");
+        }
+        try
+        {
+            await using (var statuses = await FollowAsync("companyImportCreateStatuses", token))
+            {
+                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportDatabaseCreate(name: $n, folderName: $f) { status } }", new { n = export.Name, f = export.FolderName }, token);
+                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportCreateStatuses", export));
+            }
+            await using (var statuses = await FollowAsync("companyImportDataStatuses", token))
+            {
+                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", new { n = export.Name, f = export.FolderName }, token);
+                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportDataStatuses", export));
+            }
+
+            Assert.Equal("Imported-passw0rd", await export.QueryAsync("select password from user_credential"));
+        }
+        finally
+        {
+            await export.RemoveCompanyAsync();
+        }
+    }
+
     [Theory]
     [InlineData(false, false, null, null)]
     [InlineData(true, false, "FINISHED", null)]

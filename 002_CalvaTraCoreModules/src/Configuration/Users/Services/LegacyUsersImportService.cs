@@ -33,8 +33,6 @@ namespace CalvaTra.Core.Modules.Configuration.Users.Services
             CompanyDbContext companyDb = factory.CreateDbContextFromCompanyId(companyId);
             UserCredential userWithPass = await companyDb.UserCredential.FindAsync(username);
             string password = userWithPass.Password;
-            userWithPass.Password = String.Empty;
-            await companyDb.SaveChangesAsync();
 
             bool notifyPasswordIgnored = false;
 
@@ -67,6 +65,9 @@ namespace CalvaTra.Core.Modules.Configuration.Users.Services
                 if (!createResult.Succeeded)
                     throw new AggregateException("Failed to add new web username " + user.UserName + "!", GetErrors(createResult.Errors));
             }
+
+            userWithPass.Password = String.Empty;
+            await companyDb.SaveChangesAsync();
 
             webUser = await userManager.FindByNameAsync(username);
 
