@@ -62,7 +62,7 @@ public class AddressLookupTests(AppFixture app)
         var address = await scope.ServiceProvider.GetRequiredService<IAddressLookupService>().GetLocationAsync(parsed: Parsed);
 
         Assert.Equal(provider, address.VerificationProvider);
-        Assert.Equal("Main St", address.Street);
+        Assert.Equal(("12", "Main St", "62704"), (address.HouseNumber, address.Street, address.PostalCode.Code));
         Assert.Equal("Springfield", address.PostalCode.City);
         Assert.InRange(address.Latitude ?? 0, 25, 49);
         Assert.InRange(address.Longitude ?? 0, -124, -67);

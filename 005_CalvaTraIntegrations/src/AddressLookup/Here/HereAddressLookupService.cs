@@ -74,7 +74,7 @@ namespace CalvaTra.Integrations.AddressLookup.Here
             var result = new Address
             {
                 Street = first?.Address?.Street,
-                HouseNumber = address,
+                HouseNumber = first?.Address?.HouseNumber,
                 Latitude = first?.Position?.Lat!,
                 Longitude = first?.Position?.Lng!,
                 PostalExtension = zips.Length > 1 ? zips[1] : null,

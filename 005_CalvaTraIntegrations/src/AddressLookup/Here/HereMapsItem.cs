@@ -13,6 +13,7 @@ namespace CalvaTra.Integrations.AddressLookup.Here
     public class HereMapsAddress
     {
         public string Street { get; set; }
+        public string HouseNumber { get; set; }
         public string Postalcode { get; set; }
         public string City { get; set; }
         public string County { get; set; }

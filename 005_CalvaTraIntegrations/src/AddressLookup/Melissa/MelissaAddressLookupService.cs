@@ -65,17 +65,15 @@ namespace CalvaTra.Integrations.AddressLookup.Melissa
             // Only the first match is used; any further matches are dropped.
             var first = searchResult.First();
 
-            // HouseNumber gets the raw input string and PostalCode.Code gets the house number
-            // field, so these fields do not line up with the provider fields of the same name.
             var result = new Address
             {
                 Street = first.AddressStreetName,
-                HouseNumber = address,
+                HouseNumber = first.AddressHouseNumber,
                 Longitude = string.IsNullOrEmpty(first.Longitude) ? null : double.Parse(first.Longitude, CultureInfo.InvariantCulture),
                 Latitude = string.IsNullOrEmpty(first.Latitude) ? null : double.Parse(first.Latitude, CultureInfo.InvariantCulture),
                 PostalCode = new PostalCode
                 {
-                    Code = first.AddressHouseNumber,
+                    Code = first.PostalCode,
                     City = first.City,
                     Area = first.CountyName,
                     State = first.State,

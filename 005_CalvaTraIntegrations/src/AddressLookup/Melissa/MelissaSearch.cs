@@ -8,6 +8,7 @@ namespace CalvaTra.Integrations.AddressLookup.Melissa
         public string MelissaAddressKey { get; set; }
         public string AddressHouseNumber { get; set; }
         public string AddressStreetName { get; set; }
+        public string PostalCode { get; set; }
         public string City { get; set; }
         public string CountyName { get; set; }
         public string State { get; set; }
