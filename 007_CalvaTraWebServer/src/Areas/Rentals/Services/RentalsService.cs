@@ -696,13 +696,14 @@ namespace CalvaTra.WebServer.Areas.Rentals.Services
             var rental = await repository.GetByIdAsync(detail.RentalId);
             var newItem = await itemsRepository.context.Item.FirstOrDefaultAsync(i => i.Id == detail.ItemId);
             var existing = await itemsRepository.Get().Where(d => d.Id == detail.Id).FirstOrDefaultAsync();
+            var previousItemId = existing?.ItemId;
             // The DTO is copied onto the tracked entity, so the update below saves the edited
             // fields in place.
             this.detailMapper.Map(detail, existing);
 
-            // As when adding a line, a "*" item adds its auto-order item as a new line each time
-            // this runs. Editing the line again adds another one.
-            if (newItem != null && newItem.CoreChargeRevision == "*" && !string.IsNullOrEmpty(newItem.AutoOrderItemId))
+            // As when adding a line, a "*" item adds its auto-order item as a new line, once: when
+            // the line is changed to that item, not on each later edit of it.
+            if (newItem != null && newItem.Id != previousItemId && newItem.CoreChargeRevision == "*" && !string.IsNullOrEmpty(newItem.AutoOrderItemId))
             {
                 var autoDetail = await itemsRepository.context.Item.FirstOrDefaultAsync(i => i.Id == newItem.AutoOrderItemId);
                 await itemsRepository.context.RentalDetails.AddAsync(new RentalDetail
