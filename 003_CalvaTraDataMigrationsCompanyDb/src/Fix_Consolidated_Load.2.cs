@@ -26,9 +26,8 @@ namespace CalvaTra.DataMigrations.CompanyDb
                                 RETURNS void
                                 LANGUAGE plpgsql
                                 AS $function$
-                                    BEGIN
-
                                     DECLARE log_id BIGINT;
+                                    BEGIN
 
                                     INSERT INTO shuttle_load_log (date, message, type, created, modified, active, deleted, created_by, modified_by, executed_by)
                                     VALUES(NOW(), 'Shuttle load recalcs started!', 2, NOW(), NOW(), true, false, 'DB', 'DB', 'DB')
@@ -37,10 +36,11 @@ namespace CalvaTra.DataMigrations.CompanyDb
 	                                /* Update the guide sizes based on first rack */
 	                                UPDATE shuttle_load sl
 	                                SET guide_desc = (
-		                                SELECT DISTINCT guide_category 
+		                                SELECT guide_category 
 		                                FROM rack r 
 		                                JOIN shuttle_load sl2 ON r.rack_id = sl2.rack_id AND sl.shuttle_id = sl2.shuttle_id 
-		                                WHERE r.active = TRUE AND r.deleted = FALSE);
+		                                WHERE r.active = TRUE AND r.deleted = FALSE
+		                                ORDER BY sl2.shuttle_load_id LIMIT 1);
 
 	                                /* Update MTOW based on total weight */
 	                                UPDATE shuttle_load sl
@@ -103,7 +103,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                                 JOIN shuttle_assets sa ON sa.shuttle_id = sl.shuttle_id 
                                 JOIN rack_error ON rack_error.rack_id = sa.rack_id AND rack_error.load_datatime = sl.load_datatime
                                 CROSS JOIN unnest(string_to_array(rack_error.parameter, ';')) AS parameter
-	                                WHERE sl.shuttle_load_id NOT IN (SELECT DISTINCT shuttle_id FROM shuttle_load_message)
+	                                WHERE sl.shuttle_load_id NOT IN (SELECT DISTINCT shuttle_load_id FROM shuttle_load_message)
 	                                AND sl.shuttle_load_id IN (SELECT MAX(shuttle_load_id) FROM shuttle_load sl GROUP BY shuttle_id, load_datatime) 
 	                                AND rack_error.deleted = FALSE
                                     AND rack_error.error_number != 154
@@ -129,7 +129,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
                                 JOIN rack ON rack.rack_id = sl.rack_id 
                                 JOIN rack_error ON rack_error.rack_id = rack.rack_id AND rack_error.load_datatime = sl.load_datatime
                                 CROSS JOIN unnest(string_to_array(rack_error.parameter, ';')) AS parameter
-	                                WHERE sl.shuttle_load_id NOT IN (SELECT DISTINCT shuttle_id FROM shuttle_load_message)
+	                                WHERE sl.shuttle_load_id NOT IN (SELECT DISTINCT shuttle_load_id FROM shuttle_load_message)
 	                                AND sl.shuttle_load_id IN (SELECT MAX(shuttle_load_id) FROM shuttle_load sl GROUP BY shuttle_id, load_datatime) 
 	                                AND rack_error.deleted = FALSE
                                     AND rack_error.error_number != 154
