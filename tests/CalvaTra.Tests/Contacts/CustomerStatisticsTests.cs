@@ -18,14 +18,17 @@ public class CustomerStatisticsTests(AppFixture app)
         var today = DateTime.Today;
         var postal = new PostalCode { Code = id, City = "Troy", State = "NY" };
         var bulk = ContactsData.NewId("B");
+        var walkIn = ContactsData.NewId("W");
         await app.AddAsync(company, new object[] { new CustomerType { Id = bulk, Description = "Bulk" } }
             .Concat(Enumerable.Range(0, 200).Select(i => new Customer { Id = ContactsData.NewId("B"), Name = bulk, CustomerTypeId = bulk })).ToArray());
         await app.AddAsync(company, new CustomerType { Id = id, Description = $"Retail {id}" }, postal,
-            new Customer { Id = id, Name = id, CustomerTypeId = id }, new Customer { Id = ContactsData.NewId("W"), Name = "Walk In" },
+            new Customer { Id = id, Name = id, CustomerTypeId = id }, new Customer { Id = walkIn, Name = walkIn },
             new Invoice { Id = number, CustomerId = id, Date = today, TotalInvoice = 120 },
             new Invoice { Id = number + 1, CustomerId = id, Date = today, TotalInvoice = 80 },
-            new WorkOrder { Id = number, CustomerId = id, Date = today, TotalInvoice = 45 });
-        await app.AddAsync(company, new Location { Id = id, CustomerId = id, PostalCodeId = postal.Id, Coordinates = new Point(42.7, -73.7) });
+            new WorkOrder { Id = number, CustomerId = id, Date = today, TotalInvoice = 45 },
+            new WorkOrder { Id = number + 1, CustomerId = walkIn, Date = today, TotalInvoice = 30 });
+        await app.AddAsync(company, new Location { Id = id, CustomerId = id, PostalCodeId = postal.Id, Coordinates = new Point(42.7, -73.7) },
+            new Location { Id = walkIn, CustomerId = walkIn, PostalCodeId = postal.Id });
 
         var data = (await app.GraphQLAsync("""
             query($id: String!, $from: DateTime!, $to: DateTime!) {
@@ -37,6 +40,7 @@ public class CustomerStatisticsTests(AppFixture app)
               customerSalesByMonth(customerId: $id) { id value }
               customerOrdersByMonth(customerId: $id) { id value }
               customerInvoiceStatistics(startDate: $from, endDate: $to, type: INVOICE) { customerName total invoices coordinateX coordinateY }
+              workOrders: customerInvoiceStatistics(startDate: $from, endDate: $to, type: WORK_ORDER) { customerName total coordinateX }
             }
             """, new { id, from = today.AddDays(-1), to = today }, token, company)).Data();
 
@@ -60,6 +64,9 @@ public class CustomerStatisticsTests(AppFixture app)
         Assert.Equal(2, invoices.GetProperty("invoices").GetInt32());
         Assert.Equal(200, invoices.GetProperty("total").GetInt32());
         Assert.Equal(42.7, invoices.GetProperty("coordinateX").GetDouble());
+        // A customer whose location has no point is placed at 0.
+        var walkInOrders = Assert.Single(data.GetProperty("workOrders").EnumerateArray(), s => s.GetProperty("customerName").GetString() == walkIn);
+        Assert.Equal((30, 0D), (walkInOrders.GetProperty("total").GetInt32(), walkInOrders.GetProperty("coordinateX").GetDouble()));
         // A customer without a setup date counts as a repeat customer in each month it is invoiced.
         Assert.True(Assert.Single(data.GetProperty("customerRepeatNewCounts").EnumerateArray(), c => c.GetProperty("id").GetString() == $"{today:yyyy-MM}-01").GetProperty("value").GetInt64() >= 1);
     }

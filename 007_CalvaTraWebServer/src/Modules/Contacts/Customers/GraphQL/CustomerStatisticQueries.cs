@@ -137,8 +137,8 @@ public class CustomerStatisticQueries
                 .GroupBy(i => new WorkOrderGroup(
                     i.CustomerId,
                     i.Customer.Name,
-                    i.Customer.Locations.Count > 0 ? i.Customer.Locations.First().Coordinates.X : 0D,
-                    i.Customer.Locations.Count > 0 ? i.Customer.Locations.First().Coordinates.Y : 0D))
+                    i.Customer.Locations.Count > 0 && i.Customer.Locations.First().Coordinates != null ? i.Customer.Locations.First().Coordinates.X : 0D,
+                    i.Customer.Locations.Count > 0 && i.Customer.Locations.First().Coordinates != null ? i.Customer.Locations.First().Coordinates.Y : 0D))
                 .Select(i => new CustomerSalesStatistic
                 {
                     Total = (int)i.Sum(t => t.TotalInvoice),
