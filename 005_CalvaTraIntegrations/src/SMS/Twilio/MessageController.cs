@@ -11,7 +11,7 @@ namespace CalvaTra.Integrations.SMS.Twilio
     {
         [AllowAnonymous]
         [HttpPost("status/{companyId}/{id}")]
-        public IActionResult StatusUpdate([FromRoute] string id, [FromRoute] string companyId)
+        public async Task<IActionResult> StatusUpdate([FromRoute] string id, [FromRoute] string companyId)
         {
             MessageProviderStatus status = Request.Form["MessageStatus"].ToString() switch
             {
@@ -26,13 +26,13 @@ namespace CalvaTra.Integrations.SMS.Twilio
                 _ => MessageProviderStatus.Undefined,
             };
 
-            TwilioInstance.UpdateCallback?.Invoke(new SMSStatusUpdate(id, status), companyId);
+            await (TwilioInstance.UpdateCallback?.Invoke(new SMSStatusUpdate(id, status), companyId) ?? Task.CompletedTask);
             return Ok();
         }
 
         [AllowAnonymous]
         [HttpPost("incoming/{companyId}")]
-        public IActionResult IncomingMessage([FromRoute] string companyId)
+        public async Task<IActionResult> IncomingMessage([FromRoute] string companyId)
         {
             var body = Request.Form;
 
@@ -54,7 +54,7 @@ namespace CalvaTra.Integrations.SMS.Twilio
                 ToZip = body["ToZip"]
             };
 
-            TwilioInstance.ReceivedCallback(message, companyId);
+            await TwilioInstance.ReceivedCallback(message, companyId);
 
             return Ok();
         }
