@@ -114,6 +114,7 @@ public class DispatcherTests(AppFixture app)
         await using (var db = await SalesTestData.ContextAsync(app))
         {
             Assert.False(await db.RentalShipments.AnyAsync(s => s.RentalId == rental));
+            Assert.False(await db.Shipments.AnyAsync(s => s.LoadId == second));
         }
         Assert.False((await RunAsync(assign, new { r = "", l = first })).GetProperty("dispatchingAssignRentalToLoad").GetProperty("success").GetBoolean());
     }
@@ -149,6 +150,7 @@ public class DispatcherTests(AppFixture app)
         await RunAsync(items, new { i = invoice, w = workOrder, l = "", t = removed });
         Assert.Equal(kept, (await db.InvoiceShipments.AsNoTracking().SingleAsync(s => s.InvoiceId == invoice)).ItemId);
         Assert.Equal(kept, (await db.WorkOrderShipments.AsNoTracking().SingleAsync(s => s.WorkOrderId == workOrder)).ItemId);
+        Assert.Equal(2, await db.Shipments.CountAsync(s => s.LoadId == load));
     }
 
     /// <summary>

@@ -55,10 +55,11 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
             if (String.IsNullOrEmpty(loadId))
             {
                 // An empty loadId means "unassign": the shipment link for this rental and detail
-                // (null for the whole rental) is removed; if none exists, nothing changes and the
-                // call still returns Ok.
+                // (null for the whole rental) is removed with the shipment made for it; if none
+                // exists, nothing changes and the call still returns Ok.
                 var existingShipment = await context
                     .RentalShipments
+                    .Include(s => s.Shipment)
                     .FirstOrDefaultAsync(s =>
                         s.RentalDetailId == itemId
                      && s.RentalId == rentalId);
@@ -66,6 +67,10 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                 if (existingShipment != null)
                 {
                     context.Remove(existingShipment);
+                    if (existingShipment.Shipment != null)
+                    {
+                        context.Remove(existingShipment.Shipment);
+                    }
                 }
             }
             else
@@ -168,6 +173,7 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                 // as in the rental path, which also matches the detail id.
                 var existingShipment = await context
                     .InvoiceShipments
+                    .Include(s => s.Shipment)
                     .FirstOrDefaultAsync(s =>
                         s.InvoiceId == invoiceId
                      && s.ItemId == itemId);
@@ -175,6 +181,10 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                 if (existingShipment != null)
                 {
                     context.Remove(existingShipment);
+                    if (existingShipment.Shipment != null)
+                    {
+                        context.Remove(existingShipment.Shipment);
+                    }
                 }
             }
             else
@@ -273,6 +283,7 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                 // With no load, the shipment of this work order for the given itemId is removed.
                 var existingShipment = await context
                     .WorkOrderShipments
+                    .Include(s => s.Shipment)
                     .FirstOrDefaultAsync(s =>
                         s.WorkOrderId == workOrderId
                      && s.ItemId == itemId);
@@ -280,6 +291,10 @@ namespace CalvaTra.WebServer.Modules.Sales.Dispatcher.GraphQL
                 if (existingShipment != null)
                 {
                     context.Remove(existingShipment);
+                    if (existingShipment.Shipment != null)
+                    {
+                        context.Remove(existingShipment.Shipment);
+                    }
                 }
             }
             else
