@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20240801151326_Add_Contracts_and_Hedges_Tables")]
     public partial class Add_Contracts_and_Hedges_Tables : Migration
     {
     }

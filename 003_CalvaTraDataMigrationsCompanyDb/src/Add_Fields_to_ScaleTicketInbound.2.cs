@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20230529161032_Add_Fields_to_ScaleTicketInbound")]
     public partial class Add_Fields_to_ScaleTicketInbound : Migration
     {
         /// <summary>

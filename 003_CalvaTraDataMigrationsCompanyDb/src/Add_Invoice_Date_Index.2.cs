@@ -5,8 +5,6 @@ using CalvaTra.Core.Configuration.Database;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20220819151930_Add_Invoice_Date_Index")]
     public partial class Add_Invoice_Date_Index : Migration
     {
         /// <summary>
