@@ -64,17 +64,7 @@ public class BulkImportTests(AppFixture app)
         await context.SaveChangesAsync();
         try
         {
-            await using (var statuses = await FollowAsync("companyImportCreateStatuses", token))
-            {
-                await app.GraphQLAsync("mutation($n: String, $f: String, $s: String) { companyImportDatabaseCreate(name: $n, folderName: $f, legacyServerId: $s) { status } }",
-                    new { n = export.Name, f = export.FolderName, s = server.Id }, token);
-                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportCreateStatuses", export));
-            }
-            await using (var statuses = await FollowAsync("companyImportDataStatuses", token))
-            {
-                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", new { n = export.Name, f = export.FolderName }, token);
-                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportDataStatuses", export));
-            }
+            await CreateAndImportAsync(export, token, server.Id);
 
             Assert.Equal(server.Number, (await UserAsync(export.UserName)).OwnedByLegacyServer);
         }
@@ -96,16 +86,7 @@ public class BulkImportTests(AppFixture app)
         }
         try
         {
-            await using (var statuses = await FollowAsync("companyImportCreateStatuses", token))
-            {
-                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportDatabaseCreate(name: $n, folderName: $f) { status } }", new { n = export.Name, f = export.FolderName }, token);
-                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportCreateStatuses", export));
-            }
-            await using (var statuses = await FollowAsync("companyImportDataStatuses", token))
-            {
-                await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", new { n = export.Name, f = export.FolderName }, token);
-                Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportDataStatuses", export));
-            }
+            await CreateAndImportAsync(export, token);
 
             Assert.Equal("Imported-passw0rd", await export.QueryAsync("select password from user_credential"));
         }
@@ -142,6 +123,24 @@ public class BulkImportTests(AppFixture app)
     {
         using var scope = app.Services.CreateScope();
         return await scope.ServiceProvider.GetRequiredService<UserManager<User>>().FindByNameAsync(name);
+    }
+
+    /// <summary>
+    /// Runs the export's database creation and data import steps, each to Finished.
+    /// </summary>
+    private async Task CreateAndImportAsync(ExportFolder export, string token, string legacyServerId = null)
+    {
+        await using (var statuses = await FollowAsync("companyImportCreateStatuses", token))
+        {
+            await app.GraphQLAsync("mutation($n: String, $f: String, $s: String) { companyImportDatabaseCreate(name: $n, folderName: $f, legacyServerId: $s) { status } }",
+                new { n = export.Name, f = export.FolderName, s = legacyServerId }, token);
+            Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportCreateStatuses", export));
+        }
+        await using (var statuses = await FollowAsync("companyImportDataStatuses", token))
+        {
+            await app.GraphQLAsync("mutation($n: String, $f: String) { companyImportImport(name: $n, folderName: $f) { status } }", new { n = export.Name, f = export.FolderName }, token);
+            Assert.Equal("FINISHED", await EndAsync(statuses, "companyImportDataStatuses", export));
+        }
     }
 
     private Task<GraphQLSubscription> FollowAsync(string subscription, string token)
