@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20231107204556_Add_Items_Form_Field")]
     public partial class Add_Items_Form_Field : Migration
     {
 

@@ -6,8 +6,6 @@ using NetTopologySuite.Geometries;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20230713184836_Add_Ledger_Entry_History")]
     public partial class Add_Ledger_Entry_History : Migration
     {
         /// <summary>

@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20200603122636_Add_Open_Payables_Function")]
     public partial class Add_Open_Payables_Function : Migration
     {
         /// <summary>

@@ -7,8 +7,6 @@ using CalvaTra.Core.Configuration.Database;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20221128173014_Add_Payments_View")]
     public partial class Add_Payments_View : Migration
     {
     }

@@ -6,8 +6,6 @@ using NetTopologySuite.Geometries;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-	[DbContext(typeof(CompanyDbContext))]
-	[Migration("20200404114652_Add_Price_Fields")]
 	public partial class Add_Price_Fields : Migration
 	{
 		public Add_Price_Fields()

@@ -6,8 +6,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20220323203132_Add_Printing_Views")]
     public partial class Add_Printing_Views : Migration
     {
         /// <summary>

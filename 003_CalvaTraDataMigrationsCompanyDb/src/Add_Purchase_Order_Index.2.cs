@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20231031134325_Add_Purchase_Order_Index")]
     public partial class Add_Purchase_Order_Index : Migration
     {
     }

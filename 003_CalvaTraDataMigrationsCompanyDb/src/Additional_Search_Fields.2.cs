@@ -6,8 +6,6 @@ using CalvaTra.Core.Configuration.Database;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20230621183030_Additional_Search_Fields")]
     public partial class Additional_Search_Fields : Migration
     {
         /// <summary>

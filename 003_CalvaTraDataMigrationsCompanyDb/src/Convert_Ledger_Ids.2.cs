@@ -5,8 +5,6 @@ using CalvaTra.Core.Configuration.Database;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20210429194230_Convert_Ledger_Ids")]
     public partial class Convert_Ledger_Ids : Migration
     {
         /// <summary>

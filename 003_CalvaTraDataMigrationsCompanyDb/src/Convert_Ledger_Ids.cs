@@ -12,7 +12,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
     /// </summary>
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20210429194230_Convert_Ledger_Ids")]
-    public class Convert_Ledger_Ids : Migration
+    public partial class Convert_Ledger_Ids : Migration
     {
         /// <summary>
         /// The column must be numeric before any id is divided. The report functions are replaced

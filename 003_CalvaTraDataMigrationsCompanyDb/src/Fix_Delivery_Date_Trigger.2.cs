@@ -5,8 +5,6 @@ namespace CalvaTra.DataMigrations.CompanyDb
     using Microsoft.EntityFrameworkCore.Infrastructure;
     using Microsoft.EntityFrameworkCore.Migrations;
 
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20211012132240_Fix_Delivery_Date_Trigger")]
     public partial class Fix_Delivery_Date_Trigger : Migration
     {
     }

@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20240125175352_Fix_UserAuthorization_Duplicate_Records")]
     public partial class Fix_UserAuthorization_Duplicate_Records : Migration
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20200612153026_House_Cleaning_Field_Names_and_Data")]
-    public class House_Cleaning_Field_Names_and_Data : Migration
+    public partial class House_Cleaning_Field_Names_and_Data : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {

@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20230203214529_Improve_GL_Details_and_Resolve_Names_Functions")]
     public partial class Improve_GL_Details_and_Resolve_Names_Functions : Migration
     {
     }

@@ -12,7 +12,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
     /// </summary>
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20230203214529_Improve_GL_Details_and_Resolve_Names_Functions")]
-    public class Improve_GL_Details_and_Resolve_Names_Functions : Migration
+    public partial class Improve_GL_Details_and_Resolve_Names_Functions : Migration
     {
         /// <summary>
         /// Each function is dropped and then recreated. Callees are created before the functions

@@ -7,8 +7,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20221007205648_Ledger_Bank_Transactions_Trigger")]
     public partial class Ledger_Bank_Transactions_Trigger : Migration
     {
     }

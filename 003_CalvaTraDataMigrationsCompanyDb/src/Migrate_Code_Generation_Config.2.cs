@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20220729170629_Migrate_Code_Generation_Config")]
     public partial class Migrate_Code_Generation_Config : Migration
     {
     }

@@ -9,8 +9,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace CalvaTra.DataMigrations.CompanyDb;
 
-[DbContext(typeof(CompanyDbContext))]
-[Migration("20220714113411_Migrate_Configurations")]
 public partial class Migrate_Configurations : Migration
 {
     /// <summary>

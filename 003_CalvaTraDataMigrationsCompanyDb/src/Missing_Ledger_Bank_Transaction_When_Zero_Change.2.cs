@@ -7,8 +7,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20231102130909_Missing_Ledger_Bank_Transaction_When_Zero_Change")]
     public partial class Missing_Ledger_Bank_Transaction_When_Zero_Change : Migration
     {
 

@@ -5,8 +5,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-  [DbContext(typeof(CompanyDbContext))]
-  [Migration("20210323144547_Report_Authorization_Fixes")]
   public partial class Report_Authorization_Fixes : Migration
   {
   }

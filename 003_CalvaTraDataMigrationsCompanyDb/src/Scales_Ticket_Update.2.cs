@@ -7,8 +7,6 @@ using CalvaTra.Core.Configuration.Database;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [Microsoft.EntityFrameworkCore.Infrastructure.DbContext( typeof( CompanyDbContext ) )]
-    [Migration( "20240404131820_Scales_Ticket_Update" )]
     public partial class Scales_Ticket_Update : Migration
     {
     }

@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Storage;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20200407175901_Set_Rental_TaxLine_Quantity")]
     public partial class Set_Rental_TaxLine_Quantity : Migration
     {
         /// <summary>

@@ -7,8 +7,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20200513155949_Shuffle_Employee_Fields")]
     public partial class Shuffle_Employee_Fields : Migration
     {
     }

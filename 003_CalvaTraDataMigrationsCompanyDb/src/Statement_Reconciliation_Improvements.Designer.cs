@@ -8,7 +8,7 @@ namespace CalvaTra.DataMigrations.CompanyDb
 {
     [DbContext(typeof(CompanyDbContext))]
     [Migration("20210929114512_Statement_Reconciliation_Improvements")]
-    public class Statement_Reconciliation_Improvements : Migration
+    public partial class Statement_Reconciliation_Improvements : Migration
     {
         protected override void Up(MigrationBuilder migrationBuilder)
         {

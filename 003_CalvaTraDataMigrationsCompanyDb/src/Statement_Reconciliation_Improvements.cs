@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20210929114512_Statement_Reconciliation_Improvements")]
     public partial class Statement_Reconciliation_Improvements : Migration
     {
     }

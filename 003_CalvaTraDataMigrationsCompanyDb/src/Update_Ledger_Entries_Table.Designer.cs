@@ -8,8 +8,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20230829151549_Update_Ledger_Entries_Table")]
     public partial class Update_Ledger_Entries_Table : Migration
     {
         public Update_Ledger_Entries_Table()

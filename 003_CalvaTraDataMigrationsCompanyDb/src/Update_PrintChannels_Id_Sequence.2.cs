@@ -10,8 +10,6 @@ using NetTopologySuite.Geometries;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20230901142528_Update_PrintChannels_Id_Sequence")]
     public partial class Update_PrintChannels_Id_Sequence : Migration
     {
     }
