@@ -4,8 +4,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20200227171441_Add_Resolve_Name_Function")]
     public partial class Add_Resolve_Name_Function: Migration
     {
         // language=PostgreSQL

@@ -9,8 +9,6 @@ using NetTopologySuite.Geometries;
 
 namespace CalvaTra.DataMigrations.CompanyDb
 {
-    [DbContext(typeof(CompanyDbContext))]
-    [Migration("20210713191054_Add_Scale_Tickets")]
     public partial class Add_Scale_Tickets : Migration
     {
     }
